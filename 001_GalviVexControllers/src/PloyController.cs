@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using Castle.MonoRail.Framework;
+using GalviVex.Models.Model;
+using GalviVex.Models.Business;
+using SiteAPI.Security;
+
+using SiteAPI;
+
+
+namespace GalviVex.Controllers
+{
+    /// <summary>
+    /// 商户优惠政策控制器
+    /// </summary>
+    public class PloyController : Controller
+    {
+        public PloyController()
+        {
+            
+        }
+
+        public void Add()
+        { 
+            
+        }
+
+        public void Detail(Guid PloyId)
+        { 
+                
+        }
+
+        public void List()
+        { 
+            
+        }
+    }
+}

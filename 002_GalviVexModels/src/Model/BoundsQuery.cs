@@ -1,0 +1,61 @@
+using SiteAPI.Json;
+
+namespace GalviVex.Models.Model
+{
+    /// <summary>
+    /// 地图Bounds方式查询辅助
+    /// </summary>
+    /// <remarks>
+    /// <list>
+    /// <item>按地图Bounds方式查询，包含左下角(MinX,MinY)，右上角(MaxX,MaxY)矩形内的的数据</item>
+    /// </list>
+    /// </remarks>
+	public class BoundsQuery:IJsonEntity
+	{
+        private int _mixX;
+        /// <summary>
+        /// 左下角X坐标，默认为0
+        /// </summary>
+        public int MinX
+        {
+            get { return _mixX; }
+            set
+            {
+                _mixX = value;
+            }
+        }
+        private int _mixY;
+         /// <summary>
+        /// 左下角Y坐标，默认为0
+        /// </summary>
+        public int MinY
+        {
+            get { return _mixY; }
+            set { _mixY = value; }
+        }
+
+        private int _maxX;
+       /// <summary>
+        /// 右上角X坐标，默认为0
+        /// </summary>
+        public int MaxX
+        {
+            get { return _maxX; }
+            set { _maxX = value; }
+        }
+
+        private int _maxY;
+        /// <summary>
+        /// 右上角Y坐标，默认为0
+        /// </summary>
+        public int MaxY
+        {
+            get { return _maxY; }
+            set { _maxY = value; }
+        }
+       	public BoundsQuery()
+		{
+		}
+
+	}
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Xml.Serialization;
+using DorraRo.Components;
+
+namespace DorraRo.Controls 
+{
+	public class QuickReply:BaseSkin
+	{
+	
+		protected UBBTextBox Content;
+		protected NewButton PostButton;	
+		protected PostIconRadioButtonList PICR ;
+		
+		private string skinfilename="Utility/QuickReply.ascx";
+		
+		public QuickReply()
+		{
+			if(SkinFilename==null) SkinFilename=skinfilename;			
+		}
+	
+		protected override void InitializeSkin(Control skin)
+		{
+			PostButton=skin.FindControl("PostButton") as NewButton;
+			PostButton.Click += new System.EventHandler(this.PostButton_Click);
+			this.Content=skin.FindControl("Content") as UBBTextBox;
+			this.Content.SupportFolder=DorraRo.Components.Globals.Path;//支持文件夹
+			PICR =skin.FindControl("PICR") as PostIconRadioButtonList;
+			PICR.SelectedValue = "0";
+		}
+		
+		private bool IsNullEmpty( string text)//字符串为空
+		{
+			return  (text == null  || text.Trim() == "" || text.Trim() == string.Empty || text.Replace(" ","").Replace("\r\n","") == "");
+		}
+		
+		private void PostButton_Click(object sender, EventArgs e)
+		{
+			BBSTopic T=BBSTopics.GetBBSTopic(BoardContext.Current.ID) ;
+			BoardPermissions.AccessCheck(Permission.Post,T.BoardID);
+			            
+            Board board = DorraRo.Components.Boards.GetBoard(T.BoardID);
+			if(board.IsLock)
+			{
+				if(!(Users.GetUser().IsAdministrator || Users.GetUser().IsSuperModerator ||(Users.GetUser().IsModerator && Moderators.CheckModerator(T.BoardID, Users.GetUser().UserName))))
+				throw	new	BoardException(BoardExceptionType.IsLock);		
+			}else
+			{
+				SysConfigs.CheckReadOnly();
+			}
+						
+			if(Formatter.IsEmpty(this.Content.Text))
+				throw	new	BoardException(BoardExceptionType.EmptyField);	
+			
+			//支持主题锁定用户不受限制
+			if( T.UserName==Users.GetUser().UserName)
+				BoardPermissions.AccessCheck(Permission.LockTopic,T.BoardID);
+										
+			BBSArticle hud=new BBSArticle();
+			hud.BoardID=T.BoardID ;			
+			hud.ParentID=BoardContext.Current.ID; 
+			hud.IsFirstPost=false;
+			hud.IsPoll=false;
+			hud.PostIcon =PICR.SelectedValue;
+			hud.Title="Re:" + T.Title ;			
+			hud.Content=Formatter.FormatPost(this.Content.Text);
+			hud.UserName=Users.GetUser().UserName;
+			hud.UserID=Users.GetUser().UserID ;
+			hud.Length=this.Content.Text.Length;
+			hud.IP=DorraRo.Components.Globals.IPAddress;
+			int topicid=BBSArticles.CreateBBSArticle(hud) ;
+
+		    User u=Users.GetUser();
+			BoardSetting bs = BoardSettings.GetBoardSetting( hud.BoardID, u.RoleID );
+			if(bs==null){
+				bs = new BoardSetting();
+				bs.TopicCharm = 0;
+				bs.PostCharm = 0;
+				bs.PostMoney = 0;
+				bs.TopicMoney = 0;
+				bs.PostRemark = 0;
+				bs.TopicRemark = 0;
+			}
+
+			u.Remark+=bs.PostRemark;
+			u.Moneys+=bs.PostMoney;
+			u.Charm+=bs.PostCharm;
+			u.PostNum+=1;
+			Users.UpdateUser(u);			
+			Users.ClearUserCache(u);
+            Boards.RemoveCache(Boards.GetBoard(T.BoardID).ParentID);
+            SysConfigs.RemoveCache();
+            BoardContext.Current.Context.Response.Redirect("BBSDisp.aspx?ID=" + topicid.ToString()); 
+		}
+	}
+}

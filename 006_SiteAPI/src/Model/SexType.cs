@@ -1,0 +1,8 @@
+namespace SiteAPI.Model
+{
+    public enum SexType
+    {
+        Male = 1,
+        FeMale = 0
+    }
+}

@@ -1,0 +1,7 @@
+namespace SiteAPI.Security
+{
+    public interface ISecurityFilter
+    {
+        bool HasAuthority(SecurityContext context);
+    }
+}

@@ -1,0 +1,23 @@
+using Castle.MicroKernel;
+using Castle.MicroKernel.Facilities;
+using Castle.MicroKernel.ModelBuilder;
+using Castle.Services.Transaction;
+using Castle.Facilities.IBatisNetIntegration;
+
+namespace SiteAPI.Security
+{
+    /// <summary>
+    /// Registers the security interceptor and the inspector that
+    /// attaches it to secured components.
+    /// </summary>
+    public class SecurityFacility : AbstractFacility
+    {
+
+        protected override void Init()
+        {
+            Kernel.AddComponent("security.interceptor", typeof(SecurityInterceptor));
+
+            Kernel.ComponentModelBuilder.AddContributor(new SecurityComponentInspector());
+        }
+    }
+}
