@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using DorraRo.Configuration;
-using DorraRo.Entities;
 
 namespace DorraRo.Components
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Web.Mail;
 using System.Text;
-using DorraRo.Common;
 
 namespace DorraRo.Components
 {

@@ -1,6 +1,15 @@
 namespace DorraRo.Components
 {
     #region enums
+    /// <summary>
+    /// 用户状态
+    /// </summary>
+    public enum UserStatus
+    {
+        Normal = 0,
+        Banned = 1,
+        Lockup = 2
+    }
     public enum TopicType
     {
         Title = 1,

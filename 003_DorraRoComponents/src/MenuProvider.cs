@@ -4,8 +4,6 @@ using System.Web;
 using System.Web.Caching;
 using System.Xml;
 
-using DorraRo.Configuration;
-using DorraRo.Entities;
 
 namespace DorraRo.Components
 {

@@ -6,6 +6,11 @@ namespace DorraRo.Components
 	public class Role
 	{
 		/// <summary>
+		/// 新注册用户的角色ID
+		/// </summary>
+		public const int RegisterUsers = 4;
+
+		/// <summary>
 		/// A user role; Online refers to it through RoleID and Role.
 		/// </summary>
 		public Role()
