@@ -79,6 +79,15 @@ namespace SiteAPI
                 case SiteExceptionType.StillVerify:
                     retMessage ="还在审核，稍后再更新";
                     break;
+                case SiteExceptionType.NoLogin:
+                    retMessage = "请先登录";
+                    break;
+                case SiteExceptionType.Shop_EditCannotBeVerify:
+                    retMessage = "该修改无法审核";
+                    break;
+                case SiteExceptionType.RequestUriFormatError:
+                    retMessage = "请求的地址格式有误";
+                    break;
                 case SiteExceptionType.UnDefine:
                 default:
                     retMessage = "未定义错误";
@@ -144,7 +153,19 @@ namespace SiteAPI
         /// <summary>
         /// 审核
         /// </summary>
-        StillVerify
+        StillVerify,
+        /// <summary>
+        /// 未登录
+        /// </summary>
+        NoLogin,
+        /// <summary>
+        /// 商家修改无法审核
+        /// </summary>
+        Shop_EditCannotBeVerify,
+        /// <summary>
+        /// 请求地址格式错误
+        /// </summary>
+        RequestUriFormatError
     }
     #endregion
 }

@@ -1,14 +1,14 @@
-using Castle.Model.Interceptor;
+using Castle.DynamicProxy;
 
 namespace SiteAPI.Security
 {
     public class InvokeContext
     {
-        private IMethodInvocation _invocation;
+        private IInvocation _invocation;
 
         private object[] _args;
 
-        public IMethodInvocation MethodInvocation
+        public IInvocation MethodInvocation
         {
             get { return _invocation; }
             set { _invocation = value; }

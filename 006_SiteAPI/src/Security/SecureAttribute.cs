@@ -1,5 +1,5 @@
 using System;
-using Castle.Model.Interceptor;
+using Castle.DynamicProxy;
 using Castle.Facilities.IBatisNetIntegration;
 using Castle.Services.Transaction;
 using SiteAPI.Model;

@@ -1,11 +1,12 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Castle.Facilities.IBatisNetIntegration;
 using Castle.MicroKernel;
 using Castle.MicroKernel.Facilities;
 using Castle.MicroKernel.ModelBuilder;
-using Castle.Model;
-using Castle.Model.Interceptor;
+using Castle.Core;
+using Castle.DynamicProxy;
 using Castle.Services.Transaction;
 using System.Collections;
 using SiteAPI.Model;
@@ -25,8 +26,8 @@ namespace SiteAPI.Security
 		{
 			if (model.Implementation.IsDefined(typeof(SecureAttribute), true))
 			{
-				EnsureRelevantMethodsAreVirtual(model.Service, model.Implementation);
-				model.Dependencies.Add(new DependencyModel(DependencyType.Service, null, typeof(SecurityInterceptor), false));
+				EnsureRelevantMethodsAreVirtual(model.Services.First(), model.Implementation);
+				model.Dependencies.Add(new DependencyModel(null, typeof(SecurityInterceptor), false));
 				model.Interceptors.Add(new InterceptorReference(typeof(SecurityInterceptor)));
 			}
 		}

@@ -1,5 +1,5 @@
 using SiteAPI.Model;
-using Castle.Model.Interceptor;
+using Castle.DynamicProxy;
 
 namespace SiteAPI.Security
 {

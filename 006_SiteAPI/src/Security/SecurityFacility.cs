@@ -1,6 +1,7 @@
 using Castle.MicroKernel;
 using Castle.MicroKernel.Facilities;
 using Castle.MicroKernel.ModelBuilder;
+using Castle.MicroKernel.Registration;
 using Castle.Services.Transaction;
 using Castle.Facilities.IBatisNetIntegration;
 
@@ -15,7 +16,7 @@ namespace SiteAPI.Security
 
         protected override void Init()
         {
-            Kernel.AddComponent("security.interceptor", typeof(SecurityInterceptor));
+            Kernel.Register(Component.For<SecurityInterceptor>().Named("security.interceptor"));
 
             Kernel.ComponentModelBuilder.AddContributor(new SecurityComponentInspector());
         }

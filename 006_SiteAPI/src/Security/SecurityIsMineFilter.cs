@@ -1,6 +1,5 @@
 using System;
 using SiteAPI.Model;
-using SiteAPI.Util;
 
 namespace SiteAPI.Security
 {

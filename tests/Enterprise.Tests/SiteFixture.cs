@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Web;
+using Castle.Windsor;
+using Mono.Data.Sqlite;
+using SiteAPI;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// The site as the tests see it: a fresh database made from App_Data/site.sql and the container
+    /// that IocContainer.Build() makes from web.config, once for the whole run.
+    /// </summary>
+    public class SiteFixture
+    {
+        public SiteFixture()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            MakeDatabase(Path.Combine(root, "App_Data", "site.db"), Path.Combine(root, "App_Data", "site.sql"));
+            Container = IocContainer.Build();
+        }
+
+        public IWindsorContainer Container { get; private set; }
+
+        public static void MakeDatabase(string file, string schema)
+        {
+            if (File.Exists(file))
+            {
+                File.Delete(file);
+            }
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + file))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = File.ReadAllText(schema);
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>Starts a request for the given user (a guest when null), as GlobalApplication does.</summary>
+        public static HttpContext BeginRequest(SiteAPI.Model.User user)
+        {
+            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+            HttpContext.Current = context;
+            context.Items[SiteContext.ContextStoreKey] = new SiteContext();
+            if (user != null)
+            {
+                SiteContext.Current.User = user;
+            }
+            return context;
+        }
+    }
+
+    [CollectionDefinition("Site")]
+    public class SiteCollection : ICollectionFixture<SiteFixture>
+    {
+    }
+}
