@@ -6,6 +6,8 @@ using Mono.Data.Sqlite;
 using SiteAPI;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Enterprise.Tests
 {
     /// <summary>
@@ -16,7 +18,10 @@ namespace Enterprise.Tests
     {
         public SiteFixture()
         {
+            // The output folder is the site's root, as the web server would give it.
             string root = AppDomain.CurrentDomain.BaseDirectory;
+            AppDomain.CurrentDomain.SetData(".appPath", root);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
             MakeDatabase(Path.Combine(root, "App_Data", "site.db"), Path.Combine(root, "App_Data", "site.sql"));
             Container = IocContainer.Build();
         }

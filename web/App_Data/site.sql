@@ -12,6 +12,38 @@ INSERT INTO Roles (RoleId, RoleName, RoleMemo) VALUES
     ('6f2bd7a4-5c0e-4d43-9d84-5e1a5a7c0002', 'Admin', '管理员'),
     ('6f2bd7a4-5c0e-4d43-9d84-5e1a5a7c0003', 'SuperAdmin', '超级管理员');
 
+CREATE TABLE Users (
+    UserId TEXT PRIMARY KEY,
+    UserName TEXT NOT NULL UNIQUE,
+    Email TEXT UNIQUE,
+    LastActivityDate TEXT
+);
+
+CREATE TABLE UserProfile (
+    UserId TEXT PRIMARY KEY,
+    Password TEXT,
+    Salt TEXT,
+    IsApproved INTEGER NOT NULL DEFAULT 0,
+    IsLockedOut INTEGER NOT NULL DEFAULT 0,
+    IsMale INTEGER NOT NULL DEFAULT 0,
+    LastLoginDate TEXT,
+    LastLockoutDate TEXT,
+    LastPasswordChangedDate TEXT,
+    CreateDate TEXT,
+    Longitude INTEGER NOT NULL DEFAULT 0,
+    Latitude INTEGER NOT NULL DEFAULT 0,
+    Compellation TEXT,
+    Address TEXT,
+    FondTags TEXT,
+    Birthday TEXT,
+    FondTheme TEXT,
+    Phone TEXT,
+    MobilePhone TEXT,
+    Rank INTEGER NOT NULL DEFAULT 0,
+    AvatarUrl TEXT,
+    StringNameValues BLOB
+);
+
 CREATE TABLE UsersInRoles (
     UserId TEXT NOT NULL,
     RoleId TEXT NOT NULL,
