@@ -48,7 +48,7 @@ namespace Enterprise.Tests
         /// <summary>Starts a request for the given user (a guest when null), as GlobalApplication does.</summary>
         public static HttpContext BeginRequest(SiteAPI.Model.User user)
         {
-            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+            HttpContext context = new HttpContext(new WorkerRequest("default.aspx", ""));
             HttpContext.Current = context;
             context.Items[SiteContext.ContextStoreKey] = new SiteContext();
             if (user != null)
@@ -56,6 +56,20 @@ namespace Enterprise.Tests
                 SiteContext.Current.User = user;
             }
             return context;
+        }
+    }
+
+    /// <summary>A request to the site in the output folder.</summary>
+    public class WorkerRequest : System.Web.Hosting.SimpleWorkerRequest
+    {
+        public WorkerRequest(string page, string query)
+            : base("/", AppDomain.CurrentDomain.BaseDirectory, page, query, new StringWriter())
+        {
+        }
+
+        public override string MapPath(string path)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path.TrimStart('/'));
         }
     }
 

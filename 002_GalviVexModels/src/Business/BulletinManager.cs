@@ -1,5 +1,4 @@
 using System.Collections;
-using IBatisNet.Common.Pagination;
 using IBatisNet.DataMapper;
 using Castle.Services.Transaction;
 using Castle.Facilities.IBatisNetIntegration;

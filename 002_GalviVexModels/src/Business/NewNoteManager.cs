@@ -21,7 +21,7 @@ namespace GalviVex.Models.Business
         }
         public IList SelectUserId(int top)
         {
-            return _mapper.QueryForList("GetLastActivity6Users", 0);
+            return _mapper.QueryForList("GetLastActivity6Users", top);
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Web;
 using System.Collections;
-using IBatisNet.Common.Pagination;
 using IBatisNet.DataMapper;
-using IBatisNet.DataMapper.MappedStatements;
 using Castle.Services.Transaction;
 using Castle.Facilities.IBatisNetIntegration;
 using GalviVex.Models.Model;
@@ -60,7 +58,10 @@ namespace GalviVex.Models.Business
         public Shop GetShopById(Guid id)
         {
             Shop shop= _mapper.QueryForObject("GetShopById", id) as Shop;
-            shop.Tags = GetShopTags(shop);
+            if (shop != null)
+            {
+                shop.Tags = GetShopTags(shop);
+            }
             return shop;
         }
 
@@ -152,9 +153,13 @@ namespace GalviVex.Models.Business
         [Transaction(TransactionMode.RequiresNew)]
         public virtual void RemoveShop(Shop shop)
         {
+            _mapper.Delete("DeleteShop", shop);
+            SiteCache.ResetCacheTable(ShopImageTableKey);
+            SiteCache.ResetCacheTable(ShopHowTableKey);
         }
         public void SetEnabled(Shop shop)
         {
+            _mapper.Update("SetShopEnabled", shop);
         }
         /// <summary>
         /// 为商家做出等级评估
@@ -194,6 +199,7 @@ namespace GalviVex.Models.Business
             User user = SiteContext.CurrentUser;
             query.UserId = user.UserId;
             IList list=_mapper.QueryForList("ListShopByTags",query);
+            query.RecordCount = (int)_mapper.QueryForObject("CountShopByTags", query);
             query.Results=list;
             return query;
         }
@@ -209,7 +215,10 @@ namespace GalviVex.Models.Business
         /// <returns></returns>
         public IList ListRelativeShopByTags(string tags, ShopAppraise appraise)
         {
-            return null;
+            ShopQuery query = new ShopQuery();
+            query.SearchKeys = tags;
+            query.ExcludeShopId = appraise == null ? Guid.Empty : appraise.ShopId;
+            return _mapper.QueryForList("ListRelativeShopByTags", query);
         }
 
         /// <summary>
@@ -238,7 +247,9 @@ namespace GalviVex.Models.Business
         /// <param name="appraise"></param>
         public void UpdateShopAppraise(ShopAppraise appraise)
         {
-
+            appraise.LastModifyTime = DateTime.Now;
+            appraise.FormatContent = SiteContext.Current.Server.HtmlEncode(appraise.Content);
+            _mapper.Update("UpdateShopAppraise", appraise);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using IBatisNet.Common.Pagination;
 using IBatisNet.DataMapper;
 using Castle.Services.Transaction;
 using Castle.Facilities.IBatisNetIntegration;

@@ -1,3 +1,4 @@
+using System;
 using IBatisNet.DataMapper;
 using Castle.Services.Transaction;
 using Castle.Facilities.IBatisNetIntegration;
@@ -10,6 +11,11 @@ namespace GalviVex.Models.Business
 {
     public class UserHistoryManager : IUserHistoryManager
     {
+        /// <summary>
+        /// 历史记录中商家页面的地址
+        /// </summary>
+        private static readonly string ShopUrl = "/shop/view.rails?shopId={0}";
+
         public UserHistoryManager(SqlMapper mapper)
         {
             this._mapper = mapper;
@@ -17,12 +23,20 @@ namespace GalviVex.Models.Business
 
         public void LogGradeShop(User user, ShopHow how)
         {
-            
+            UserHistory history = new UserHistory();
+            history.UserId = user.UserId;
+            history.ActiveTime = DateTime.Now;
+            history.Info = "为商家评分";
+            history.InfoUrl = string.Format(ShopUrl, how.ShopId);
+            _mapper.Insert("InsertUserHistory", history);
         }
 
         public bool HasGradeShop(User user, Shop shop)
         {
-            return false;
+            UserHistory history = new UserHistory();
+            history.UserId = user.UserId;
+            history.InfoUrl = string.Format(ShopUrl, shop.ShopId);
+            return (int)_mapper.QueryForObject("CountUserHistory", history) > 0;
         }
 
         private SqlMapper _mapper;

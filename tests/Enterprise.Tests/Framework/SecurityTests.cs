@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using SiteAPI;
 using SiteAPI.Business;
 using SiteAPI.Model;
@@ -36,7 +37,7 @@ namespace Enterprise.Tests.Framework
             role.RoleName = "Editor";
             _roles.CreateRole(role);
             Assert.NotEqual(Guid.Empty, role.RoleId);
-            Assert.Contains(role, _roles.GetAllRoles().Cast());
+            Assert.Contains(role, _roles.GetAllRoles().Cast<object>());
 
             role.RoleName = "Writer";
             _roles.UpdateRole(role);
@@ -53,7 +54,7 @@ namespace Enterprise.Tests.Framework
 
             _roles.DeleteRole(role);
             Assert.Null(_roles.GetRoleByRoleName("Writer"));
-            Assert.DoesNotContain(role, _roles.GetAllRoles().Cast());
+            Assert.DoesNotContain(role, _roles.GetAllRoles().Cast<object>());
         }
 
         [Fact]
@@ -61,7 +62,7 @@ namespace Enterprise.Tests.Framework
         {
             IList roles = _roles.GetAllRolesOfUser(new User { AnonyUserId = Guid.NewGuid() });
 
-            Assert.Equal("Guest", ((Role)Assert.Single(roles.Cast())).RoleName);
+            Assert.Equal("Guest", ((Role)Assert.Single(roles.Cast<object>())).RoleName);
         }
 
         [Fact]
@@ -105,7 +106,7 @@ namespace Enterprise.Tests.Framework
             _areas.AddRoleToArea(area, _roles.GetRoleByRoleName("Member"), false);
             try
             {
-                Assert.Single(_areas.GetAllRolesOfSecurity(area).DenyRoles.Cast());
+                Assert.Single(_areas.GetAllRolesOfSecurity(area).DenyRoles.Cast<object>());
                 Assert.Throws<SiteException>(() => _roles.UpdateRole(_roles.GetRoleByRoleName("Member")));
             }
             finally
@@ -123,17 +124,6 @@ namespace Enterprise.Tests.Framework
             Log first = (Log)log.Select()[0];
             Assert.Equal("started", first.Message);
             Assert.Equal("tester", first.UserName);
-        }
-    }
-
-    internal static class ListExtensions
-    {
-        public static System.Collections.Generic.IEnumerable<object> Cast(this IList list)
-        {
-            foreach (object item in list)
-            {
-                yield return item;
-            }
         }
     }
 }
