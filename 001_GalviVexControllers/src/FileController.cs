@@ -56,9 +56,9 @@ namespace GalviVex.Controllers
                     return;
                 }
 
-                if (avatarImg.ContentLength > strategy.ShopPhotoMaxKBSize * 1024)
+                if (avatarImg.ContentLength > strategy.UserAvatarMaxKBSize * 1024)
                 {
-                    PropertyBag["saveError"] = string.Format("上传文件大小超过限制：{0}KB", strategy.ShopPhotoMaxKBSize);
+                    PropertyBag["saveError"] = string.Format("上传文件大小超过限制：{0}KB", strategy.UserAvatarMaxKBSize);
                     return;
                 }
 

@@ -13,7 +13,7 @@ namespace GalviVex.Controllers
     /// <summary>
     /// 商户优惠政策控制器
     /// </summary>
-    public class PloyController : Controller
+    public class PloyController : SmartDispatcherController
     {
         public PloyController()
         {

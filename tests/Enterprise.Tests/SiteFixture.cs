@@ -48,7 +48,12 @@ namespace Enterprise.Tests
         /// <summary>Starts a request for the given user (a guest when null), as GlobalApplication does.</summary>
         public static HttpContext BeginRequest(SiteAPI.Model.User user)
         {
-            HttpContext context = new HttpContext(new WorkerRequest("default.aspx", ""));
+            return BeginRequest(new WorkerRequest("default.aspx", ""), user);
+        }
+
+        public static HttpContext BeginRequest(WorkerRequest request, SiteAPI.Model.User user)
+        {
+            HttpContext context = new HttpContext(request);
             HttpContext.Current = context;
             context.Items[SiteContext.ContextStoreKey] = new SiteContext();
             if (user != null)
@@ -59,12 +64,52 @@ namespace Enterprise.Tests
         }
     }
 
-    /// <summary>A request to the site in the output folder.</summary>
+    /// <summary>A request to the site in the output folder: a GET, or a POST of the body given.</summary>
     public class WorkerRequest : System.Web.Hosting.SimpleWorkerRequest
     {
-        public WorkerRequest(string page, string query)
-            : base("/", AppDomain.CurrentDomain.BaseDirectory, page, query, new StringWriter())
+        private readonly StringWriter _output;
+        private readonly string _contentType;
+        private readonly byte[] _body;
+
+        public WorkerRequest(string page, string query) : this(page, query, new StringWriter(), null, null)
         {
+        }
+
+        public WorkerRequest(string page, string query, string contentType, byte[] body) : this(page, query, new StringWriter(), contentType, body)
+        {
+        }
+
+        private WorkerRequest(string page, string query, StringWriter output, string contentType, byte[] body)
+            : base("/", AppDomain.CurrentDomain.BaseDirectory, page, query, output)
+        {
+            _output = output;
+            _contentType = contentType;
+            _body = body;
+        }
+
+        /// <summary>What the response sent, once flushed.</summary>
+        public string Output { get { return _output.ToString(); } }
+
+        public override string GetHttpVerbName()
+        {
+            return _body == null ? "GET" : "POST";
+        }
+
+        public override string GetKnownRequestHeader(int index)
+        {
+            if (_body != null && index == HeaderContentType) return _contentType;
+            if (_body != null && index == HeaderContentLength) return _body.Length.ToString();
+            return base.GetKnownRequestHeader(index);
+        }
+
+        public override byte[] GetPreloadedEntityBody()
+        {
+            return _body;
+        }
+
+        public override bool IsEntireEntityBodyIsPreloaded()
+        {
+            return true;
         }
 
         public override string MapPath(string path)

@@ -45,7 +45,7 @@ namespace GalviVex.Models.Business
         { 
             string source=SiteContext.Current.Server.MapPath(filePath);
             FileInfo info=new FileInfo(source);
-            string dest = string.Format("{0}\\{1}", info.DirectoryName, pre + info.Name);
+            string dest = Path.Combine(info.DirectoryName, pre + info.Name);
             Image image = Image.FromFile(source);
 
             int newWidth = bigBorder;

@@ -92,7 +92,7 @@ namespace SiteAPI.Json
             if (manager == null)
                 throw new ParseException("Remote manager is null object.");
             _managerType = manager.GetType();
-            _remoteMethod = _managerType.GetMethod(methodName);
+            _remoteMethod = _managerType.GetMethod(methodName, JsonRemoteCallKey.DefaultMethodBindFlag);
             object[] pmsArray = JsonArgsToParams(_remoteMethod.GetParameters(), args);
             object result = _remoteMethod.Invoke(manager, pmsArray);
             return result;
