@@ -26,6 +26,8 @@ namespace Enterprise.Tests.Web
             public HttpContext Context;
             public string Body;
             public string RedirectLocation { get { return Context.Response.RedirectLocation; } }
+            /// <summary>The body with its character references decoded, as a browser shows it.</summary>
+            public string Text { get { return HttpUtility.HtmlDecode(Body); } }
         }
 
         public static Result Get(string path, string query, User user)

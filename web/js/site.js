@@ -1,0 +1,18 @@
+// Posts JsonRequest={"method":..,"params":[..]} to a JSON API and shows its answer in #answer.
+function jsonCall(url, method, params) {
+  var body = 'JsonRequest=' + encodeURIComponent(JSON.stringify({ method: method, params: params }));
+  return fetch(url, { method: 'POST', credentials: 'same-origin', body: body,
+                      headers: { 'Content-Type': 'application/x-www-form-urlencoded' } })
+    .then(function (r) { return r.json(); })
+    .then(function (answer) {
+      var shown = document.getElementById('answer');
+      if (shown) shown.textContent = answer.error ? answer.error.message : 'OK';
+      return answer;
+    });
+}
+// The named fields of a form as an object.
+function formObject(form) {
+  var o = {};
+  for (var i = 0; i < form.elements.length; i++) { if (form.elements[i].name) o[form.elements[i].name] = form.elements[i].value; }
+  return o;
+}
