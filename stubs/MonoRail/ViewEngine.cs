@@ -70,6 +70,7 @@ namespace Castle.MonoRail.Framework
             }
             TemplateContext context = new TemplateContext();
             context.MemberRenamer = member => member.Name;
+            context.EnableRelaxedTargetAccess = true;
             context.PushGlobal(globals);
             return template.Render(context);
         }
