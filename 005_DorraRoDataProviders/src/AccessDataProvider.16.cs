@@ -93,22 +93,22 @@ namespace DorraRo.DataProviders
 			OleDbConnection myConnection = GetOleDbConnection();
 
 			switch(GAA) {
-				case GetAttachmentAction.SelectALL:
+				case GetAttachmentAction.All:
 					cmdText="SELECT Top " + PageSize + " * FROM Lv_Attachment ORDER BY FileID DESC";
 					cmdTextCount="SELECT * FROM Lv_Attachment ORDER BY FileID DESC";
 					cmdTextRet="SELECT COUNT(FileID) FROM Lv_Attachment";
 					break;
-				case GetAttachmentAction.NoTopic:
+				case GetAttachmentAction.BadFile:
 					cmdText="SELECT Top " + PageSize + " * FROM Lv_Attachment WHERE TopicID=0 ORDER BY FileID DESC";
 					cmdTextCount="SELECT * FROM Lv_Attachment WHERE TopicID=0 ORDER BY FileID DESC";
 					cmdTextRet="SELECT COUNT(FileID) FROM Lv_Attachment WHERE TopicID=0";
 					break;
-				case GetAttachmentAction.ExistTopic:
+				case GetAttachmentAction.UsedFile:
 					cmdText="SELECT Top " + PageSize + " * FROM Lv_Attachment WHERE TopicID>0 ORDER BY FileID DESC";
 					cmdTextCount="SELECT * FROM Lv_Attachment WHERE TopicID>0 ORDER BY FileID DESC";
 					cmdTextRet="SELECT COUNT(FileID) FROM Lv_Attachment WHERE TopicID>0";
 					break;
-				case GetAttachmentAction.ByUserID:
+				case GetAttachmentAction.UserID:
 					cmdText="SELECT Top " + PageSize + " * FROM Lv_Attachment WHERE UserID=" + UserID + " ORDER BY FileID DESC";
 					cmdTextCount="SELECT * FROM Lv_Attachment WHERE UserID=" + UserID + " ORDER BY FileID DESC";
 					cmdTextRet="SELECT COUNT(FileID) FROM Lv_Attachment WHERE UserID=" + UserID;

@@ -33,7 +33,7 @@ namespace DorraRo.DataProviders
 						OleDbHelper.ExecuteNonQuery(conn,"Update Lv_UserData Set TopicNum=TopicNum-" + i + ",PostNum=PostNum-" + j + ",DeleteNum=DeleteNum+" + j + " Where UserID=" + UserID);
 					break;
 				case 4 ://解锁
-					OleDbHelper.ExecuteNonQuery(conn,"Update Lv_UserData Set UserStatus=1 Where UserID=" + UserID);
+					OleDbHelper.ExecuteNonQuery(conn,"Update Lv_UserData Set UserStatus=0 Where UserID=" + UserID);
 					break;
 				case 5://移到指定组
 					OleDbHelper.ExecuteNonQuery(conn,"Update Lv_UserData Set RoleID=" + RoleID + " Where UserID=" + UserID);

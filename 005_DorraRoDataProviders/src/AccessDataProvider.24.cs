@@ -62,7 +62,7 @@ namespace DorraRo.DataProviders
 				case LogType.Admin:
 					strWher=" WHERE Type=1";
 					break;
-				case LogType.SuperTool:
+				case LogType.Board:
 					if (BoardID>0) strWher=" WHERE Type=0 AND BoardID=" + BoardID;
 					else strWher=" WHERE Type=0";
 					break;

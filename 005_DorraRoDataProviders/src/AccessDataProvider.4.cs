@@ -44,7 +44,7 @@ namespace DorraRo.DataProviders {
 			BBSTopicSet bbsTopicSet = new BBSTopicSet();
 			int TotalRecords=0;
 			OleDbConnection myConnection = GetOleDbConnection();
-			if(TopicType.Normal==ShowType){//正常列表
+			if(TopicType.Title==ShowType){//正常列表
 				TotalRecords = (int)OleDbHelper.ExecuteScalar(myConnection,"Select Count(ID) FROM Lv_BBSTopic  WHERE IsTop=0 AND BoardID=" + BoardID);
 				if(PageIndex>1){
 					object oRows=RecordSet("SELECT [ID],[BoardID],[UserID],[UserName],[Title],[PostIcon],[PostTime],[Hits],[Reply],[IsTop],[TopDate],[TopicStatus],[IsDigest],[IsLocked],[IsPoll],[VoteNum],[LastReplyID],[LastReplyer],[LastReplyTime] FROM Lv_BBSTopic WHERE BoardID=" + BoardID + " Order By LastReplyTime DESC",PageIndex,PageSize);

@@ -22,13 +22,13 @@ namespace DorraRo.DataProviders {
 					Num= (int)OleDbHelper.ExecuteScalar(conn,"SELECT Count(UserID) FROM Lv_UserData WHERE UserName = '" + user.UserName.Replace("'","''") + "'");
 					if(Num>0) {
 						if(conn.State == ConnectionState.Open) conn.Close();
-						return CreateUserStatus.DuplicateUserName;
+						return CreateUserStatus.DuplicateUsername;
 					}
 					if(CheckEmail) {
 						Num= (int)OleDbHelper.ExecuteScalar(conn,"SELECT Count(UserID) FROM Lv_UserData WHERE Email ='" + user.Email.Replace("'","''") + "'" );
 						if (Num>0) {
 							if(conn.State == ConnectionState.Open) conn.Close();
-							return CreateUserStatus.DuplicateEmail;
+							return CreateUserStatus.DuplicateEmailAddress;
 						}
 					}
 					strSql="INSERT INTO Lv_UserData(UserName,[Password],Question,Answer,Email,Sex,Sign,PostNum,TopicNum ,DigestNum ,DeleteNum ,RoleID,Remark,Charm ,Moneys,HeadFile,HeadHeight ,HeadWidth,UserStatus,LastLoginTime,LoginCount,StringNameValues) VALUES(@UserName,@Password,@Question,@Answer,@Email,@Sex,@Sign,@PostNum,@TopicNum,@DigestNum,@DeleteNum,4,@Remark,@Charm,@Moneys,@HeadFile,@HeadHeight,@HeadWidth,@UserStatus,now(),@LoginCount,@StringNameValues)";
@@ -42,7 +42,7 @@ namespace DorraRo.DataProviders {
 					OleDbHelper.ExecuteNonQuery(conn,"DELETE FROM Lv_UserData  WHERE UserName ='" + user.UserName.Replace("'","''") + "'");
 					OleDbHelper.ExecuteNonQuery(conn,"UPDATE Lv_SysConfig SET UserCount=UserCount-1");
 					if(conn.State == ConnectionState.Open) conn.Close();
-					return CreateUserStatus.Success;
+					return CreateUserStatus.Created;
 			}
 			OleDbCommand myCommand=new OleDbCommand (strSql,conn);
 			myCommand.Parameters.Add("@UserName",OleDbType.VarChar).Value = user.UserName;
@@ -75,7 +75,7 @@ namespace DorraRo.DataProviders {
 				OleDbHelper.ExecuteNonQuery(conn,"UPDATE Lv_SysConfig SET NewUser='" + user.UserName.Replace("'","''") + "',UserCount=UserCount+1");
 			}
 			conn.Close();
-			return CreateUserStatus.Success;
+			return CreateUserStatus.Created;
 		}
 		/// <summary>
 		/// 获得用户详细信息
@@ -88,13 +88,13 @@ namespace DorraRo.DataProviders {
 
 			string strSql="";
 			switch (GetType) {
-				case GetUserType.UserName :
+				case GetUserType.ByUserName :
 					strSql="Select * From Lv_UserData Where UserName='" + UserName.Replace("'","''") + "'";
 					break;
-				case GetUserType.UserID :
+				case GetUserType.ByUserID :
 					strSql="Select * From Lv_UserData Where UserID=" +UserID ;
 					break;
-				case GetUserType.Email :
+				case GetUserType.ByEmail :
 					strSql="Select * From Lv_UserData Where Email='" + Email.Replace("'","''") + "'";
 					break;
 			}

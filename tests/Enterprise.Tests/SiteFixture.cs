@@ -1,5 +1,7 @@
 using System;
+using System.Configuration;
 using System.IO;
+using System.Reflection;
 using System.Web;
 using Castle.Windsor;
 using Mono.Data.Sqlite;
@@ -11,7 +13,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// The site as the tests see it: a fresh database made from App_Data/site.sql and the container
+    /// The site as the tests see it: fresh databases made from App_Data/site.sql and forum.sql, and the container
     /// that IocContainer.Build() makes from web.config, once for the whole run.
     /// </summary>
     public class SiteFixture
@@ -20,13 +22,28 @@ namespace Enterprise.Tests
         {
             // The output folder is the site's root, as the web server would give it.
             string root = AppDomain.CurrentDomain.BaseDirectory;
-            AppDomain.CurrentDomain.SetData(".appPath", root);
+            AppDomain.CurrentDomain.SetData(".appPath", root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            ConfigurationManager.GetSection("appSettings");
+            _applicationConfiguration = ConfigSystem.GetValue(null);
             MakeDatabase(Path.Combine(root, "App_Data", "site.db"), Path.Combine(root, "App_Data", "site.sql"));
+            MakeDatabase(Path.Combine(root, "App_Data", "forum.db"), Path.Combine(root, "App_Data", "forum.sql"));
             Container = IocContainer.Build();
         }
 
         public IWindsorContainer Container { get; private set; }
+
+        private static readonly FieldInfo ConfigSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+        private static object _applicationConfiguration;
+
+        /// <summary>
+        /// Mono's System.Web puts its own configuration system in place the first time a request is made;
+        /// outside a web server it finds no web.config, so the tests keep reading theirs, web.config.
+        /// </summary>
+        private static void KeepApplicationConfiguration()
+        {
+            ConfigSystem.SetValue(null, _applicationConfiguration);
+        }
 
         public static void MakeDatabase(string file, string schema)
         {
@@ -54,6 +71,7 @@ namespace Enterprise.Tests
         public static HttpContext BeginRequest(WorkerRequest request, SiteAPI.Model.User user)
         {
             HttpContext context = new HttpContext(request);
+            KeepApplicationConfiguration();
             HttpContext.Current = context;
             context.Items[SiteContext.ContextStoreKey] = new SiteContext();
             if (user != null)
