@@ -17,7 +17,7 @@ fi
 
 dotnet build Enterprise.sln -c Release
 mkdir -p web/bin
-cp 001_GalviVexControllers/bin/Release/net48/*.dll 005_DorraRoDataProviders/bin/Release/net48/*.dll web/bin/
+cp 001_GalviVexControllers/bin/Release/net48/*.dll 004_DorraRoControls/bin/Release/net48/*.dll 005_DorraRoDataProviders/bin/Release/net48/*.dll web/bin/
 
 for schema in web/App_Data/*.sql; do
   database="${schema%.sql}.db"

@@ -118,6 +118,19 @@ namespace DorraRo.Components
         /// Thrown when IsOpen is false, before any hour check.
         /// </summary>
         SystemClose = 103,
+
+        Lock = 104,//主题已锁定
+        ErrorInToken = 105,//缺少或错误的参数
+        ResourceNotFound = 106,
+        OperateObjectNotExist = 107,
+        ErrorInSessionOrCookie = 108,
+        DataIsNull = 109,
+        UserUnLogin = 110,
+        UploadImageError = 111,
+        UploadAttachmentError = 112,
+        AttachmentWatermarkError = 113,
+        PageNotFound = 114,
+        OtherError = 115,
         UnknownError = 999
     }
 }

@@ -47,7 +47,7 @@ namespace DorraRo.Controls
             FileToUploadRepeater = skin.FindControl("FileToUploadRepeater") as Repeater;
             ListFile = skin.FindControl("ListFile") as Repeater;
 
-            BoardPermissions.AccessCheck(Permission.Get_Attachments);
+            BoardPermissions.AccessCheck(Permission.Upfile);
 
             DataBind();
         }
@@ -142,7 +142,7 @@ namespace DorraRo.Controls
                 //验证文件的扩展名
                 if (!ValidateAttachmentType(FileType))
                 {
-                    throw new BoardException(BoardExceptionType.AttachmentForbidden);
+                    throw new BoardException(BoardExceptionType.FileExtension);
                 }
 
                 // 创建一个文件对象
@@ -152,7 +152,7 @@ namespace DorraRo.Controls
                 // 控制附件大小
                 if (FileSize / 1024 > 500)
                 {
-                    throw new BoardException(BoardExceptionType.AttachmentLargeSize);
+                    throw new BoardException(BoardExceptionType.FileSizeMax);
                 }
                 string NExt = Path.GetExtension(file.FileName);
                 string Namess = "UID_" + Users.GetUser().UserID + "_" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Globals.GetRandomCode(6, 6, false, true, false, true) + NExt; // 获得文件名称

@@ -40,7 +40,7 @@ namespace DorraRo.Controls
 		public override void DataBind()
 		{
 			//检查版块是否允许访问
-			BoardPermissions.AccessCheck(Permission.Get_TopicList);
+			BoardPermissions.AccessCheck(Permission.View);
 			BoardSettings.AccessCheck();
 
 			BBSTopicSet bs= BBSTopics.GetDigestBBSTopics(BoardContext.Current.BoardID,pager.PageIndex, pager.PageSize);

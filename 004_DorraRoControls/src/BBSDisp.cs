@@ -118,7 +118,7 @@ namespace DorraRo.Controls
 				Layer.Text = GetLayer(l++);
 				DivLayerMenu DLMenu=(DivLayerMenu) e.Item.FindControl("DLMenu");
 				Literal Content=(Literal) e.Item.FindControl("Content");
-				MenuItem[] mis=MenuProvider.XmlConfig("ManagePost");
+				DorraRo.Components.MenuItem[] mis=MenuProvider.XmlConfig("ManagePost");
 				BBSArticle articleinfo=(BBSArticle) e.Item.DataItem;
 	
 				Image UserPhoto=(Image)e.Item.FindControl("UserPhoto");
@@ -146,7 +146,7 @@ namespace DorraRo.Controls
 				if (DLMenu != null)
 				{
 					DLMenu.Items.Clear();
-					foreach(MenuItem  mi in mis)
+					foreach(DorraRo.Components.MenuItem  mi in mis)
 					{
 						string qpath = "";
 						string titlec = mi.Text;
@@ -188,12 +188,12 @@ namespace DorraRo.Controls
 			int total=0;
 			l=1;
 			BBSTopic topicinfo=BBSTopics.GetBBSTopic(BoardContext.Current.ID,true);
-			BoardPermissions.AccessCheck(Permission.ViewTopicContent,topicinfo.BoardID);
+			BoardPermissions.AccessCheck(Permission.Read,topicinfo.BoardID);
 			BoardSettings.AccessCheck(topicinfo.BoardID);
 			//内部测试贴的权限访问
 			if (Boards.GetBoard(topicinfo.BoardID).IsTest) AttestationUsers.Check(topicinfo.BoardID);
 			//检查是否有本区分贴权限
-			if (topicinfo.IsDigest) BoardPermissions.AccessCheck(Permission.Post_Browse_Digest,topicinfo.BoardID);
+			if (topicinfo.IsDigest) BoardPermissions.AccessCheck(Permission.ViewDigest,topicinfo.BoardID);
 			Topic.Text=HttpUtility.HtmlEncode(topicinfo.Title) ;
 			ReplyNum.Text = topicinfo.Reply.ToString() ;
 			HitNum.Text = topicinfo.Hits.ToString() ;

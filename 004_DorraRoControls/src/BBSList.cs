@@ -42,7 +42,7 @@ namespace DorraRo.Controls
 		public override void DataBind()
 		{
 			//检查版块是否允许访问
-			BoardPermissions.AccessCheck(Permission.Get_TopicList);
+			BoardPermissions.AccessCheck(Permission.View);
 			BoardSettings.AccessCheck();
 			if(Boards.GetBoard().IsTest) AttestationUsers.Check();
 

@@ -276,7 +276,7 @@ namespace DorraRo.Controls
         {
             BBSTopic topic = BBSTopics.GetBBSTopic(ID);
             if (topic == null)
-                throw new BoardException(BoardExceptionType.PostNotExist);
+                throw new BoardException(BoardExceptionType.TopicNotFind);
             // The current topic is shown as plain text with no link.
             AddByRawURL(topic.Title, null);
             NowAction = topic.Title;
@@ -743,11 +743,11 @@ namespace DorraRo.Controls
             // topic by ID. Any other ButtonType renders an anchor with an empty href and no text.
             switch (ButtonType)
             {
-                case ManagePostType.Stick:
+                case ManagePostType.Top:
                     Href = Globals.Path + "/ManagePost.aspx?ManageType=" + (int)ButtonType + "&ID=" + BoardContext.Current.ID;
                     buttonText = "设置固顶";
                     break;
-                case ManagePostType.SharedReadDelete:
+                case ManagePostType.Shield:
                     Href = Globals.Path + "/ManagePost.aspx?ManageType=" + (int)ButtonType + "&PostID=" + PostID + "&ID=" + BoardContext.Current.ID;
                     buttonText = "单贴屏蔽";
                     break;
@@ -759,7 +759,7 @@ namespace DorraRo.Controls
                     Href = Globals.Path + "/ManagePost.aspx?ManageType=" + (int)ButtonType + "&ID=" + BoardContext.Current.ID;
                     buttonText = "锁定主题";
                     break;
-                case ManagePostType.Excellent:
+                case ManagePostType.Digest:
                     Href = Globals.Path + "/ManagePost.aspx?ManageType=" + (int)ButtonType + "&PostID=" + PostID + "&ID=" + BoardContext.Current.ID;
                     buttonText = "加为精华";
                     break;

@@ -97,7 +97,7 @@ namespace DorraRo.Controls
             {
                 if (PwdUpdate)
                 {
-                    System.Web.Mail.MailMessage em = Emails.GenericEmail(EmailType.PasswordUpadte, u);
+                    System.Web.Mail.MailMessage em = Emails.GenericEmail(EmailType.ChangedPassword, u);
                     em.From = Emails.GenericEmailFormatterForPassword(em.From, u, NewPassword.Text, "");
                     em.Subject = Emails.GenericEmailFormatterForPassword(em.Subject, u, NewPassword.Text, "");
                     em.Body = Emails.GenericEmailFormatterForPassword(em.Body, u, NewPassword.Text, "");

@@ -43,7 +43,7 @@ namespace DorraRo.Controls
             ((Literal)skin.FindControl("PostNum")).Text = u.PostNum.ToString();
             ((RankIcon)skin.FindControl("UserRankIcon")).User = u;
             ((Literal)skin.FindControl("NoReadMessage")).Text = DorraRo.Components.Users.GetUser().MessageCount.ToString();
-            ((Literal)skin.FindControl("RoleName")).Text = Roles.GetRole(u.RoleID).Description;
+            ((Literal)skin.FindControl("RoleName")).Text = DorraRo.Components.Roles.GetRole(u.RoleID).Description;
 
             NewMessageList = skin.FindControl("NewMessageList") as System.Web.UI.WebControls.Repeater;
             NewMessageList.DataSource = UserMessages.GetNewUserMessages(u.UserName);

@@ -70,7 +70,7 @@ namespace DorraRo.Controls
 			InsertBoardID = skin.FindControl("InsertBoardID") as TextBox;
 			InsertBoardID.Text = BoardID.ToString();
 
-			if (!BoardPermissions.ReturnCheckForUser(Permission.AllowAttachment, BoardID)) {
+			if (!BoardPermissions.ReturnCheckForUser(Permission.Upfile, BoardID)) {
 				skin.FindControl("Show").Visible = false;
 			}
 			
@@ -131,12 +131,12 @@ namespace DorraRo.Controls
 			{
 				User user = Users.GetUser();
 				if (user.UserID != 0 && user.UserID == bbsArticle.UserID)
-					BoardPermissions.AccessCheck(Permission.CreateTopic, bbsArticle.BoardID);
+					BoardPermissions.AccessCheck(Permission.Post, bbsArticle.BoardID);
 				else
 					if (user.IsModerator && Moderators.CheckModerator(bbsArticle.BoardID, user.UserName) || user.IsAdministrator || user.IsSuperModerator)
-						BoardPermissions.AccessCheck(Permission.EditPost, bbsArticle.BoardID);
+						BoardPermissions.AccessCheck(Permission.Edit, bbsArticle.BoardID);
 					else
-						throw new BoardException(BoardExceptionType.NoPermission);
+						throw new BoardException(BoardExceptionType.NotePermission);
 				this.Title.Text = Formatter.FormatPostDeCode(bbsArticle.Title);
 			}
 			else 
@@ -156,16 +156,16 @@ namespace DorraRo.Controls
 			string Title = this.Title.Text;
 			string Content = this.Content.Text;
 			
-			if (Formatter.IsEmpty(Content)) throw new BoardException(BoardExceptionType.ErrorInContent);
+			if (Formatter.IsEmpty(Content)) throw new BoardException(BoardExceptionType.EmptyContent);
 			
 			BBSArticle bbsArticle = new BBSArticle();
 			
 			switch (this.Action) 
 			{
 				case "NewTopic":
-					if (Formatter.IsEmpty(Title)) throw new BoardException(BoardExceptionType.ErrorInTitle);
+					if (Formatter.IsEmpty(Title)) throw new BoardException(BoardExceptionType.EmptyTitle);
 					bbsArticle.BoardID = BoardContext.Current.BoardID;
-					BoardPermissions.AccessCheck(Permission.CreateTopic, bbsArticle.BoardID);
+					BoardPermissions.AccessCheck(Permission.Post, bbsArticle.BoardID);
 					bbsArticle.IsFirstPost = true;
 					bbsArticle.IsPoll = false;
 					break;
@@ -173,9 +173,9 @@ namespace DorraRo.Controls
 				case "Quote":
 					BBSTopic bbsTopic = BBSTopics.GetBBSTopic(BoardContext.Current.ID);
 					bbsArticle.BoardID = bbsTopic.BoardID;
-					BoardPermissions.AccessCheck(Permission.CreateReply, bbsTopic.BoardID);
+					BoardPermissions.AccessCheck(Permission.Reply, bbsTopic.BoardID);
 					if (bbsTopic.UserName == Users.GetUser().UserName) {
-						BoardPermissions.AccessCheck(Permission.ReplyOwnTopic, bbsTopic.BoardID);
+						BoardPermissions.AccessCheck(Permission.ReplySelf, bbsTopic.BoardID);
 					}
 					bbsArticle.ParentID = BoardContext.Current.ID;
 					bbsArticle.IsFirstPost = false;
@@ -193,7 +193,7 @@ namespace DorraRo.Controls
 			
 					if (bbsArticle.IsFirstPost) 
 					{
-						if (Formatter.IsEmpty(Title)) throw new BoardException(BoardExceptionType.ErrorInTitle);
+						if (Formatter.IsEmpty(Title)) throw new BoardException(BoardExceptionType.EmptyTitle);
 					}
 					else 
 					{
@@ -201,7 +201,7 @@ namespace DorraRo.Controls
 					}
 					break;
 				case "Poll":
-					if (Formatter.IsEmpty(Title)) throw new BoardException(BoardExceptionType.ErrorInTitle);
+					if (Formatter.IsEmpty(Title)) throw new BoardException(BoardExceptionType.EmptyTitle);
 					
 					bbsArticle.BoardID = BoardContext.Current.BoardID;
 					BoardPermissions.AccessCheck(Permission.CreatePoll, bbsArticle.BoardID);
@@ -227,9 +227,9 @@ namespace DorraRo.Controls
 			{
 				if (bbsArticle.IsPoll) 
 				{
-					if (PollTextBox.Text.Replace(" ", "").Replace("\r\n", "") == "") throw new BoardException(BoardExceptionType.VoteOptionCanNotBlank);
+					if (PollTextBox.Text.Replace(" ", "").Replace("\r\n", "") == "") throw new BoardException(BoardExceptionType.PollEmpty);
 					voteOptionCollection = Formatter.ToVoteOptions(PollTextBox.Text);
-					if (voteOptionCollection.Count < 2 || voteOptionCollection.Count > 10 ) throw new BoardException(BoardExceptionType.VoteOptionCanOnlyBeNumberBetweenTwoAndTen);
+					if (voteOptionCollection.Count < 2 || voteOptionCollection.Count > 10 ) throw new BoardException(BoardExceptionType.PollCount);
 				}
 				
 				newArticleID = BBSArticles.CreateBBSArticle(bbsArticle);

@@ -7,4 +7,11 @@ namespace DorraRo.Controls
 	/// </summary>
 	public delegate void DivBySevenHandler(object o, DivBySevenEventArgs e);
 
+	/// <summary>
+	/// Provides data for the DivBySeven event.
+	/// </summary>
+	public class DivBySevenEventArgs : System.EventArgs
+	{
+	}
+
 }

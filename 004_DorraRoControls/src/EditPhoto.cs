@@ -129,14 +129,14 @@ namespace DorraRo.Controls
                     throw new BoardException(BoardExceptionType.UploadAttachmentError);
                 }
                 if (!ValidateAttachmentType(fileExtension))
-                    throw new BoardException(BoardExceptionType.AttachmentTypeError);
+                    throw new BoardException(BoardExceptionType.NotHeadFile);
 
                 HttpPostedFile mFile = attachment;
                 //附件文件大小
                 int mFileLength = mFile.ContentLength;
 
                 if (mFileLength/1024 > 500)
-                    throw new BoardException(BoardExceptionType.AttachmentSizeError);
+                    throw new BoardException(BoardExceptionType.FileSizeMax);
                 //----扩展名(.xxx)
                 string mFileExtension = System.IO.Path.GetExtension(mFile.FileName);
                 //----存储后的文件名

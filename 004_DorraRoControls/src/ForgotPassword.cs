@@ -69,15 +69,15 @@ namespace DorraRo.Controls
 			}
 		
 			User user = Users.GetUserForForgetPassword(this.ShowUserName.Text);
-			if (user.UserID == 0) throw new BoardException(BoardExceptionType.NoSuchUser);
+			if (user.UserID == 0) throw new BoardException(BoardExceptionType.UserNotFound);
 			
-			if (user.Answer != Formatter.Encrypt(this.Answer.Text)) throw new BoardException(BoardExceptionType.WrongAnswer);
+			if (user.Answer != Formatter.Encrypt(this.Answer.Text)) throw new BoardException(BoardExceptionType.ErrorAnswer);
 			string randPassword = Globals.GetRandomCode(6);
 			
 			bool sendSuccess = false;
 			if (Globals.SysConfig().EmailPassword && Globals.SysConfig().UseEmail) 
 			{
-				System.Web.Mail.MailMessage email = Emails.GenericEmail(EmailType.Password, user);
+				System.Web.Mail.MailMessage email = Emails.GenericEmail(EmailType.ForgottenPassword, user);
 				email.From = Emails.GenericEmailFormatterForPassword(email.From, user, randPassword, "");
 				email.Subject = Emails.GenericEmailFormatterForPassword(email.Subject, user, randPassword, "");
 				email.Body = Emails.GenericEmailFormatterForPassword(email.Body, user, randPassword, "");
@@ -116,7 +116,7 @@ namespace DorraRo.Controls
 			}
 		
 			User user = Users.GetUserForForgetPassword(UserName.Text);
-			if (user.UserID == 0) throw new BoardException(BoardExceptionType.NoSuchUser);
+			if (user.UserID == 0) throw new BoardException(BoardExceptionType.UserNotFound);
 			
 			this.InputID.Visible = false;
 			this.InputAnswer.Visible = true;

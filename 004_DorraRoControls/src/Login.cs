@@ -71,7 +71,7 @@ namespace DorraRo.Controls
 			}
 			catch (Exception)
 			{
-				throw new BoardException(BoardExceptionType.ErrorInUserNameOrPassword);
+				throw new BoardException(BoardExceptionType.InvalidCredentials);
 			}
 
 			SiteAPI.Model.User suser = userManager.GetUserByUsername(user.UserName);

@@ -75,12 +75,12 @@ namespace DorraRo.Controls
                 moderator.UserName = user.UserName;
                 if (!DorraRo.Components.Moderators.CheckModerator(moderator))
                 {
-                    throw new BoardException(BoardExceptionType.NoPermission);
+                    throw new BoardException(BoardExceptionType.NotePermission);
                 }
             }
             else
             {
-                throw new BoardException(BoardExceptionType.NoPermission);
+                throw new BoardException(BoardExceptionType.NotePermission);
             }
 
             // ManageType is accepted only in 1..7; anything else is treated as a missing page
@@ -244,7 +244,7 @@ namespace DorraRo.Controls
                     Money.SelectedValue = "0";
                     Charm.SelectedValue = "0";
                     break;
-                case ManagePostType.DeleteTopic:
+                case ManagePostType.Delete:
                     // The Degest* fields are negated from the Delete* amounts, but the dropdowns
                     // are set from the Delete* values themselves.
                     boardSetting.DegestRemark = -boardSetting.DeleteRemark;
@@ -254,7 +254,7 @@ namespace DorraRo.Controls
                     Money.SelectedValue = boardSetting.DeleteMoney.ToString();
                     Charm.SelectedValue = boardSetting.DeleteCharm.ToString();
                     break;
-                case ManagePostType.ShieldTopic:
+                case ManagePostType.Shield:
                     // The sign flips when the post is not yet shielded, so a first shield
                     // preselects the negated amount.
                     if (!IsShield)
@@ -267,7 +267,7 @@ namespace DorraRo.Controls
                     Money.SelectedValue = boardSetting.DegestMoney.ToString();
                     Charm.SelectedValue = boardSetting.DegestCharm.ToString();
                     break;
-                case ManagePostType.LockTopic:
+                case ManagePostType.Lock:
                     // The sign flips for a topic that is already locked, mirroring the digest
                     // case.
                     if (IsLocked)
@@ -318,23 +318,23 @@ namespace DorraRo.Controls
                 bt = BBSTopics.GetBBSTopic(bc.ID);
                 switch (ManageType)
                 {
-                    case ManagePostType.DeleteTopic:
-                        BoardPermissions.AccessCheck(Permission.DeleteTopics, bt.BoardID);
+                    case ManagePostType.Delete:
+                        BoardPermissions.AccessCheck(Permission.Delete, bt.BoardID);
                         break;
                     case ManagePostType.Digest:
-                        BoardPermissions.AccessCheck(Permission.DigestTopic, bt.BoardID);
+                        BoardPermissions.AccessCheck(Permission.Digest, bt.BoardID);
                         break;
-                    case ManagePostType.LockTopic:
-                        BoardPermissions.AccessCheck(Permission.LockUnlockTopic, bt.BoardID);
+                    case ManagePostType.Lock:
+                        BoardPermissions.AccessCheck(Permission.Lock, bt.BoardID);
                         break;
-                    case ManagePostType.MoveTopic:
-                        BoardPermissions.AccessCheck(Permission.MoveTopics, bt.BoardID);
+                    case ManagePostType.Move:
+                        BoardPermissions.AccessCheck(Permission.Move, bt.BoardID);
                         break;
-                    case ManagePostType.ShieldTopic:
-                        BoardPermissions.AccessCheck(Permission.ShieldTopicOperation, bt.BoardID);
+                    case ManagePostType.Shield:
+                        BoardPermissions.AccessCheck(Permission.Shield, bt.BoardID);
                         break;
                     case ManagePostType.Top:
-                        BoardPermissions.AccessCheck(Permission.TopLockShieldDigestTopics, bt.BoardID);
+                        BoardPermissions.AccessCheck(Permission.Top, bt.BoardID);
                         break;
                 }
                 skin.FindControl(ManageType.ToString()).Visible = true;
@@ -418,7 +418,7 @@ namespace DorraRo.Controls
                             BBSTopic bt = BBSTopics.GetBBSTopic(bc.ID);
                             // A global pin needs an extra permission; AccessCheck is relied on to
                             // stop the action when it is denied.
-                            BoardPermissions.AccessCheck(Permission.GlobalTopicOperation, bt.BoardID);
+                            BoardPermissions.AccessCheck(Permission.GlobalsTop, bt.BoardID);
                         }
                         M.MakeFlags = GlobalsTop.Checked;
                         if (M.MakeFlags) T = ResourceManager.GetString("ManagePost_GlobalTop");
@@ -426,7 +426,7 @@ namespace DorraRo.Controls
                         // the message reports unpinning even when global was ticked.
                         if (M.TopDate < Convert.ToDateTime("2000-1-2")) T = ResourceManager.GetString("ManagePost_NotTop");
                         break;
-                    case ManagePostType.ShieldTopic:
+                    case ManagePostType.Shield:
                         M.MakeFlags = Convert.ToBoolean(ShieldTopic.SelectedValue);
                         if (M.MakeFlags)
                             T = ResourceManager.GetString("ManagePost_ShieldOnePost");
@@ -448,18 +448,18 @@ namespace DorraRo.Controls
                         else
                             T = ResourceManager.GetString("ManagePost_UnDigestTopic");
                         break;
-                    case ManagePostType.MoveTopic:
+                    case ManagePostType.Move:
                         M.BoardID = Convert.ToInt32(MoveToBoardID.SelectedValue);
                         T = ResourceManager.GetString("ManagePost_MoveTopics");
                         break;
-                    case ManagePostType.LockTopic:
+                    case ManagePostType.Lock:
                         M.MakeFlags = Convert.ToBoolean(LockTopic.SelectedValue);
                         if (M.MakeFlags)
                             T = ResourceManager.GetString("ManagePost_LockTopic");
                         else
                             T = ResourceManager.GetString("ManagePost_UnLockTopic");
                         break;
-                    case ManagePostType.DeleteTopic:
+                    case ManagePostType.Delete:
                         // For a delete, the title and board are read before the update removes the
                         // topic.
                         Topic = BBSTopics.GetBBSTopic(bc.ID).Title;

@@ -102,7 +102,7 @@ namespace DorraRo.Controls
             SendTime.Text = U.SendTime.ToString();
             Title.Text = U.Title;
             Content.Text = Formatter.SignUBB(U.Content);
-            UserRole.Text = Roles.GetRole(U.User.RoleID).RoleName;
+            UserRole.Text = DorraRo.Components.Roles.GetRole(U.User.RoleID).RoleName;
             UserRankIcon.User = U.User;
             Users.ClearUserCache(user);
 

@@ -50,7 +50,7 @@ namespace DorraRo.Controls
 			bvu.UserName=Users.GetUser().UserName;
 			bvu.ParentID=BoardContext.Current.ID;
 			if(BBSVoteUsers.CheckVoted(bvu))
-				throw	new	BoardException(BoardExceptionType.Voted);
+				throw	new	BoardException(BoardExceptionType.HasVoted);
 
 			int sn=1;//序号排列 从 1 开始
 			foreach(RepeaterItem ri in ShowVote.Items)
@@ -99,7 +99,7 @@ namespace DorraRo.Controls
 		
 		public override void DataBind()
 		{
-			ShowVote.DataSource=BBSVotes.GetBBSVotes(BoardContext.Current.ID,ref CountNum );
+			ShowVote.DataSource=BBSVotes.GetBBSVotes(BoardContext.Current.ID,out CountNum );
 			if(CountNum==0)
 				CountNum=1;
 				

@@ -168,9 +168,9 @@ namespace DorraRo.Controls
 			System.Collections.ArrayList al=new System.Collections.ArrayList();
 			int TotalRecords=0;
 			if(!IsDeleted)
-				al=DorraRo.Components.UserMessages.GetUserMessageForInBox(user.UserName,pager.PageIndex,pager.PageSize, ref TotalRecords );
+				al=DorraRo.Components.UserMessages.GetUserMessageForInBox(user.UserName,pager.PageIndex,pager.PageSize, out TotalRecords );
 			else
-				al=DorraRo.Components.UserMessages.GetUserMessageForDeleteBox(user.UserName,pager.PageIndex,pager.PageSize, ref TotalRecords );
+				al=DorraRo.Components.UserMessages.GetUserMessageForDeleteBox(user.UserName,pager.PageIndex,pager.PageSize, out TotalRecords );
 				
 			MessageList.DataSource=al;
 			MessageList.DataBind() ;

@@ -45,18 +45,18 @@ namespace DorraRo.Controls
 			if(board.IsLock)
 			{
 				if(!(Users.GetUser().IsAdministrator || Users.GetUser().IsSuperModerator ||(Users.GetUser().IsModerator && Moderators.CheckModerator(T.BoardID, Users.GetUser().UserName))))
-				throw	new	BoardException(BoardExceptionType.IsLock);		
+				throw	new	BoardException(BoardExceptionType.Lock);		
 			}else
 			{
 				SysConfigs.CheckReadOnly();
 			}
 						
 			if(Formatter.IsEmpty(this.Content.Text))
-				throw	new	BoardException(BoardExceptionType.EmptyField);	
+				throw	new	BoardException(BoardExceptionType.EmptyContent);	
 			
 			//支持主题锁定用户不受限制
 			if( T.UserName==Users.GetUser().UserName)
-				BoardPermissions.AccessCheck(Permission.LockTopic,T.BoardID);
+				BoardPermissions.AccessCheck(Permission.Lock,T.BoardID);
 										
 			BBSArticle hud=new BBSArticle();
 			hud.BoardID=T.BoardID ;			

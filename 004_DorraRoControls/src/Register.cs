@@ -52,7 +52,7 @@ namespace DorraRo.Controls
 		protected override void InitializeSkin(Control skin)
 		{
 			// Throwing here stops the whole control before any skin control is looked up or wired.
-			if(!Globals.SysConfig().CanReg) throw new BoardException(BoardExceptionType.CanReg);
+			if(!Globals.SysConfig().CanReg) throw new BoardException(BoardExceptionType.UnRegister);
 			
 			this.UserName = skin.FindControl("UserName")	as TextBox;
 			this.Password = skin.FindControl("Password")	as TextBox;
@@ -131,7 +131,7 @@ namespace DorraRo.Controls
 				// The stored captcha is cleared on failure, so the same code cannot be tried
 				// twice.
 				BoardContext.Current.Context.Session.Remove("CaptchaImageText");
-				throw new BoardException(BoardExceptionType.WrongChkCode);
+				throw new BoardException(BoardExceptionType.CompareChkCode);
 			}
 
 			if(Formatter.HasUnRegWords(UserName.Text))
@@ -141,7 +141,7 @@ namespace DorraRo.Controls
 			int userlen=Formatter.Length(UserName.Text);
 			if(userlen<Globals.SysConfig().UserNameMinLength || 
 				userlen>Globals.SysConfig().UserNameMaxLength)
-				throw new BoardException(BoardExceptionType.Username_PassLength);
+				throw new BoardException(BoardExceptionType.ErrUserNameLength);
 
 			User user = new User();
 			user.UserName = UserName.Text;
@@ -187,11 +187,11 @@ namespace DorraRo.Controls
 				case CreateUserStatus.Created:
 					break;
 
-				case CreateUserStatus.DuplicateUserName:
-					throw new BoardException(BoardExceptionType.DuplicateUserName);
+				case CreateUserStatus.DuplicateUsername:
+					throw new BoardException(BoardExceptionType.DuplicateUsername);
 
-				case CreateUserStatus.DuplicateEmail:
-					throw new BoardException(BoardExceptionType.DuplicateEmail);
+				case CreateUserStatus.DuplicateEmailAddress:
+					throw new BoardException(BoardExceptionType.DuplicateEmailAddress);
 
 				// Any status other than these three is reported as a generic error.
 				default:
@@ -205,7 +205,7 @@ namespace DorraRo.Controls
 			if ((Globals.SysConfig().SendRegMsg || Globals.SysConfig().EmailPassword) && Globals.SysConfig().UseEmail)
 			{
 				//使用:SMTPMail
-				System.Web.Mail.MailMessage msg = Emails.GenericEmail(EmailType.Register, user) ;
+				System.Web.Mail.MailMessage msg = Emails.GenericEmail(EmailType.NewUserAccountCreated, user) ;
 				msg.From = Emails.GenericEmailFormatterForPassword(msg.From,user,oldpass,oldanswer);
 				msg.Subject = Emails.GenericEmailFormatterForPassword(msg.Subject,user,oldpass,oldanswer);
 				msg.Body = Emails.GenericEmailFormatterForPassword(msg.Body,user,oldpass,oldanswer);
@@ -217,7 +217,7 @@ namespace DorraRo.Controls
 				// The user is re-read by name to get the role assigned on creation. The role name
 				// goes into the ticket's UserData.
 				int roleid=Users.GetUser(UserName.Text).RoleID;
-				string rolename = Roles.GetRole(roleid).RoleName;
+				string rolename = DorraRo.Components.Roles.GetRole(roleid).RoleName;
 
 				// SetAuthCookie is followed by a cookie with the same name carrying a 30-minute,
 				// non-persistent ticket that holds the role name.

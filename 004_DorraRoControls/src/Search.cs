@@ -87,7 +87,7 @@ namespace DorraRo.Controls
 			int boardid=0;
 
 			if(this.ViewState["Keyword"] == null)
-				throw new BoardException(BoardExceptionType.NoKeyWord);
+				throw new BoardException(BoardExceptionType.InputKeyword);
 
 			string keyword = this.ViewState["Keyword"].ToString() ;
 			if(this.ViewState["SearchTP"] == null)
@@ -103,13 +103,13 @@ namespace DorraRo.Controls
 				case 1://user
                     // The 500 is passed to every search type alike. Page index and size come from
                     // the pager.
-                    s = Searchs.GetSearchForUserName(keyword, boardid, 500, pager.PageIndex, pager.PageSize, ref totalrec);
+                    s = Searchs.GetSearchForUserName(keyword, boardid, 500, pager.PageIndex, pager.PageSize, out totalrec);
 					break;
 				case 2://title
-                    s = Searchs.GetSearchForTitle(keyword, boardid, 500, pager.PageIndex, pager.PageSize, ref totalrec);
+                    s = Searchs.GetSearchForTitle(keyword, boardid, 500, pager.PageIndex, pager.PageSize, out totalrec);
 					break;
 				case 3://content
-                    s = Searchs.GetSearchForContent(keyword, boardid, 500, pager.PageIndex, pager.PageSize, ref totalrec);
+                    s = Searchs.GetSearchForContent(keyword, boardid, 500, pager.PageIndex, pager.PageSize, out totalrec);
 					break;
 			}
 			this.FindCount.Text = totalrec.ToString();

@@ -43,14 +43,14 @@ namespace DorraRo.Controls
 			// Any type other than the three listed keeps the default "stop" title.
 			string etitle = ResourceManager.GetString("StopRun_Stop");
 			switch(exceptionType){
-				case BoardExceptionType.OnlyReadForum:
+				case BoardExceptionType.ReadOnlyForTime:
 					etitle = ResourceManager.GetString("StopRun_OnlyRead");
 					break;
-				case BoardExceptionType.DenyIPForum:
+				case BoardExceptionType.IPLocked:
 					lockip = true;
 					etitle = ResourceManager.GetString("StopRun_LockIP");
 					break;
-				case BoardExceptionType.DisHaveAccess:
+				case BoardExceptionType.StopOpenForTime:
 					showReadme = true;
 					break;
 				case BoardExceptionType.OtherError:

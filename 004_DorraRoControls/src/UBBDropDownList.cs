@@ -12,6 +12,60 @@ namespace DorraRo.Controls
 	/// The collection is its own enumerator. GetEnumerator resets and returns the same cursor, so
 	/// nested or simultaneous loops over one instance share it.
 	/// </summary>
+	/// <summary>
+	/// UBB工具条上的下拉菜单：标题、名称、插入的UBB标签和菜单项
+	/// </summary>
+	public class UBBDropDownList
+	{
+		private string title = "";
+		private string name = "";
+		private string action = "";
+		private UBBDropDownListItems items = new UBBDropDownListItems();
+		public UBBDropDownList()
+		{
+		}
+		public string Title
+		{
+			get
+			{
+				return title;
+			}
+			set
+			{
+				title = value;
+			}
+		}
+		public string Name
+		{
+			get
+			{
+				return name;
+			}
+			set
+			{
+				name = value;
+			}
+		}
+		public string Action
+		{
+			get
+			{
+				return action;
+			}
+			set
+			{
+				action = value;
+			}
+		}
+		public UBBDropDownListItems Items
+		{
+			get
+			{
+				return items;
+			}
+		}
+	}
+
 	public class UBBDropDownListItems:IEnumerator,IEnumerable
 	{
 		private ArrayList itemArray = new ArrayList();

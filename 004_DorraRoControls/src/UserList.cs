@@ -49,7 +49,7 @@ namespace DorraRo.Controls
 			string keyword="";
 			if(ViewState["Keyword"]!=null)
 				keyword=ViewState["Keyword"].ToString();
-			RepUserList.DataSource=Users.GetUsers( keyword,pager.PageIndex,pager.PageSize, ref TotalRecords );
+			RepUserList.DataSource=Users.GetUsers( keyword,pager.PageIndex,pager.PageSize, out TotalRecords );
 			RepUserList.DataBind() ;
 			pager.TotalRecords=TotalRecords;		
 			CurrenPage.TotalRecords=pager.TotalRecords;

@@ -49,7 +49,7 @@ namespace DorraRo.Controls
 		{
 			int totalrec=0;
             // totalrec is filled by reference and then feeds the pager's page count.
-            this.WhosOnlineList.DataSource = Onlines.GetOnlines(pager.PageIndex, pager.PageSize,ref totalrec);
+            this.WhosOnlineList.DataSource = Onlines.GetOnlines(pager.PageIndex, pager.PageSize,out totalrec);
             this.WhosOnlineList.DataBind();
 
 			pager.TotalRecords=totalrec;
