@@ -119,7 +119,6 @@ namespace DorraRo.Components
         /// </summary>
         SystemClose = 103,
 
-        Lock = 104,//主题已锁定
         ErrorInToken = 105,//缺少或错误的参数
         ResourceNotFound = 106,
         OperateObjectNotExist = 107,

@@ -53,7 +53,7 @@ namespace DorraRo.Controls
 				}
 				else 
 				{
-					throw new BoardException(BoardExceptionType.Lock);
+					throw new BoardException(BoardExceptionType.IsLockBoard);
 				}
 			}
 			else 

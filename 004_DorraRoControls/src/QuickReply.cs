@@ -45,7 +45,7 @@ namespace DorraRo.Controls
 			if(board.IsLock)
 			{
 				if(!(Users.GetUser().IsAdministrator || Users.GetUser().IsSuperModerator ||(Users.GetUser().IsModerator && Moderators.CheckModerator(T.BoardID, Users.GetUser().UserName))))
-				throw	new	BoardException(BoardExceptionType.Lock);		
+				throw	new	BoardException(BoardExceptionType.IsLockBoard);		
 			}else
 			{
 				SysConfigs.CheckReadOnly();
@@ -56,7 +56,7 @@ namespace DorraRo.Controls
 			
 			//支持主题锁定用户不受限制
 			if( T.UserName==Users.GetUser().UserName)
-				BoardPermissions.AccessCheck(Permission.Lock,T.BoardID);
+				BoardPermissions.AccessCheck(Permission.ReplySelf,T.BoardID);
 										
 			BBSArticle hud=new BBSArticle();
 			hud.BoardID=T.BoardID ;			

@@ -26,16 +26,21 @@ namespace Enterprise.Tests.Forum
             return data.GetUser(name, 0, "", GetUserType.ByUserName);
         }
 
+        public static int Post(DataProvider data, User user, string title, int parentID, int boardID, bool isPoll = false)
+        {
+            BBSArticle article = new BBSArticle { BoardID = boardID, ParentID = parentID, IsFirstPost = parentID == 0, IsPoll = isPoll, Title = title,
+                Content = title + " content", Length = 10, UserID = user.UserID, UserName = user.UserName, IP = "127.0.0.1", PostIcon = "1.gif" };
+            return data.CreateUpdateBBSArticle(article, DataAction.Create);
+        }
+
         private int Post(User user, string title, int parentID)
         {
-            return Post(user, title, parentID, BoardID);
+            return Post(_data, user, title, parentID, BoardID);
         }
 
         private int Post(User user, string title, int parentID, int boardID)
         {
-            BBSArticle article = new BBSArticle { BoardID = boardID, ParentID = parentID, IsFirstPost = parentID == 0, Title = title, Content = title + " content",
-                Length = 10, UserID = user.UserID, UserName = user.UserName, IP = "127.0.0.1", PostIcon = "1.gif" };
-            return _data.CreateUpdateBBSArticle(article, DataAction.Create);
+            return Post(_data, user, title, parentID, boardID);
         }
 
         [Fact]

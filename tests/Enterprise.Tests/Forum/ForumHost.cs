@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Web;
+using System.Web.Hosting;
+using System.Web.Security;
+
+namespace Enterprise.Tests.Forum
+{
+    /// <summary>What a forum request answered.</summary>
+    [Serializable]
+    public class ForumResponse
+    {
+        public int Status;
+        public string Location;
+        public string Body;
+        public Dictionary<string, string> Cookies = new Dictionary<string, string>();
+    }
+
+    /// <summary>
+    /// An ASP.NET application over the output folder (a copy of web/ without Global.asax, so the
+    /// requests start behind the licence check of GlobalApplication): the forum's pages run through
+    /// the modules that web.config names, BoardHttpModule among them.
+    /// </summary>
+    public class ForumHost : MarshalByRefObject
+    {
+        private static ForumHost _instance;
+
+        public static ForumHost Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = (ForumHost)ApplicationHost.CreateApplicationHost(typeof(ForumHost), "/", AppDomain.CurrentDomain.BaseDirectory);
+                }
+                return _instance;
+            }
+        }
+
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        public ForumResponse Process(string method, string page, string query, string cookies, string form)
+        {
+            ForumWorkerRequest request = new ForumWorkerRequest(method, page.TrimStart('/'), query, cookies, form);
+            HttpRuntime.ProcessRequest(request);
+            request.Done.WaitOne(TimeSpan.FromSeconds(60));
+            return request.Response;
+        }
+
+        /// <summary>The forms authentication cookie value that signs the user in.</summary>
+        public string AuthenticationCookie(string userName)
+        {
+            return FormsAuthentication.Encrypt(new FormsAuthenticationTicket(userName, false, 30));
+        }
+
+        private class ForumWorkerRequest : SimpleWorkerRequest
+        {
+            private readonly string _method;
+            private readonly string _cookies;
+            private readonly byte[] _form;
+            private readonly MemoryStream _body = new MemoryStream();
+
+            public ForumWorkerRequest(string method, string page, string query, string cookies, string form)
+                : base(page, query, TextWriter.Null)
+            {
+                _method = method;
+                _cookies = cookies;
+                _form = form == null ? null : Encoding.UTF8.GetBytes(form);
+                Response = new ForumResponse { Status = 200 };
+                Done = new ManualResetEvent(false);
+            }
+
+            public ForumResponse Response { get; private set; }
+
+            public ManualResetEvent Done { get; private set; }
+
+            public override string GetHttpVerbName() { return _method; }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (index == HeaderCookie) return _cookies;
+                if (_form != null && index == HeaderContentType) return "application/x-www-form-urlencoded";
+                if (_form != null && index == HeaderContentLength) return _form.Length.ToString();
+                return base.GetKnownRequestHeader(index);
+            }
+
+            public override byte[] GetPreloadedEntityBody() { return _form; }
+
+            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+
+            public override void SendStatus(int statusCode, string statusDescription)
+            {
+                Response.Status = statusCode;
+            }
+
+            public override void SendKnownResponseHeader(int index, string value)
+            {
+                SendUnknownResponseHeader(GetKnownResponseHeaderName(index), value);
+            }
+
+            public override void SendUnknownResponseHeader(string name, string value)
+            {
+                if (name.Equals("Location", StringComparison.OrdinalIgnoreCase))
+                {
+                    Response.Location = value;
+                }
+                else if (name.Equals("Set-Cookie", StringComparison.OrdinalIgnoreCase))
+                {
+                    string pair = value.Split(';')[0];
+                    int equals = pair.IndexOf('=');
+                    Response.Cookies[pair.Substring(0, equals)] = pair.Substring(equals + 1);
+                }
+            }
+
+            public override void SendResponseFromMemory(byte[] data, int length)
+            {
+                _body.Write(data, 0, length);
+            }
+
+            public override void EndOfRequest()
+            {
+                Response.Body = Encoding.UTF8.GetString(_body.ToArray());
+                Done.Set();
+            }
+        }
+    }
+}
