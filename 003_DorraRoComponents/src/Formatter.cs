@@ -206,7 +206,8 @@ namespace DorraRo.Components
 				if (i > R.Length-1)
 					str = str.Replace("*", L[i]);
 				else
-					str = str.Replace(R[i], L[i]);
+					if (R[i] != "")
+						str = str.Replace(R[i], L[i]);
 			}
 				
 			return str;

@@ -372,10 +372,18 @@ namespace DorraRo.Components
 			{
 				get 
 				{
-					return false;
+					try
+					{
+						return bool.Parse(GetExtendedAttribute("CanReg"));
+					}
+					catch
+					{
+						return true;
+					}
 				}
 				set
 				{
+					SetExtendedAttribute("CanReg", value.ToString());
 				}
 			}
 

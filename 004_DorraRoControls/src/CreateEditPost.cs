@@ -305,7 +305,7 @@ namespace DorraRo.Controls
 		
 		private void UpdateAtt(int BoardID, int TopicID)
 		{
-			UploadID = BoardContext.Current.Context.Request.Form["InsertUploadID"];
+			UploadID = InsertUploadID.Text;
 			if (BoardContext.Current.Context.Session[UploadID] != null)
 			{
 				ArrayList arratList = (ArrayList)BoardContext.Current.Context.Session[UploadID];

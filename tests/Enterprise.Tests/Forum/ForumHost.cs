@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.Security;
+using System.Web.SessionState;
 
 namespace Enterprise.Tests.Forum
 {
@@ -40,17 +42,45 @@ namespace Enterprise.Tests.Forum
             }
         }
 
+        public ForumHost()
+        {
+            // What GlobalApplication does once it has passed the licence check.
+            SiteAPI.IocContainer.Build();
+        }
+
         public override object InitializeLifetimeService()
         {
             return null;
         }
 
-        public ForumResponse Process(string method, string page, string query, string cookies, string form)
+        public ForumResponse Process(string method, string page, string query, string cookies, string contentType, byte[] body)
         {
-            ForumWorkerRequest request = new ForumWorkerRequest(method, page.TrimStart('/'), query, cookies, form);
+            ForumWorkerRequest request = new ForumWorkerRequest(method, page.TrimStart('/'), query, cookies, contentType, body);
             HttpRuntime.ProcessRequest(request);
             request.Done.WaitOne(TimeSpan.FromSeconds(60));
             return request.Response;
+        }
+
+        /// <summary>
+        /// A value in the session of the given id: Mono keeps in-process sessions in the runtime's
+        /// internal cache under "@@@InProc@" and the id.
+        /// </summary>
+        public string SessionValue(string sessionId, string key)
+        {
+            object cache = typeof(HttpRuntime).GetProperty("InternalCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null, null);
+            object item = ((System.Web.Caching.Cache)cache)["@@@InProc@" + sessionId];
+            if (item == null)
+            {
+                return null;
+            }
+            SessionStateItemCollection items = (SessionStateItemCollection)item.GetType().GetField("items").GetValue(item);
+            return items[key] as string;
+        }
+
+        /// <summary>Drops the forum settings the application keeps, so the next request reads them anew.</summary>
+        public void ForgetSettings()
+        {
+            DorraRo.Components.SysConfigs.RemoveCache();
         }
 
         /// <summary>The forms authentication cookie value that signs the user in.</summary>
@@ -63,15 +93,17 @@ namespace Enterprise.Tests.Forum
         {
             private readonly string _method;
             private readonly string _cookies;
+            private readonly string _contentType;
             private readonly byte[] _form;
             private readonly MemoryStream _body = new MemoryStream();
 
-            public ForumWorkerRequest(string method, string page, string query, string cookies, string form)
+            public ForumWorkerRequest(string method, string page, string query, string cookies, string contentType, byte[] body)
                 : base(page, query, TextWriter.Null)
             {
                 _method = method;
                 _cookies = cookies;
-                _form = form == null ? null : Encoding.UTF8.GetBytes(form);
+                _contentType = contentType;
+                _form = body;
                 Response = new ForumResponse { Status = 200 };
                 Done = new ManualResetEvent(false);
             }
@@ -85,7 +117,7 @@ namespace Enterprise.Tests.Forum
             public override string GetKnownRequestHeader(int index)
             {
                 if (index == HeaderCookie) return _cookies;
-                if (_form != null && index == HeaderContentType) return "application/x-www-form-urlencoded";
+                if (_form != null && index == HeaderContentType) return _contentType;
                 if (_form != null && index == HeaderContentLength) return _form.Length.ToString();
                 return base.GetKnownRequestHeader(index);
             }

@@ -1,0 +1,176 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using DorraRo.Components;
+using SiteAPI.Security;
+using Xunit;
+
+namespace Enterprise.Tests.Forum
+{
+    /// <summary>Accounts, posting and moderation through the forum's pages (ForumHost).</summary>
+    [Collection("Site")]
+    public class ForumPostingTests
+    {
+        private readonly SiteFixture _site;
+        private readonly DataProvider _data;
+
+        public ForumPostingTests(SiteFixture site)
+        {
+            _site = site;
+            SiteFixture.BeginRequest(null);
+            _data = DataProvider.Instance();
+        }
+
+        /// <summary>Fills the register form and posts it with the captcha the visitor was shown (or a wrong one).</summary>
+        private static ForumResponse Register(ForumBrowser browser, string name, bool rightCaptcha = true)
+        {
+            browser.Get("/Register.aspx");
+            string[] fields = { browser.NameOf("_UserName"), name, browser.NameOf("_Password"), "secret", browser.NameOf("_PasswordChk"), "secret",
+                browser.NameOf("_Question"), "pet", browser.NameOf("_Answer"), "cat", browser.NameOf("_Email"), name + "@example.com",
+                Regex.Match(browser.Last.Body, "name=\"([^\"]*Sex)\"").Groups[1].Value, "男", browser.NameOf("_ChkCode"), null, browser.NameOf("_Register"), "注册" };
+            browser.Get("/CaptchaImage.aspx");
+            fields[15] = rightCaptcha ? browser.Captcha : "wrong";
+            return browser.PostBack("/Register.aspx", fields);
+        }
+
+        private static ForumResponse Login(ForumBrowser browser, string name, string password)
+        {
+            browser.Get("/login.aspx");
+            return browser.PostBack("/login.aspx", browser.NameOf("_UserName"), name, browser.NameOf("_Password"), password, browser.NameOf("_LoginButton"), "登录");
+        }
+
+        /// <summary>A member in both stores, signed in to the forum.</summary>
+        private ForumBrowser Member(string name)
+        {
+            ForumBrowser browser = new ForumBrowser();
+            Register(browser, name);
+            browser.SignIn(name);
+            return browser;
+        }
+
+        private static ForumResponse Submit(ForumBrowser browser, string pathAndQuery, string title, string content, params string[] more)
+        {
+            browser.Get(pathAndQuery);
+            string[] fields = new[] { browser.NameOf("_Title"), title, "Content", content, browser.NameOf("_PostButton"), "发表" }.Concat(more).ToArray();
+            return browser.PostBack(pathAndQuery, fields);
+        }
+
+        private static int TopicOf(ForumResponse posted)
+        {
+            return int.Parse(Regex.Match(posted.Location ?? "", "BBSDisp\\.aspx\\?ID=(\\d+)").Groups[1].Value);
+        }
+
+        [Fact]
+        public void RegisteringChecksTheCaptchaAndRefusesATakenName()
+        {
+            ForumResponse registered = Register(new ForumBrowser(), "newbie1");
+            Assert.Contains("注册成功", registered.Body);
+            Assert.Equal("newbie1", _data.GetUser("newbie1", 0, "", GetUserType.ByUserName).UserName);
+
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.DuplicateUsername, Register(new ForumBrowser(), "newbie1").Location);
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.CompareChkCode, Register(new ForumBrowser(), "newbie2", false).Location);
+            Assert.Equal(0, _data.GetUser("newbie2", 0, "", GetUserType.ByUserName).UserID);
+        }
+
+        [Fact]
+        public void LoginChecksThePasswordAndLogoutSignsOut()
+        {
+            ForumBrowser browser = new ForumBrowser();
+            Register(browser, "loginer");
+            _site.Container.Resolve<IUserManager>().CreateUser(new SiteAPI.Model.User { UserName = "loginer", Email = "loginer@example.com",
+                Profile = new SiteAPI.Model.UserProfile { Password = "secret" } }, null);
+
+            ForumBrowser visitor = new ForumBrowser();
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.InvalidCredentials, Login(visitor, "loginer", "wrong").Location);
+            Assert.Equal("/Index.aspx", Login(visitor, "loginer", "secret").Location);
+            Assert.Contains("欢迎 loginer", visitor.Get("/Index.aspx").Body);
+
+            visitor.Get("/logout.aspx");
+            Assert.Contains("欢迎 游客", visitor.Get("/Index.aspx").Body);
+        }
+
+        [Fact]
+        public void ATopicIsPostedRepliedQuotedEditedAndAPollIsMade()
+        {
+            ForumBrowser browser = Member("writer1");
+
+            int topic = TopicOf(Submit(browser, "/Post.aspx?Action=NewTopic&BoardID=2", "Posted-Topic", "first-post"));
+            Assert.Equal("Posted-Topic", _data.GetBBSTopic(topic, false).Title);
+
+            Submit(browser, "/Post.aspx?Action=Reply&ID=" + topic, "", "a-reply");
+            int total;
+            BBSArticle reply = _data.GetBBSArticles(topic, 1, 10, out total).Cast<BBSArticle>().Single(a => a.Content == "a-reply");
+            Assert.Equal("Re:Posted-Topic", reply.Title);
+
+            browser.Get("/Post.aspx?Action=Quote&ID=" + topic + "&PostID=" + reply.ID);
+            Assert.Contains("[quote]a-reply[/quote]", browser.Last.Body);
+
+            Submit(browser, "/Post.aspx?Action=Edit&ID=" + topic + "&PostID=" + reply.ID, "Re:Posted-Topic", "edited-reply");
+            Assert.Equal("edited-reply", _data.GetBBSArticle(reply.ID).Content);
+
+            browser.Get("/Post.aspx?Action=Poll&BoardID=2");
+            int poll = TopicOf(Submit(browser, "/Post.aspx?Action=Poll&BoardID=2", "Which-One", "choose", browser.NameOf("_PollTextBox"), "Red\r\nBlue"));
+            int count;
+            Assert.True(_data.GetBBSTopic(poll, false).IsPoll);
+            Assert.Equal(new[] { "Red", "Blue" }, _data.GetBBSVotes(poll, out count).Cast<BBSVote>().Select(v => v.Title).ToArray());
+        }
+
+        [Fact]
+        public void AnAttachmentUploadedWhileWritingBelongsToThePost()
+        {
+            SysConfig settings = _data.GetSysConfigData();
+            settings.UpFileType = "zip|txt";
+            settings.WartermarkType = "0";
+            settings.WatermarkTextColor = "#000000";
+            settings.WatermarkTextShadowColor = "#FFFFFF";
+            _data.UpdateSysConfig(settings, false);
+            ForumHost.Instance.ForgetSettings();
+            ForumBrowser browser = Member("uploader1");
+            browser.Get("/Post.aspx?Action=NewTopic&BoardID=2");
+            string uploadID = browser.ValueOf("_InsertUploadID");
+            ForumBrowser writer = browser;
+
+            writer.Get("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID);
+            writer.PostBackFile("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID, "UploadFile", "notes.txt", Encoding.UTF8.GetBytes("attached notes"),
+                writer.NameOf("_UpfileButton"), "上传");
+            Assert.Contains("[UPLOAD=txt]", writer.Last.Body);
+
+            writer.Get("/Post.aspx?Action=NewTopic&BoardID=2");
+            int topic = TopicOf(writer.PostBack("/Post.aspx?Action=NewTopic&BoardID=2", writer.NameOf("_Title"), "With-File", "Content", "see-the-file",
+                writer.NameOf("_InsertUploadID"), uploadID, writer.NameOf("_PostButton"), "发表"));
+
+            int total;
+            Attachment attachment = _data.GetAttachments(0, 1, 100, out total, GetAttachmentAction.All).Cast<Attachment>().Single(a => a.UserName == "uploader1");
+            Assert.Equal(topic, attachment.TopicID);
+        }
+
+        [Fact]
+        public void AModeratorLocksAndMovesATopicAndAMemberIsRefused()
+        {
+            ForumBrowser author = Member("author11");
+            int topic = TopicOf(Submit(author, "/Post.aspx?Action=NewTopic&BoardID=2", "To-Be-Managed", "manage-me"));
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.NotePermission, author.Get("/ManagePost.aspx?ManageType=3&ID=" + topic).Location);
+
+            ForumBrowser moderator = Member("moderat1");
+            User user = _data.GetUser("moderat1", 0, "", GetUserType.ByUserName);
+            _data.AdminManageUser(user.UserID, 3, 5);
+            _data.CreateDeleteModerator(new Moderator { BoardID = 2, UserName = "moderat1" }, DataAction.Create);
+
+            moderator.Get("/ManagePost.aspx?ManageType=3&ID=" + topic);
+            moderator.PostBack("/ManagePost.aspx?ManageType=3&ID=" + topic, moderator.NameOf("_LockTopic_0").Replace("$0", ""), "True",
+                moderator.NameOf("_Content"), "locked", moderator.NameOf("_SubmitButton"), "提交");
+            Assert.True(_data.GetBBSTopic(topic, false).IsLocked);
+
+            int other = _data.CreateUpdateDeleteBoard(new Board { ParentID = 1, BoardName = "Moved Here", Introduce = "", BoardImg = "" }, DataAction.Create);
+            foreach (int role in new[] { 1, 2, 3, 4, 5 })
+            {
+                _data.CreateUpdateDeleteBoardPermission(new BoardPermission { BoardID = other, RoleID = role, Permissions = 524287 }, DataAction.Create);
+            }
+            moderator.Get("/ManagePost.aspx?ManageType=5&ID=" + topic);
+            moderator.PostBack("/ManagePost.aspx?ManageType=5&ID=" + topic, moderator.NameOf("_MoveToBoardID"), other.ToString(),
+                moderator.NameOf("_Content"), "moved", moderator.NameOf("_SubmitButton"), "提交");
+            Assert.Equal(other, _data.GetBBSTopic(topic, false).BoardID);
+        }
+    }
+}
