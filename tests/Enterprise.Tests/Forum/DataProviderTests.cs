@@ -154,7 +154,7 @@ namespace Enterprise.Tests.Forum
             _data.CreateUpdateDeleteOnline(new Online { SessionID = "s1", UserName = "here", NowAction = "Index", Browser = "test", RoleID = 4, BoardID = 0 }, 20, DataAction.Create);
 
             int total;
-            ArrayList onlines = _data.GetOnlines(1, 10, out total);
+            ArrayList onlines = _data.GetOnlines(1, 1000, out total);
             Assert.Contains(onlines.Cast<Online>(), o => o.UserName == "here" && o.SessionID == "s1");
             Assert.Equal(total, onlines.Count);
         }

@@ -65,7 +65,9 @@ namespace Enterprise.Tests.Forum
         /// <summary>The name attribute of the first element whose id ends with the given one.</summary>
         public string NameOf(string idEnd)
         {
-            return AttributeOf(idEnd, "name");
+            string name = AttributeOf(idEnd, "name");
+            return name.Length > 0 ? name
+                : Regex.Match(Last.Body, "name=\"([^\"]*\\$" + Regex.Escape(idEnd.TrimStart('_')) + ")\"").Groups[1].Value;
         }
 
         /// <summary>The value attribute of the first element whose id ends with the given one.</summary>

@@ -92,6 +92,7 @@ namespace Enterprise.Tests.Forum
         private class ForumWorkerRequest : SimpleWorkerRequest
         {
             private readonly string _method;
+            private readonly string _page;
             private readonly string _cookies;
             private readonly string _contentType;
             private readonly byte[] _form;
@@ -101,6 +102,7 @@ namespace Enterprise.Tests.Forum
                 : base(page, query, TextWriter.Null)
             {
                 _method = method;
+                _page = page;
                 _cookies = cookies;
                 _contentType = contentType;
                 _form = body;
@@ -113,6 +115,16 @@ namespace Enterprise.Tests.Forum
             public ManualResetEvent Done { get; private set; }
 
             public override string GetHttpVerbName() { return _method; }
+
+            // The page path is the whole path: SimpleWorkerRequest would take a page in a folder
+            // (User/ControlPanel.aspx) for the folder and path info.
+            public override string GetUriPath() { return "/" + _page; }
+
+            public override string GetFilePath() { return GetUriPath(); }
+
+            public override string GetPathInfo() { return ""; }
+
+            public override string GetFilePathTranslated() { return Path.Combine(GetAppPathTranslated(), _page); }
 
             public override string GetKnownRequestHeader(int index)
             {

@@ -41,7 +41,7 @@ namespace Enterprise.Tests.Forum
         }
 
         /// <summary>A member in both stores, signed in to the forum.</summary>
-        private ForumBrowser Member(string name)
+        public static ForumBrowser Member(string name)
         {
             ForumBrowser browser = new ForumBrowser();
             Register(browser, name);

@@ -1,0 +1,127 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using DorraRo.Components;
+using Xunit;
+
+namespace Enterprise.Tests.Forum
+{
+    /// <summary>The user area, messages, search and who is online, through the forum's pages (ForumHost).</summary>
+    [Collection("Site")]
+    public class ForumUserAreaTests
+    {
+        private readonly DataProvider _data;
+
+        public ForumUserAreaTests(SiteFixture site)
+        {
+            SiteFixture.BeginRequest(null);
+            _data = DataProvider.Instance();
+        }
+
+        private static ForumResponse Save(ForumBrowser browser, string page, string button, params string[] fields)
+        {
+            browser.Get(page);
+            string[] named = new string[fields.Length];
+            for (int i = 0; i < fields.Length; i += 2)
+            {
+                named[i] = browser.NameOf(fields[i]);
+                named[i + 1] = fields[i + 1];
+            }
+            return browser.PostBack(page, named.Concat(new[] { browser.NameOf(button), "x" }).ToArray());
+        }
+
+        [Fact]
+        public void TheProfileAndContactDetailsShowOnTheUserPage()
+        {
+            ForumBrowser member = ForumPostingTests.Member("profiler");
+
+            Assert.Contains("修改成功", Save(member, "/User/ContactDetails.aspx", "_UpdateButton", "_QQ", "123456", "_HomePage", "example.org").Body);
+            Save(member, "/User/PersonalDetails.aspx", "_UpdateButton", "_ComeFrom", "Hangzhou");
+
+            string page = member.Get("/User/UserInfo.aspx?UserName=profiler").Body;
+            Assert.Contains("123456", page);
+            Assert.Contains("example.org", page);
+            Assert.Contains("Hangzhou", page);
+            Assert.Equal(302, new ForumBrowser().Get("/User/UserInfo.aspx?UserName=profiler").Status);
+        }
+
+        [Fact]
+        public void APasswordChangeNeedsTheOldPassword()
+        {
+            ForumBrowser member = ForumPostingTests.Member("changer");
+            member.Get("/User/ChangePassword.aspx");
+            string[] names = { member.NameOf("_Password"), member.NameOf("_NewPassword"), member.NameOf("_CheckCode"), member.NameOf("_Update") };
+            member.Get("/CaptchaImage.aspx");
+            string captcha = member.Captcha;
+
+            member.PostBack("/User/ChangePassword.aspx", names[0], "wrong", names[1], "newpass", names[2], captcha, names[3], "x");
+            Assert.Contains("密码错误", member.Last.Body);
+
+            member.Get("/User/ChangePassword.aspx");
+            member.Get("/CaptchaImage.aspx");
+            captcha = member.Captcha;
+            member.Get("/User/ChangePassword.aspx");
+            member.PostBack("/User/ChangePassword.aspx", names[0], "secret", names[1], "newpass", names[2], captcha, names[3], "x");
+            Assert.Contains("更新成功", member.Last.Body);
+            Assert.Equal(Formatter.Encrypt("newpass"), _data.GetUser("changer", 0, "", GetUserType.ByUserName).Password);
+        }
+
+        [Fact]
+        public void AMessageIsSentReadAndDeleted()
+        {
+            ForumBrowser sender = ForumPostingTests.Member("sender1");
+            ForumBrowser receiver = ForumPostingTests.Member("receiver1");
+
+            ForumResponse sent = Save(sender, "/User/MessageSend.aspx?UserName=receiver1", "_SendButton", "_Title", "Greeting-Title");
+            Assert.Equal("/User/PrivateMessage.aspx?Send=1", sent.Location);
+
+            string inbox = receiver.Get("/User/PrivateMessage.aspx?Box=InBox").Body;
+            int id = int.Parse(Regex.Match(inbox, "MessageView\\.aspx\\?ID=(\\d+)\">Greeting-Title<").Groups[1].Value);
+            Assert.Contains("未读", inbox);
+
+            Assert.Contains("Greeting-Title", receiver.Get("/User/MessageView.aspx?ID=" + id).Body);
+            string delete = receiver.NameOf("_DelMsg");
+            Assert.Equal("/User/PrivateMessage.aspx?Box=InBox", receiver.PostBack("/User/MessageView.aspx?ID=" + id, delete + ".x", "1", delete + ".y", "1").Location);
+            Assert.DoesNotContain("Greeting-Title", receiver.Get("/User/PrivateMessage.aspx?Box=InBox").Body);
+            Assert.Contains("Greeting-Title", receiver.Get("/User/PrivateMessage.aspx?Box=DelBox").Body);
+        }
+
+        [Fact]
+        public void AFavouriteIsAddedFromTheTopicAndRemovedFromTheList()
+        {
+            ForumBrowser member = ForumPostingTests.Member("keeper11");
+            User user = _data.GetUser("keeper11", 0, "", GetUserType.ByUserName);
+            int topic = DataProviderTests.Post(_data, user, "Kept-Page-Topic", 0, 2);
+
+            member.Get("/BBSDisp.aspx?ID=" + topic);
+            string saveFavourite = Regex.Match(member.Last.Body, "__doPostBack\\((?:&#39;|')([^&']*SaveFavBtn)").Groups[1].Value;
+            member.PostBack("/BBSDisp.aspx?ID=" + topic, "__EVENTTARGET", saveFavourite, "__EVENTARGUMENT", "");
+            Assert.Contains("Kept-Page-Topic", member.Get("/User/FavoriteList.aspx").Body);
+
+            string check = member.NameOf("_FavCheck");
+            member.PostBack("/User/FavoriteList.aspx", check, "on", member.NameOf("_DelFavBtn"), "x");
+            Assert.DoesNotContain("Kept-Page-Topic", member.Get("/User/FavoriteList.aspx").Body);
+        }
+
+        [Fact]
+        public void ASearchByTitleFindsThePost()
+        {
+            User user = DataProviderTests.NewUser(_data, "finder1");
+            DataProviderTests.Post(_data, user, "Needle-In-Haystack", 0, 2);
+            ForumBrowser visitor = new ForumBrowser();
+            visitor.Get("/Search.aspx");
+
+            visitor.PostBack("/Search.aspx", visitor.NameOf("_Keyword"), "Needle", Regex.Match(visitor.Last.Body, "name=\"([^\"]*SearchTP)\"").Groups[1].Value, "2",
+                visitor.NameOf("_SearchBtn"), "x");
+
+            Assert.Contains("Needle-In-Haystack", Regex.Replace(visitor.Last.Body, "<[^>]+>", ""));
+        }
+
+        [Fact]
+        public void ASignedInUserIsOnTheWhosOnlineList()
+        {
+            ForumBrowser member = ForumPostingTests.Member("onliner1");
+
+            Assert.Contains("onliner1", member.Get("/WhosOnline.aspx").Body);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+<%@ Page Language="C#" %>
+<html>
+<head><DorraRo:PageTitle runat="server" /><DorraRo:Style runat="server" /></head>
+<body>
+<form runat="server">
+<DorraRo:Header runat="server" />
+<DorraRo:BreadCrumb runat="server" GoToPageName="true" PageName="搜索" />
+<DorraRo:Search runat="server" />
+<DorraRo:Footer runat="server" />
+</form>
+</body>
+</html>

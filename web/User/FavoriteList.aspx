@@ -1,0 +1,13 @@
+<%@ Page Language="C#" %>
+<html>
+<head><DorraRo:PageTitle runat="server" /><DorraRo:Style runat="server" /></head>
+<body>
+<form runat="server">
+<DorraRo:Header runat="server" />
+<DorraRo:BreadCrumb runat="server" GoToPageName="true" PageName="收藏夹" />
+<DorraRo:ControlPanelMenu runat="server" />
+<DorraRo:FavoriteList runat="server" />
+<DorraRo:Footer runat="server" />
+</form>
+</body>
+</html>
