@@ -17,7 +17,9 @@ fi
 
 dotnet build Enterprise.sln -c Release
 mkdir -p web/bin
-cp 001_GalviVexControllers/bin/Release/net48/*.dll 004_DorraRoControls/bin/Release/net48/*.dll 005_DorraRoDataProviders/bin/Release/net48/*.dll web/bin/
+for project in 001_GalviVexControllers 004_DorraRoControls 005_DorraRoDataProviders; do
+  cp "$project"/bin/Release/net48/*.dll web/bin/
+done
 
 for schema in web/App_Data/*.sql; do
   database="${schema%.sql}.db"
