@@ -10,25 +10,17 @@ namespace ADODB
 {
     public enum CursorTypeEnum
     {
-        adOpenForwardOnly = 0,
-        adOpenKeyset = 1,
-        adOpenDynamic = 2,
-        adOpenStatic = 3
+        adOpenKeyset = 1
     }
 
     public enum LockTypeEnum
     {
-        adLockReadOnly = 1,
-        adLockPessimistic = 2,
-        adLockOptimistic = 3,
-        adLockBatchOptimistic = 4
+        adLockReadOnly = 1
     }
 
+    /// <summary>A record's position, counted from 1.</summary>
     public enum PositionEnum
     {
-        adPosUnknown = -1,
-        adPosBOF = -2,
-        adPosEOF = -3
     }
 
     public interface Connection

@@ -6,11 +6,8 @@ namespace Castle.Services.Transaction
 {
     public enum TransactionMode
     {
-        Unspecified,
-        NotSupported,
         Requires,
-        RequiresNew,
-        Supported
+        RequiresNew
     }
 
     [AttributeUsage(AttributeTargets.Class)]

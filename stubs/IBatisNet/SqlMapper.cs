@@ -1,7 +1,8 @@
 // Stand-in for iBATIS.NET (IBatisNet.DataMapper.SqlMapper), run on SQLite through Mono.Data.Sqlite.
 // It reads SqlMap.config (the data source and the statement maps it names) and runs the mapped
 // statements: #Name# takes the parameter object's property, a Hashtable's key or the value itself;
-// a select fills its resultClass by column name, or gives the first column of a simple type.
+// a select fills its resultClass (an assembly-qualified type) by column name, or gives the first
+// column when resultClass is "int" or "string".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -188,18 +189,9 @@ namespace IBatisNet.DataMapper
 
         private static object ReadResult(SqliteDataReader reader, Type resultClass)
         {
-            if (resultClass == null || IsSimple(resultClass))
+            if (IsSimple(resultClass))
             {
-                return FromDbValue(reader.GetValue(0), resultClass ?? typeof(object));
-            }
-            if (typeof(IDictionary).IsAssignableFrom(resultClass))
-            {
-                IDictionary row = (IDictionary)Activator.CreateInstance(resultClass);
-                for (int i = 0; i < reader.FieldCount; i++)
-                {
-                    row[reader.GetName(i)] = Convert.IsDBNull(reader.GetValue(i)) ? null : reader.GetValue(i);
-                }
-                return row;
+                return FromDbValue(reader.GetValue(0), resultClass);
             }
             object result = Activator.CreateInstance(resultClass);
             for (int i = 0; i < reader.FieldCount; i++)
@@ -251,38 +243,18 @@ namespace IBatisNet.DataMapper
         {
             type = Nullable.GetUnderlyingType(type) ?? type;
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Guid)
-                || type == typeof(DateTime) || type == typeof(decimal) || type == typeof(object);
+                || type == typeof(DateTime) || type == typeof(decimal);
         }
 
+        /// <summary>"int" and "string", or an assembly-qualified type name.</summary>
         private static Type FindType(string name)
         {
-            switch (name.ToLowerInvariant())
+            switch (name)
             {
                 case "int": return typeof(int);
-                case "long": return typeof(long);
                 case "string": return typeof(string);
-                case "bool": return typeof(bool);
-                case "guid": return typeof(Guid);
-                case "datetime": return typeof(DateTime);
-                case "decimal": return typeof(decimal);
-                case "double": return typeof(double);
-                case "hashtable":
-                case "map": return typeof(Hashtable);
+                default: return Type.GetType(name, true);
             }
-            Type type = Type.GetType(name);
-            if (type != null)
-            {
-                return type;
-            }
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                type = assembly.GetType(name);
-                if (type != null)
-                {
-                    return type;
-                }
-            }
-            throw new TypeLoadException("resultClass " + name + " is not a known type");
         }
 
         private static XmlDocument Load(string file)

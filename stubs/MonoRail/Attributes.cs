@@ -7,8 +7,6 @@ namespace Castle.MonoRail.Framework
     [AttributeUsage(AttributeTargets.Class)]
     public class ControllerDetailsAttribute : Attribute
     {
-        public ControllerDetailsAttribute() { }
-
         public ControllerDetailsAttribute(string name)
         {
             Name = name;
@@ -64,9 +62,7 @@ namespace Castle.MonoRail.Framework
     [Flags]
     public enum ExecuteEnum
     {
-        BeforeAction = 1,
-        AfterAction = 2,
-        Always = BeforeAction | AfterAction
+        BeforeAction = 1
     }
 
     /// <summary>Runs an IFilter around the actions of a controller.</summary>

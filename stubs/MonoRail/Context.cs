@@ -94,18 +94,7 @@ namespace Castle.MonoRail.Framework
 
         public string MapPath(string virtualPath)
         {
-            string root = HttpRuntime.AppDomainAppPath;
-            string appPath = HttpRuntime.AppDomainAppVirtualPath ?? "/";
-            string path = virtualPath.StartsWith("~") ? virtualPath.Substring(1) : virtualPath;
-            if (!path.StartsWith("/"))
-            {
-                path = VirtualPathUtility.GetDirectory(_http.Request.FilePath) + path;
-            }
-            else if (path.StartsWith(appPath, System.StringComparison.OrdinalIgnoreCase))
-            {
-                path = path.Substring(appPath.Length);
-            }
-            return System.IO.Path.Combine(root, path.TrimStart('/').Replace('/', System.IO.Path.DirectorySeparatorChar));
+            return _http.Server.MapPath(virtualPath);
         }
 
         public NameValueCollection QueryString { get { return _http.Request.QueryString; } }
@@ -127,10 +116,15 @@ namespace Castle.MonoRail.Framework
             _http.Response.Redirect(url, false);
         }
 
+        /// <summary>The application's virtual path without its closing slash ("" at the site root).</summary>
+        public static string SiteRoot
+        {
+            get { return HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/'); }
+        }
+
         public static string UrlFor(string area, string controller, string action, NameValueCollection parameters)
         {
-            string appPath = (HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/');
-            string url = appPath + "/" + (string.IsNullOrEmpty(area) ? "" : area + "/") + controller + "/" + action + ".rails";
+            string url = SiteRoot + "/" + (string.IsNullOrEmpty(area) ? "" : area + "/") + controller + "/" + action + ".rails";
             if (parameters != null && parameters.Count > 0)
             {
                 string[] pairs = new string[parameters.Count];

@@ -28,7 +28,7 @@ namespace Castle.MonoRail.Framework
 
             public void ProcessRequest(HttpContext context)
             {
-                string appPath = (HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/');
+                string appPath = RailsEngineContext.SiteRoot;
                 string path = context.Request.Path;
                 if (path.StartsWith(appPath + "/", StringComparison.OrdinalIgnoreCase))
                 {

@@ -17,7 +17,7 @@ namespace Castle.MonoRail.Framework
         public static string Render(Controller controller, string view, string layout)
         {
             ScriptObject globals = new ScriptObject();
-            globals.SetValue("siteRoot", (HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/'), false);
+            globals.SetValue("siteRoot", RailsEngineContext.SiteRoot, false);
             foreach (HelperAttribute attribute in controller.GetType().GetCustomAttributes(typeof(HelperAttribute), true))
             {
                 globals.SetValue(attribute.Name, ImportHelper(controller, attribute.HelperType), false);
