@@ -8,13 +8,13 @@ namespace GalviVex.Controllers
     /// <summary>
     /// 公告控制器
     /// </summary>
-    [ControllerDetails("Bulletin")]
+    [ControllerDetails("Bulletin"), Layout("SiteContent")]
     public class BulletinContrller  : Controller
     {
          
         public void Manage()
         {
-            
+            PropertyBag["UserId"] = SiteAPI.SiteContext.CurrentUser.UserId;
         }
     }
 }

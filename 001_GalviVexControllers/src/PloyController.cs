@@ -13,6 +13,7 @@ namespace GalviVex.Controllers
     /// <summary>
     /// 商户优惠政策控制器
     /// </summary>
+    [Layout("SiteContent")]
     public class PloyController : SmartDispatcherController
     {
         public PloyController()
@@ -22,7 +23,7 @@ namespace GalviVex.Controllers
 
         public void Add()
         { 
-            
+            PropertyBag["UserId"] = SiteContext.CurrentUser.UserId;
         }
 
         public void Detail(Guid PloyId)

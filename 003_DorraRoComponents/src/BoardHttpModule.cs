@@ -39,6 +39,8 @@ namespace DorraRo.Components
         {
             HttpApplication app=(HttpApplication)sender;
             HttpContext context=app.Context;
+            // Mono sends the charset only when it is set: every page of both sites is UTF-8.
+            context.Response.Charset="utf-8";
             // The URL is rewritten before anything else, so later stages and the page see the
             // rewritten path.
             Rewrite(app.Request.Path,app);

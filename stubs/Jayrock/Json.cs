@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 
 namespace Jayrock.Json
@@ -221,11 +222,25 @@ namespace Jayrock.Json
             FormatOther(o, writer);
         }
 
-        /// <summary>Anything else is written as its text (a Guid, a byte array).</summary>
+        /// <summary>A simple value is written as its text (a Guid, a byte array), any other object by its readable public properties.</summary>
         protected virtual void FormatOther(object o, JsonWriter writer)
         {
             byte[] bytes = o as byte[];
-            writer.WriteString(bytes != null ? Convert.ToBase64String(bytes) : o.ToString());
+            if (bytes != null || o is ValueType)
+            {
+                writer.WriteString(bytes != null ? Convert.ToBase64String(bytes) : o.ToString());
+                return;
+            }
+            writer.WriteStartObject();
+            foreach (PropertyInfo property in o.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (property.CanRead && property.GetIndexParameters().Length == 0)
+                {
+                    writer.WriteMember(property.Name);
+                    writer.WriteValue(property.GetValue(o, null));
+                }
+            }
+            writer.WriteEndObject();
         }
 
         protected virtual void FormatNull(object o, JsonWriter writer)

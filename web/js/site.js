@@ -16,3 +16,9 @@ function formObject(form) {
   for (var i = 0; i < form.elements.length; i++) { if (form.elements[i].name) o[form.elements[i].name] = form.elements[i].value; }
   return o;
 }
+// A shop's own fields, without its read-only grade summary (How), as the shop API takes them back.
+function ownFields(shop) {
+  var own = {};
+  for (var name in shop) { if (name != 'How') own[name] = shop[name]; }
+  return own;
+}

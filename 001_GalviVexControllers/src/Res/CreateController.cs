@@ -7,7 +7,7 @@ using SiteAPI;
 
 namespace GalviVex.Controllers.Res
 {
-    [ControllerDetails("Create", Area = "Res")]
+    [ControllerDetails("Create", Area = "Res"), Layout("SiteContent")]
     public class CreateController:SmartDispatcherController
     {
 

@@ -8,7 +8,7 @@ using SiteAPI;
 
 namespace GalviVex.Controllers.Res
 {
-    [ControllerDetails("View", Area = "Res")]
+    [ControllerDetails("View", Area = "Res"), Layout("SiteContent")]
     public class ViewController:SmartDispatcherController
     {
         private IShopManager _manager;

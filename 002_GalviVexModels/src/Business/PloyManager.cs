@@ -25,8 +25,11 @@ namespace GalviVex.Models.Business
             ploy.CreatorUserId = user.UserId;
             _mapper.Insert("InsertPloy", ploy);
             UserHistory history = new UserHistory();
+            history.UserId = user.UserId;
+            history.ActiveTime = DateTime.Now;
             history.Info = string.Format("开启了活动：{0}", ploy.Title);
             history.InfoUrl = string.Format("/Ploy/View/{0}.aspx",ploy.PloyId);
+            _mapper.Insert("InsertUserHistory", history);
         }
 
         public Ploy GetPloyById(Ploy ploy)

@@ -17,6 +17,7 @@ namespace Enterprise.Tests.Forum
     {
         public int Status;
         public string Location;
+        public string ContentType;
         public string Body;
         public Dictionary<string, string> Cookies = new Dictionary<string, string>();
     }
@@ -153,6 +154,10 @@ namespace Enterprise.Tests.Forum
                 if (name.Equals("Location", StringComparison.OrdinalIgnoreCase))
                 {
                     Response.Location = value;
+                }
+                else if (name.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
+                {
+                    Response.ContentType = value;
                 }
                 else if (name.Equals("Set-Cookie", StringComparison.OrdinalIgnoreCase))
                 {

@@ -45,6 +45,14 @@ namespace Enterprise.Tests.Shop
         }
 
         [Fact]
+        public void TagsTypedWithSpacesOrWideCommasAreSeparateTags()
+        {
+            GalviVex.Models.Model.Shop shop = NewShop("Spaced Tags", "茶馆 午餐，夜宵");
+
+            Assert.Equal(new object[] { "茶馆", "午餐", "夜宵" }, new ArrayList(_shops.GetShopById(shop.ShopId).Tags).ToArray());
+        }
+
+        [Fact]
         public void ShopsAreFoundByTagOnPagesWithTheRecordCount()
         {
             string tag = "tag" + Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -18,14 +18,14 @@ namespace Enterprise.Tests.Web
             _site = site;
         }
 
-        private static JObject Call(string path, User user, string method, params object[] args)
+        internal static JObject Call(string path, User user, string method, params object[] args)
         {
             string request = new JObject(new JProperty("method", method), new JProperty("params", new JArray(args))).ToString();
             Rails.Result result = Rails.Post(path, "", user, "JsonRequest", request);
             return JObject.Parse(result.Body);
         }
 
-        private User Member(string name)
+        internal User Member(string name)
         {
             SiteFixture.BeginRequest(null);
             return _site.Container.Resolve<IUserManager>().GetUserByUserId(Framework.UserTests.Register(_site.Container.Resolve<IUserManager>(), name, "pw").UserId);
@@ -77,6 +77,18 @@ namespace Enterprise.Tests.Web
 
             Call("/jsonploy/invoke.rails", user, "CreatePloy", new JObject(new JProperty("Title", "Json Ploy")), userArg);
             Assert.Contains("Json Ploy", Call("/jsonploy/invoke.rails", user, "ListPloy")["result"].ToString());
+        }
+
+        [Fact]
+        public void AppraisalsAreAnsweredByTheirFields()
+        {
+            User user = Member("jsonappraiser");
+            JObject shop = Call("/json/shop/invoke.rails", user, "CreateShop", new JObject(new JProperty("ShopName", "Appraised")));
+            Call("/json/shop/invoke.rails", user, "CreateAppraise", new JObject(new JProperty("ShopId", shop["result"]["ShopId"]), new JProperty("Content", "很好")));
+
+            JToken appraise = Call("/json/shop/invoke.rails", user, "ListAppraiseOfShop", new JObject(new JProperty("ShopId", shop["result"]["ShopId"])))["result"][0];
+            Assert.Equal("很好", (string)appraise["Content"]);
+            Assert.Equal((string)shop["result"]["ShopId"], (string)appraise["ShopId"]);
         }
 
         [Fact]
