@@ -8,20 +8,20 @@ namespace DorraRo.Components
 
     public class BoardContext
     {
-        private static int boardid;
+        private int boardid;
         private HttpContext context;
-        private static int id;
-        private static int messageid;
+        private int id;
+        private int messageid;
         private static int _Query = 0;
-        private static int _RoleID;
-        private static int manageType;
-        private static int pageIndex;
-        private static int postid;
-        private static string returnUrl;
+        private int _RoleID;
+        private int manageType;
+        private int pageIndex;
+        private int postid;
+        private string returnUrl;
         private static DateTime _StartTime;
-        private static string name;
-        private static int userid;
-        private static string username;
+        private string name;
+        private int userid;
+        private string username;
 
         public BoardContext()
         {
@@ -202,7 +202,7 @@ namespace DorraRo.Components
         {
             get
             {
-                return BoardContext._RoleID;
+                return this._RoleID;
             }
         }
 

@@ -63,7 +63,7 @@ namespace DorraRo.Components
 		{
 			get 
 			{
-				return (System.Web.HttpContext.Current.Request.PhysicalApplicationPath).TrimEnd('\\') + BoardConfiguration.GetConfig().FilesPath.Replace("/","\\");
+				return (System.Web.HttpContext.Current.Request.PhysicalApplicationPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + BoardConfiguration.GetConfig().FilesPath.Replace('/',System.IO.Path.DirectorySeparatorChar);
 			}
 		} 
 

@@ -87,6 +87,9 @@ namespace DorraRo.Controls
             {
                 u.Password = Formatter.Encrypt(NewPassword.Text);
                 PwdUpdate = true;
+                // The shared user store, which Login checks, takes the new password too.
+                SiteAPI.Security.IUserManager userManager = SiteAPI.IocContainer.Instance.Resolve<SiteAPI.Security.IUserManager>();
+                userManager.ModifyUserPassword(userManager.GetUserByUsername(u.UserName), NewPassword.Text, Password.Text);
             }
 
             u.Question = Question.Text;

@@ -197,6 +197,14 @@ namespace DorraRo.Controls
 				default:
 					throw new BoardException(BoardExceptionType.OtherError);
 			}
+
+			// The shared user store, which Login checks, gets the same name, e-mail and password.
+			SiteAPI.Model.User siteUser = new SiteAPI.Model.User();
+			siteUser.UserName = UserName.Text;
+			siteUser.Email = Email.Text;
+			siteUser.Profile = new SiteAPI.Model.UserProfile();
+			siteUser.Profile.Password = oldpass;
+			SiteAPI.IocContainer.Instance.Resolve<SiteAPI.Security.IUserManager>().CreateUser(siteUser, null);
 			
 			bool sendEmail=false;
 			EmailMsg.Visible=false;

@@ -17,6 +17,8 @@ namespace SiteAPI.Security
 
         void ModifyUserPassword(User user, string password, string oldPassword);
 
+        void ResetUserPassword(User user, string password);
+
         void LoginUserByEmail(string email, string password);
 
         void LoginUserByUsername(string username, string password);

@@ -106,10 +106,16 @@ namespace SiteAPI.Security
 				throw new SiteException(SiteExceptionType.NoDataMatch, "旧密码有误");
 			}
 
-			stored.Profile.Salt = SiteFormatHelper.CreateSalt();
-			stored.Profile.Password = SiteFormatHelper.EncryptPassword(password, stored.Profile.Salt);
-			stored.Profile.LastPasswordChangedDate = DateTime.Now;
-			_mapper.Update("UpdateUserPassword", stored);
+			ResetUserPassword(stored, password);
+		}
+
+		/// <summary>Sets the password of a stored user without the old one (a password the user forgot).</summary>
+		public virtual void ResetUserPassword(User user, string password)
+		{
+			user.Profile.Salt = SiteFormatHelper.CreateSalt();
+			user.Profile.Password = SiteFormatHelper.EncryptPassword(password, user.Profile.Salt);
+			user.Profile.LastPasswordChangedDate = DateTime.Now;
+			_mapper.Update("UpdateUserPassword", user);
 		}
 
 		public virtual void LoginUserByEmail(string email, string password)

@@ -34,7 +34,7 @@ namespace Enterprise.Tests.Forum
             return browser.PostBack("/Register.aspx", fields);
         }
 
-        private static ForumResponse Login(ForumBrowser browser, string name, string password)
+        internal static ForumResponse Login(ForumBrowser browser, string name, string password)
         {
             browser.Get("/login.aspx");
             return browser.PostBack("/login.aspx", browser.NameOf("_UserName"), name, browser.NameOf("_Password"), password, browser.NameOf("_LoginButton"), "登录");
@@ -78,8 +78,6 @@ namespace Enterprise.Tests.Forum
         {
             ForumBrowser browser = new ForumBrowser();
             Register(browser, "loginer");
-            _site.Container.Resolve<IUserManager>().CreateUser(new SiteAPI.Model.User { UserName = "loginer", Email = "loginer@example.com",
-                Profile = new SiteAPI.Model.UserProfile { Password = "secret" } }, null);
 
             ForumBrowser visitor = new ForumBrowser();
             Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.InvalidCredentials, Login(visitor, "loginer", "wrong").Location);
@@ -88,6 +86,24 @@ namespace Enterprise.Tests.Forum
 
             visitor.Get("/logout.aspx");
             Assert.Contains("欢迎 游客", visitor.Get("/Index.aspx").Body);
+        }
+
+        [Fact]
+        public void AForgottenPasswordIsResetInBothStoresAndLogsIn()
+        {
+            Register(new ForumBrowser(), "forgetter");
+            ForumBrowser visitor = new ForumBrowser();
+            visitor.Get("/ForgotPassword.aspx");
+            string[] names = { visitor.NameOf("_UserName"), visitor.NameOf("_ChkCode"), visitor.NameOf("_Submit") };
+            visitor.Get("/CaptchaImage.aspx");
+            visitor.PostBack("/ForgotPassword.aspx", names[0], "forgetter", names[1], visitor.Captcha, names[2], "x");
+            names = new[] { visitor.NameOf("_Answer"), visitor.NameOf("_ChkCodeAnswer"), visitor.NameOf("_SubmitAnswer") };
+            visitor.Get("/CaptchaImage.aspx");
+            visitor.PostBack("/ForgotPassword.aspx", names[0], "cat", names[1], visitor.Captcha, names[2], "x");
+
+            string password = Regex.Match(visitor.Last.Body, "的新密码：(\\w+)").Groups[1].Value;
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.InvalidCredentials, Login(new ForumBrowser(), "forgetter", "secret").Location);
+            Assert.Equal("/Index.aspx", Login(new ForumBrowser(), "forgetter", password).Location);
         }
 
         [Fact]
@@ -117,15 +133,8 @@ namespace Enterprise.Tests.Forum
         }
 
         [Fact]
-        public void AnAttachmentUploadedWhileWritingBelongsToThePost()
+        public void AttachmentsUploadedWhileWritingBelongToThePostAndShowAmongTheMembersFiles()
         {
-            SysConfig settings = _data.GetSysConfigData();
-            settings.UpFileType = "zip|txt";
-            settings.WartermarkType = "0";
-            settings.WatermarkTextColor = "#000000";
-            settings.WatermarkTextShadowColor = "#FFFFFF";
-            _data.UpdateSysConfig(settings, false);
-            ForumHost.Instance.ForgetSettings();
             ForumBrowser browser = Member("uploader1");
             browser.Get("/Post.aspx?Action=NewTopic&BoardID=2");
             string uploadID = browser.ValueOf("_InsertUploadID");
@@ -135,14 +144,22 @@ namespace Enterprise.Tests.Forum
             writer.PostBackFile("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID, "UploadFile", "notes.txt", Encoding.UTF8.GetBytes("attached notes"),
                 writer.NameOf("_UpfileButton"), "上传");
             Assert.Contains("[UPLOAD=txt]", writer.Last.Body);
+            // The second file of the same window posts the list of the first back, HTML and all.
+            Match fileList = Regex.Match(writer.Last.Body, "<textarea name=\"([^\"]*FileList)\"[^>]*>([^<]*)</textarea>");
+            writer.PostBackFile("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID, "UploadFile", "more.zip", Encoding.UTF8.GetBytes("PK more"),
+                fileList.Groups[1].Value, System.Web.HttpUtility.HtmlDecode(fileList.Groups[2].Value), writer.NameOf("_UpfileButton"), "上传");
+            Assert.Contains("[UPLOAD=zip]", writer.Last.Body);
 
             writer.Get("/Post.aspx?Action=NewTopic&BoardID=2");
             int topic = TopicOf(writer.PostBack("/Post.aspx?Action=NewTopic&BoardID=2", writer.NameOf("_Title"), "With-File", "Content", "see-the-file",
                 writer.NameOf("_InsertUploadID"), uploadID, writer.NameOf("_PostButton"), "发表"));
 
             int total;
-            Attachment attachment = _data.GetAttachments(0, 1, 100, out total, GetAttachmentAction.All).Cast<Attachment>().Single(a => a.UserName == "uploader1");
-            Assert.Equal(topic, attachment.TopicID);
+            Assert.All(_data.GetAttachments(0, 1, 100, out total, GetAttachmentAction.All).Cast<Attachment>().Where(a => a.UserName == "uploader1"),
+                attachment => Assert.Equal(topic, attachment.TopicID));
+            string files = writer.Get("/User/MyFiles.aspx").Body;
+            Assert.Matches("UID_\\d+_\\d+_\\w+\\.txt", files);
+            Assert.Matches("UID_\\d+_\\d+_\\w+\\.zip", files);
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using DorraRo.Components;
@@ -63,6 +65,54 @@ namespace Enterprise.Tests.Forum
             member.PostBack("/User/ChangePassword.aspx", names[0], "secret", names[1], "newpass", names[2], captcha, names[3], "x");
             Assert.Contains("更新成功", member.Last.Body);
             Assert.Equal(Formatter.Encrypt("newpass"), _data.GetUser("changer", 0, "", GetUserType.ByUserName).Password);
+            Assert.Equal("/Index.aspx", ForumPostingTests.Login(new ForumBrowser(), "changer", "newpass").Location);
+        }
+
+        [Fact]
+        public void AnUploadedPhotoIsSavedUnderUserPhoto()
+        {
+            ForumBrowser member = ForumPostingTests.Member("photographer");
+            member.Get("/User/EditPhoto.aspx");
+            member.PostBackFile("/User/EditPhoto.aspx", member.NameOf("_PhotoUpload"), "me.png", Web.FileAndAdminTests.Png(60, 60),
+                member.NameOf("_HeadWidth"), "60", member.NameOf("_HeadHeight"), "60", member.NameOf("_Update"), "x");
+
+            int id = _data.GetUser("photographer", 0, "", GetUserType.ByUserName).UserID;
+            Assert.Contains("/UserPhoto/ID_" + id + ".png", member.Get("/User/EditPhoto.aspx").Body);
+            Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UserPhoto", "ID_" + id + ".png")));
+        }
+
+        [Fact]
+        public void TwoMembersAtOnceEachSeeTheirOwnControlPanel()
+        {
+            ForumPostingTests.Member("parallel1");
+            ForumPostingTests.Member("parallel2");
+
+            string[] pages = Enumerable.Range(0, 40).AsParallel().AsOrdered().WithDegreeOfParallelism(8).Select(i =>
+            {
+                ForumBrowser member = new ForumBrowser();
+                member.SignIn("parallel" + (i % 2 + 1));
+                return member.Get("/User/ControlPanel.aspx").Body;
+            }).ToArray();
+            // Requests of one member at once may each add the member to the online list: keep it to one row.
+            foreach (string name in new[] { "parallel1", "parallel2" })
+            {
+                _data.CreateUpdateDeleteOnline(new Online { SessionID = _data.GetUser(name, 0, "", GetUserType.ByUserName).UserID.ToString() }, 0, DataAction.Delete);
+            }
+
+            for (int i = 0; i < pages.Length; i++)
+            {
+                Assert.Contains("parallel" + (i % 2 + 1) + "@example.com", pages[i]);
+                Assert.DoesNotContain("parallel" + (2 - i % 2) + "@example.com", pages[i]);
+            }
+        }
+
+        [Fact]
+        public void AnErrorIsLoggedInTheDaysFile()
+        {
+            SiteFixture.BeginRequest(null).Items["BoardContext"] = new BoardContext();
+
+            new BoardException(BoardExceptionType.UnknownError, "mail not sent").Log();
+            Assert.Contains("mail not sent", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".txt")));
         }
 
         [Fact]

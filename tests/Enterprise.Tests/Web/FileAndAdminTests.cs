@@ -22,7 +22,7 @@ namespace Enterprise.Tests.Web
             _site = site;
         }
 
-        private static byte[] Png(int width, int height)
+        internal static byte[] Png(int width, int height)
         {
             using (Bitmap bitmap = new Bitmap(width, height))
             using (MemoryStream stream = new MemoryStream())
