@@ -5,6 +5,7 @@
 <form runat="server">
 <DorraRo:Header runat="server" />
 <DorraRo:BBSDigest runat="server" />
+<DorraRo:BreadCrumb runat="server" PageName="精华区" />
 <DorraRo:Footer runat="server" />
 </form>
 </body>

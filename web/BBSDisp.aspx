@@ -5,6 +5,7 @@
 <form runat="server">
 <DorraRo:Header runat="server" />
 <DorraRo:BBSDisp runat="server" />
+<DorraRo:BreadCrumb runat="server" />
 <DorraRo:Footer runat="server" />
 </form>
 </body>

@@ -4,6 +4,7 @@
 <body>
 <form runat="server">
 <DorraRo:Header runat="server" />
+<DorraRo:BreadCrumb runat="server" GoToPageName="true" PageName="首页" />
 <DorraRo:BoardMain runat="server" />
 <DorraRo:Index runat="server" />
 <DorraRo:UserOnline runat="server" />

@@ -194,7 +194,7 @@ namespace DorraRo.Controls
 			if (Boards.GetBoard(topicinfo.BoardID).IsTest) AttestationUsers.Check(topicinfo.BoardID);
 			//检查是否有本区分贴权限
 			if (topicinfo.IsDigest) BoardPermissions.AccessCheck(Permission.ViewDigest,topicinfo.BoardID);
-			Topic.Text=HttpUtility.HtmlEncode(topicinfo.Title) ;
+			Topic.Text=topicinfo.Title ;
 			ReplyNum.Text = topicinfo.Reply.ToString() ;
 			HitNum.Text = topicinfo.Hits.ToString() ;
 			if (pager.PageIndex< 2 && topicinfo.IsPoll)

@@ -677,11 +677,11 @@ namespace DorraRo.Controls
                     text2.Text = "<br>作者:";
                     text3.Text = "<br>时间:";
                     string _title = Board.LastPostTitle;
-                    // Titles longer than 15 by Formatter.Length are cut to 15 with Formatter.Left
-                    // before encoding.
+                    // Titles longer than 15 by Formatter.Length are cut to 15 with Formatter.Left;
+                    // they are stored encoded (Formatter.FormatPost) and shown as stored.
                     if (Formatter.Length(_title) > 15)
                         _title = Formatter.Left(_title, 15);
-                    posterLink.Text = HttpUtility.HtmlEncode(_title);
+                    posterLink.Text = _title;
                     posterLink.NavigateUrl = Globals.Path + "/BBSDisp_" + Board.LastPostID + ".aspx";
                     posterLink.CssClass = CssClass;
                     topicLink.Text = HttpUtility.HtmlEncode(Board.LastPostUser);

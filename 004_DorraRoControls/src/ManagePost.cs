@@ -469,6 +469,15 @@ namespace DorraRo.Controls
                         break;
                 }
                 
+                M.ID = bc.ID;
+                M.PostID = bc.PostID;
+                M.ManageType = ManageType;
+                // The action is saved before the author's points, so a failure in the action
+                // leaves the points unchanged; the author is read again after it, so the counters
+                // that the action changed (a delete) are kept.
+                DorraRo.Components.ManagePosts.Update(M);
+                U = Users.GetUser(U.UserName, false);
+
                 string OP = ResourceManager.GetString("ManagePost_User_NoOperates");
                 // Points are applied only when the moderator has not ticked the "no change" box;
                 // the chosen values are added as-is and may be negative.
@@ -480,12 +489,6 @@ namespace DorraRo.Controls
                     OP = ResourceManager.GetString("ManagePost_User_MakeOperates");
                     OP = string.Format(OP, Money.SelectedValue ,Charm.SelectedValue, Remark.SelectedValue);
                 }
-                M.ID = bc.ID;
-                M.PostID = bc.PostID;
-                M.ManageType = ManageType;
-                // The action is saved before the author's points, so a failure in the action
-                // leaves the points unchanged.
-                DorraRo.Components.ManagePosts.Update(M);
 
                 Users.UpdateUser(U);
                 Users.ClearUserCache(U);

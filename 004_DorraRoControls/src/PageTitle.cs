@@ -38,7 +38,7 @@ namespace DorraRo.Controls
 					BBSTopic tmpTopic = BBSTopics.GetBBSTopic(BContext.ID);
 					if(tmpTopic==null)
 						throw new BoardException(BoardExceptionType.ResourceNotFound);
-					Title = Title +"-" + HttpUtility.HtmlEncode(BBSTopics.GetBBSTopic(BContext.ID).Title);
+					Title = Title +"-" + BBSTopics.GetBBSTopic(BContext.ID).Title;
 				}
 			}
 			Text = "<title>" + Title + "</title>\n";

@@ -259,6 +259,8 @@ CREATE TABLE Lv_Link (
     Introduce TEXT NOT NULL DEFAULT '',
     Type BIT NOT NULL DEFAULT 0
 );
+INSERT INTO Lv_Link (ID, Name, URL, Introduce) VALUES (1, '同乐网', '/home/index.rails', '商家与资源');
+INSERT INTO Lv_Link (ID, Name, URL, Introduce) VALUES (2, '论坛规则', '/Rules.aspx', '注册前请阅读');
 
 CREATE TABLE Lv_Admin (
     ID INTEGER PRIMARY KEY AUTOINCREMENT,

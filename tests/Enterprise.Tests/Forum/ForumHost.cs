@@ -78,10 +78,13 @@ namespace Enterprise.Tests.Forum
             return items[key] as string;
         }
 
-        /// <summary>Drops the forum settings the application keeps, so the next request reads them anew.</summary>
-        public void ForgetSettings()
+        /// <summary>Drops what the forum keeps in the application's cache (settings, boards, moderators), so the next request reads it anew.</summary>
+        public void ForgetCache()
         {
-            DorraRo.Components.SysConfigs.RemoveCache();
+            foreach (System.Collections.DictionaryEntry entry in HttpRuntime.Cache)
+            {
+                HttpRuntime.Cache.Remove((string)entry.Key);
+            }
         }
 
         /// <summary>The forms authentication cookie value that signs the user in.</summary>

@@ -33,6 +33,24 @@ namespace Enterprise.Tests.Forum
             Assert.Equal(200, browser.Get("/Index.aspx").Status);
             Assert.Contains("综合区", browser.Text);
             Assert.Contains("<a href=\"BBSList.aspx?BoardID=2\">综合讨论</a>", browser.Text);
+            Assert.Contains("<a href=\"/home/index.rails\">同乐网</a>", browser.Last.Body);
+        }
+
+        [Fact]
+        public void AReaderOfTheBoardIsOnlineAndTitlesShowAsWritten()
+        {
+            ForumBrowser writer = ForumPostingTests.Member("titler1");
+            writer.Get("/Post.aspx?Action=NewTopic&BoardID=2");
+            writer.PostBack("/Post.aspx?Action=NewTopic&BoardID=2", writer.NameOf("_Title"), "Two  Spaces & More", "Content", "text", writer.NameOf("_PostButton"), "发表");
+            string topic = Regex.Match(writer.Last.Location, "ID=(\\d+)").Groups[1].Value;
+            ForumBrowser reader = ForumPostingTests.Member("reader1");
+
+            string list = reader.Get("/BBSList.aspx?BoardID=2").Body;
+            Assert.Contains(_data.GetOnlines().Values.Cast<Online>(), online => online.UserName == "reader1");
+            Assert.DoesNotContain("&amp;nbsp;", list);
+            Assert.DoesNotContain("&amp;amp;", list);
+            Assert.Contains("<h2>Two&nbsp;&nbsp;Spaces&nbsp;&amp;&nbsp;More</h2>", reader.Get("/BBSDisp_" + topic + ".aspx").Body);
+            Assert.DoesNotContain("&amp;nbsp;", reader.Get("/Index.aspx").Body);
         }
 
         [Fact]

@@ -144,6 +144,7 @@ namespace Enterprise.Tests.Forum
             writer.PostBackFile("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID, "UploadFile", "notes.txt", Encoding.UTF8.GetBytes("attached notes"),
                 writer.NameOf("_UpfileButton"), "上传");
             Assert.Contains("[UPLOAD=txt]", writer.Last.Body);
+            Assert.Contains("querySelector('[id$=InsertContent]').value", writer.Text);
             // The second file of the same window posts the list of the first back, HTML and all.
             Match fileList = Regex.Match(writer.Last.Body, "<textarea name=\"([^\"]*FileList)\"[^>]*>([^<]*)</textarea>");
             writer.PostBackFile("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID, "UploadFile", "more.zip", Encoding.UTF8.GetBytes("PK more"),
@@ -167,6 +168,7 @@ namespace Enterprise.Tests.Forum
         {
             ForumBrowser author = Member("author11");
             int topic = TopicOf(Submit(author, "/Post.aspx?Action=NewTopic&BoardID=2", "To-Be-Managed", "manage-me"));
+            Assert.Contains("Post.aspx?Action=Reply&amp;ID=" + topic, author.Get("/BBSDisp_" + topic + ".aspx").Body);
             Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.NotePermission, author.Get("/ManagePost.aspx?ManageType=3&ID=" + topic).Location);
 
             ForumBrowser moderator = Member("moderat1");
@@ -174,10 +176,15 @@ namespace Enterprise.Tests.Forum
             _data.AdminManageUser(user.UserID, 3, 5);
             _data.CreateDeleteModerator(new Moderator { BoardID = 2, UserName = "moderat1" }, DataAction.Create);
 
+            moderator.Get("/BBSDisp_" + topic + ".aspx");
+            Assert.Contains("/ManagePost.aspx?ManageType=3&ID=" + topic, System.Web.HttpUtility.HtmlDecode(moderator.Text));
+            Assert.Contains("<script src=\"/js/menu.js\">", moderator.Last.Body);
             moderator.Get("/ManagePost.aspx?ManageType=3&ID=" + topic);
             moderator.PostBack("/ManagePost.aspx?ManageType=3&ID=" + topic, moderator.NameOf("_LockTopic_0").Replace("$0", ""), "True",
                 moderator.NameOf("_Content"), "locked", moderator.NameOf("_SubmitButton"), "提交");
             Assert.True(_data.GetBBSTopic(topic, false).IsLocked);
+            Assert.Contains("title=\"锁定\"", moderator.Get("/BBSList.aspx?BoardID=2").Body);
+            Assert.Contains("Post.aspx?Action=Poll&amp;BoardID=2", moderator.Last.Body);
 
             int other = _data.CreateUpdateDeleteBoard(new Board { ParentID = 1, BoardName = "Moved Here", Introduce = "", BoardImg = "" }, DataAction.Create);
             foreach (int role in new[] { 1, 2, 3, 4, 5 })
@@ -188,6 +195,39 @@ namespace Enterprise.Tests.Forum
             moderator.PostBack("/ManagePost.aspx?ManageType=5&ID=" + topic, moderator.NameOf("_MoveToBoardID"), other.ToString(),
                 moderator.NameOf("_Content"), "moved", moderator.NameOf("_SubmitButton"), "提交");
             Assert.Equal(other, _data.GetBBSTopic(topic, false).BoardID);
+        }
+
+        [Fact]
+        public void ADeletedTopicCountsForItsAuthorWhoIsToldByMessage()
+        {
+            // A board of its own, so that no other test has its moderators cached.
+            int board = _data.CreateUpdateDeleteBoard(new Board { ParentID = 1, BoardName = "Spam Board", Introduce = "", BoardImg = "" }, DataAction.Create);
+            foreach (int role in new[] { 1, 2, 3, 4, 5 })
+            {
+                _data.CreateUpdateDeleteBoardPermission(new BoardPermission { BoardID = board, RoleID = role, Permissions = 524287 }, DataAction.Create);
+            }
+            ForumHost.Instance.ForgetCache();
+            ForumBrowser author = Member("author22");
+            int topic = TopicOf(Submit(author, "/Post.aspx?Action=NewTopic&BoardID=" + board, "Spam Topic", "buy-now"));
+            User before = _data.GetUser("author22", 0, "", GetUserType.ByUserName);
+            ForumBrowser moderator = Member("moderat2");
+            _data.AdminManageUser(_data.GetUser("moderat2", 0, "", GetUserType.ByUserName).UserID, 3, 5);
+            _data.CreateDeleteModerator(new Moderator { BoardID = board, UserName = "moderat2" }, DataAction.Create);
+            ForumHost.Instance.ForgetCache();
+
+            moderator.Get("/ManagePost.aspx?ManageType=6&ID=" + topic);
+            Assert.Contains(">广告</option>", moderator.Last.Body);
+            moderator.PostBack("/ManagePost.aspx?ManageType=6&ID=" + topic, moderator.NameOf("_OperationReason"), "广告", moderator.NameOf("_UnOperates"), "on", moderator.NameOf("_DelPost"), "on",
+                moderator.NameOf("_UsePrivateMessage"), "on", moderator.NameOf("_MessageContent"), "please stop", moderator.NameOf("_SubmitButton"), "提交");
+
+            Assert.Contains("BBSList.aspx?BoardID=" + board, moderator.Last.Body);
+            User after = _data.GetUser("author22", 0, "", GetUserType.ByUserName);
+            Assert.Equal(before.PostNum - 1, after.PostNum);
+            Assert.Equal(before.DeleteNum + 1, after.DeleteNum);
+            int total;
+            UserMessage message = _data.GetUserMessages("author22", false, 1, 10, out total).Cast<UserMessage>().First(m => m.Title == "您的帖子被管理员处理");
+            Assert.Contains("广告", message.Content);
+            Assert.Contains("please stop", message.Content);
         }
     }
 }

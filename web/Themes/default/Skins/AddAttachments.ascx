@@ -3,7 +3,7 @@
   <ItemTemplate><p><input type="file" name="UploadFile" /></p></ItemTemplate>
 </asp:Repeater>
 <DorraRo:NewButton id="UpfileButton" runat="server" Text="上传" />
-<asp:Button id="btnUpload" runat="server" Text="插入到帖子" OnClientClick="if (window.opener) window.opener.document.getElementById('Content').value += this.form.elements[this.form.elements.length - 1].value; window.close(); return false;" />
+<asp:Button id="btnUpload" runat="server" Text="插入到帖子" OnClientClick="if (window.opener) window.opener.document.getElementById('Content').value += this.form.querySelector('[id$=InsertContent]').value; window.close(); return false;" />
 <asp:Repeater id="ListFile" runat="server">
   <ItemTemplate><p><%# DataBinder.Eval(Container.DataItem, "FileName") %> (<%# DataBinder.Eval(Container.DataItem, "FileSize") %>)</p></ItemTemplate>
 </asp:Repeater>

@@ -2,7 +2,7 @@
 <table>
   <asp:Repeater id="DigestList" runat="server">
     <ItemTemplate>
-      <tr><td>[精华] <a href="BBSDisp_<%# DataBinder.Eval(Container.DataItem, "ID") %>.aspx"><%# HttpUtility.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "Title")) %></a></td>
+      <tr><td>[精华] <DorraRo:StatusIcon runat="server" IconData="<%# Container.DataItem %>" /> <a href="BBSDisp_<%# DataBinder.Eval(Container.DataItem, "ID") %>.aspx"><%# DataBinder.Eval(Container.DataItem, "Title") %></a></td>
         <td><%# DataBinder.Eval(Container.DataItem, "UserName") %></td></tr>
     </ItemTemplate>
   </asp:Repeater>
