@@ -200,20 +200,19 @@ namespace Enterprise.Tests.Forum
         [Fact]
         public void ADeletedTopicCountsForItsAuthorWhoIsToldByMessage()
         {
-            // A board of its own, so that no other test has its moderators cached.
+            ForumBrowser author = Member("author22");
+            ForumBrowser moderator = Member("moderat2");
+            // A board of its own, so that no other test's moderators are in the forum's cache, which is read anew.
             int board = _data.CreateUpdateDeleteBoard(new Board { ParentID = 1, BoardName = "Spam Board", Introduce = "", BoardImg = "" }, DataAction.Create);
             foreach (int role in new[] { 1, 2, 3, 4, 5 })
             {
                 _data.CreateUpdateDeleteBoardPermission(new BoardPermission { BoardID = board, RoleID = role, Permissions = 524287 }, DataAction.Create);
             }
-            ForumHost.Instance.ForgetCache();
-            ForumBrowser author = Member("author22");
-            int topic = TopicOf(Submit(author, "/Post.aspx?Action=NewTopic&BoardID=" + board, "Spam Topic", "buy-now"));
-            User before = _data.GetUser("author22", 0, "", GetUserType.ByUserName);
-            ForumBrowser moderator = Member("moderat2");
             _data.AdminManageUser(_data.GetUser("moderat2", 0, "", GetUserType.ByUserName).UserID, 3, 5);
             _data.CreateDeleteModerator(new Moderator { BoardID = board, UserName = "moderat2" }, DataAction.Create);
             ForumHost.Instance.ForgetCache();
+            int topic = TopicOf(Submit(author, "/Post.aspx?Action=NewTopic&BoardID=" + board, "Spam Topic", "buy-now"));
+            User before = _data.GetUser("author22", 0, "", GetUserType.ByUserName);
 
             moderator.Get("/ManagePost.aspx?ManageType=6&ID=" + topic);
             Assert.Contains(">广告</option>", moderator.Last.Body);

@@ -25,16 +25,16 @@ namespace Enterprise.Tests.Web
             return JObject.Parse(result.Body);
         }
 
-        internal User Member(string name)
+        internal static User Member(SiteFixture site, string name)
         {
             SiteFixture.BeginRequest(null);
-            return _site.Container.Resolve<IUserManager>().GetUserByUserId(Framework.UserTests.Register(_site.Container.Resolve<IUserManager>(), name, "pw").UserId);
+            return site.Container.Resolve<IUserManager>().GetUserByUserId(Framework.UserTests.Register(site.Container.Resolve<IUserManager>(), name, "pw").UserId);
         }
 
         [Fact]
         public void LoginByNameWritesTheCookieThatTheNextRequestReadsTheUserFrom()
         {
-            Member("jsonlogin");
+            Member(_site, "jsonlogin");
             Rails.Result login = Rails.Post("/json/login/invoke.rails", "", null, "JsonRequest", "{\"method\":\"LoginByName\",\"params\":[\"jsonlogin\",\"pw\"]}");
             Assert.Equal("jsonlogin", (string)JObject.Parse(login.Body)["result"]["UserName"]);
             HttpCookie cookie = login.Context.Response.Cookies[UserCookie.CookieStoreName];
@@ -58,7 +58,7 @@ namespace Enterprise.Tests.Web
         [Fact]
         public void AShopCreatedThroughTheApiIsReadBackById()
         {
-            User user = Member("jsonshop");
+            User user = Member(_site, "jsonshop");
             JObject created = Call("/json/shop/invoke.rails", user, "CreateShop", new JObject(new JProperty("ShopName", "Tea Room"), new JProperty("TagsString", "茶")));
             string shopId = (string)created["result"]["ShopId"];
 
@@ -70,7 +70,7 @@ namespace Enterprise.Tests.Web
         [Fact]
         public void ABulletinAndAPloyArePostedAndListed()
         {
-            User user = Member("jsonposter");
+            User user = Member(_site, "jsonposter");
             JObject userArg = new JObject(new JProperty("UserId", user.UserId.ToString()));
             Call("/jsonbulletin/invoke.rails", user, "CreateBulletin", new JObject(new JProperty("Title", "Json Bulletin")), userArg);
             Assert.Equal("Json Bulletin", (string)Call("/jsonbulletin/invoke.rails", user, "ListBulletin")["result"][0]["Title"]);
@@ -82,7 +82,7 @@ namespace Enterprise.Tests.Web
         [Fact]
         public void AppraisalsAreAnsweredByTheirFields()
         {
-            User user = Member("jsonappraiser");
+            User user = Member(_site, "jsonappraiser");
             JObject shop = Call("/json/shop/invoke.rails", user, "CreateShop", new JObject(new JProperty("ShopName", "Appraised")));
             Call("/json/shop/invoke.rails", user, "CreateAppraise", new JObject(new JProperty("ShopId", shop["result"]["ShopId"]), new JProperty("Content", "很好")));
 

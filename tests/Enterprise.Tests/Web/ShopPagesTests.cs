@@ -17,12 +17,10 @@ namespace Enterprise.Tests.Web
     public class ShopPagesTests
     {
         private readonly SiteFixture _site;
-        private readonly JsonApiTests _json;
 
         public ShopPagesTests(SiteFixture site)
         {
             _site = site;
-            _json = new JsonApiTests(site);
         }
 
         private static JObject Call(User user, string method, params object[] args)
@@ -71,7 +69,7 @@ namespace Enterprise.Tests.Web
         [Fact]
         public void APloyFromItsPageIsStoredForItsCreatorAndInTheirHistory()
         {
-            User user = _json.Member("ploypage");
+            User user = JsonApiTests.Member(_site, "ploypage");
             string page = Rails.Get("/ploy/add.rails", "", user).Body;
             Assert.Contains("/js/site.js", page);
             Assert.Contains("{ UserId: '" + user.UserId + "' }", page);
@@ -88,7 +86,7 @@ namespace Enterprise.Tests.Web
         [Fact]
         public void AShopEditedFromItsPageKeepsItsOtherFieldsAndItsPhotoOnceVerified()
         {
-            User user = _json.Member("shopeditor");
+            User user = JsonApiTests.Member(_site, "shopeditor");
             JToken created = Call(user, "CreateShop", new JObject(new JProperty("ShopName", "Before"), new JProperty("Fax", "0571-1"), new JProperty("Enable", true)))["result"];
             Assert.Contains("'GetShopById', [shopId]", Rails.Get("/shop/modify.rails", "shopId=" + created["ShopId"], user).Body);
 
