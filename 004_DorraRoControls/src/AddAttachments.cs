@@ -109,7 +109,7 @@ namespace DorraRo.Controls
 
                     alist.Add(upfile);
 
-                    InsertContent.Text += "\\n[UPLOAD=" + upfile.FileType + "]" + Globals.DownLoadFilesPath + upfile.FileName + "[/UPLOAD]";
+                    InsertContent.Text += "\r\n[UPLOAD=" + upfile.FileType + "]" + Globals.DownLoadFilesPath + upfile.FileName + "[/UPLOAD]";
                 }
             }
 

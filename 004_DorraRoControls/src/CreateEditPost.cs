@@ -180,7 +180,7 @@ namespace DorraRo.Controls
 					bbsArticle.ParentID = BoardContext.Current.ID;
 					bbsArticle.IsFirstPost = false;
 					bbsArticle.IsPoll = false;
-					if (Formatter.IsEmpty(Title)) Title = "Re:" + bbsTopic.Title;
+					if (Formatter.IsEmpty(Title)) Title = "Re:" + Formatter.FormatPostDeCode(bbsTopic.Title);
 					break;
 				case "Edit":
 
@@ -197,7 +197,7 @@ namespace DorraRo.Controls
 					}
 					else 
 					{
-						if (Formatter.IsEmpty(Title)) Title = "Re:" + editBBSTopic.Title;
+						if (Formatter.IsEmpty(Title)) Title = "Re:" + Formatter.FormatPostDeCode(editBBSTopic.Title);
 					}
 					break;
 				case "Poll":

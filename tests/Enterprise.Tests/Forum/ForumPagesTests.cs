@@ -49,8 +49,14 @@ namespace Enterprise.Tests.Forum
             Assert.Contains(_data.GetOnlines().Values.Cast<Online>(), online => online.UserName == "reader1");
             Assert.DoesNotContain("&amp;nbsp;", list);
             Assert.DoesNotContain("&amp;amp;", list);
-            Assert.Contains("<h2>Two&nbsp;&nbsp;Spaces&nbsp;&amp;&nbsp;More</h2>", reader.Get("/BBSDisp_" + topic + ".aspx").Body);
-            Assert.DoesNotContain("&amp;nbsp;", reader.Get("/Index.aspx").Body);
+            // A reply left without a title takes the topic's, as typed.
+            writer.Get("/Post.aspx?Action=Reply&ID=" + topic);
+            writer.PostBack("/Post.aspx?Action=Reply&ID=" + topic, writer.NameOf("_Title"), "", "Content", "reply", writer.NameOf("_PostButton"), "发表");
+            string page = reader.Get("/BBSDisp_" + topic + ".aspx").Body;
+            Assert.Contains("<h2>Two&nbsp;&nbsp;Spaces&nbsp;&amp;&nbsp;More</h2>", page);
+            Assert.Contains("<h4>Re:Two&nbsp;&nbsp;Spaces&nbsp;&amp;&nbsp;More</h4>", page);
+            Assert.DoesNotContain("&amp;nbsp;", page);
+            Assert.Contains(">Re:Two  Spaces ...</a>", reader.Get("/Index.aspx").Body);
         }
 
         [Fact]

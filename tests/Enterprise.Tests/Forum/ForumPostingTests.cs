@@ -143,7 +143,7 @@ namespace Enterprise.Tests.Forum
             writer.Get("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID);
             writer.PostBackFile("/AddAttachments.aspx?BoardID=2&UploadID=" + uploadID, "UploadFile", "notes.txt", Encoding.UTF8.GetBytes("attached notes"),
                 writer.NameOf("_UpfileButton"), "上传");
-            Assert.Contains("[UPLOAD=txt]", writer.Last.Body);
+            Assert.Contains("\n[UPLOAD=txt]", writer.Last.Body);
             Assert.Contains("querySelector('[id$=InsertContent]').value", writer.Text);
             // The second file of the same window posts the list of the first back, HTML and all.
             Match fileList = Regex.Match(writer.Last.Body, "<textarea name=\"([^\"]*FileList)\"[^>]*>([^<]*)</textarea>");
@@ -179,6 +179,7 @@ namespace Enterprise.Tests.Forum
             moderator.Get("/BBSDisp_" + topic + ".aspx");
             Assert.Contains("/ManagePost.aspx?ManageType=3&ID=" + topic, System.Web.HttpUtility.HtmlDecode(moderator.Text));
             Assert.Contains("<script src=\"/js/menu.js\">", moderator.Last.Body);
+            Assert.Matches("DLMenu[^\"]*\"[^>]*>管理</a>", moderator.Last.Body);
             moderator.Get("/ManagePost.aspx?ManageType=3&ID=" + topic);
             moderator.PostBack("/ManagePost.aspx?ManageType=3&ID=" + topic, moderator.NameOf("_LockTopic_0").Replace("$0", ""), "True",
                 moderator.NameOf("_Content"), "locked", moderator.NameOf("_SubmitButton"), "提交");

@@ -11,7 +11,7 @@
     <div class="post">
       <p><asp:Literal id="Layer" runat="server" /> <%# DataBinder.Eval(Container.DataItem, "UserName") %>
         <asp:Image id="UserPhoto" runat="server" /> <%# DataBinder.Eval(Container.DataItem, "PostTime") %>
-        <DorraRo:DivLayerMenu id="DLMenu" runat="server" /></p>
+        <DorraRo:DivLayerMenu id="DLMenu" runat="server" Text="管理" /></p>
       <h4><%# DataBinder.Eval(Container.DataItem, "Title") %></h4>
       <div><asp:Literal id="Content" runat="server" /></div>
     </div>
