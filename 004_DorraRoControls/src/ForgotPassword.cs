@@ -99,6 +99,7 @@ namespace DorraRo.Controls
 			ShowUserNameOK.Text = ShowUserName.Text;
 			user.Password = Formatter.Encrypt(randPassword);
 			Users.UpdateUser(user);
+			Users.ClearUserCache(user);
 			// The shared user store, which Login checks, takes the new password too.
 			SiteAPI.Security.IUserManager userManager = SiteAPI.IocContainer.Instance.Resolve<SiteAPI.Security.IUserManager>();
 			userManager.ResetUserPassword(userManager.GetUserByUsername(user.UserName), randPassword);

@@ -78,6 +78,28 @@ namespace DorraRo.Controls
 			SiteAPI.SiteContext.Current.User = suser;
 			SiteAPI.SiteContext.Current.SaveUserToCookie(true);
 
+			// The forum's row follows the shared user store: a user of the shop site gets one, as
+			// Register makes it, and the row takes the password that just logged in.
+			User forumUser = Users.GetUser(suser.UserName, false);
+			if (forumUser.UserID == 0)
+			{
+				user.UserName = suser.UserName;
+				user.Password = Formatter.Encrypt(user.Password);
+				user.Email = Formatter.HtmlEncode(suser.Email);
+				user.Sex = "";
+				user.Sign = "";
+				user.HeadFile = "";
+				user.LoginCount = 1;
+				Users.CreateUser(user, false);
+				SysConfigs.RemoveCache();
+			}
+			else if (forumUser.Password != Formatter.Encrypt(user.Password))
+			{
+				forumUser.Password = Formatter.Encrypt(user.Password);
+				Users.UpdateUser(forumUser);
+				Users.ClearUserCache(forumUser);
+			}
+
 			bool saveCookie = SaveCookie.Checked;
 			bool hidden = Hidden.Checked;
 			

@@ -180,6 +180,10 @@ namespace DorraRo.Controls
 			// When OnlyOneEmail is set, CreateUser is asked to enforce unique e-mail addresses,
 			// which can yield DuplicateEmail.
 			bool pass = Globals.SysConfig().OnlyOneEmail;
+			// The shared user store, which Login checks, must not have the name or e-mail either.
+			SiteAPI.Security.IUserManager userManager = SiteAPI.IocContainer.Instance.Resolve<SiteAPI.Security.IUserManager>();
+			if (userManager.ExistUserOfUsername(UserName.Text)) throw new BoardException(BoardExceptionType.DuplicateUsername);
+			if (userManager.ExistUserOfEmail(Email.Text)) throw new BoardException(BoardExceptionType.DuplicateEmailAddress);
 			CreateUserStatus createStatus = Users.CreateUser(user,pass);
 			switch (createStatus) 
 			{
@@ -204,7 +208,7 @@ namespace DorraRo.Controls
 			siteUser.Email = Email.Text;
 			siteUser.Profile = new SiteAPI.Model.UserProfile();
 			siteUser.Profile.Password = oldpass;
-			SiteAPI.IocContainer.Instance.Resolve<SiteAPI.Security.IUserManager>().CreateUser(siteUser, null);
+			userManager.CreateUser(siteUser, null);
 			
 			bool sendEmail=false;
 			EmailMsg.Visible=false;

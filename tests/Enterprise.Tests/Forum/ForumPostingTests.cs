@@ -23,11 +23,11 @@ namespace Enterprise.Tests.Forum
         }
 
         /// <summary>Fills the register form and posts it with the captcha the visitor was shown (or a wrong one).</summary>
-        private static ForumResponse Register(ForumBrowser browser, string name, bool rightCaptcha = true)
+        private static ForumResponse Register(ForumBrowser browser, string name, bool rightCaptcha = true, string email = null)
         {
             browser.Get("/Register.aspx");
             string[] fields = { browser.NameOf("_UserName"), name, browser.NameOf("_Password"), "secret", browser.NameOf("_PasswordChk"), "secret",
-                browser.NameOf("_Question"), "pet", browser.NameOf("_Answer"), "cat", browser.NameOf("_Email"), name + "@example.com",
+                browser.NameOf("_Question"), "pet", browser.NameOf("_Answer"), "cat", browser.NameOf("_Email"), email ?? name + "@example.com",
                 Regex.Match(browser.Last.Body, "name=\"([^\"]*Sex)\"").Groups[1].Value, "男", browser.NameOf("_ChkCode"), null, browser.NameOf("_Register"), "注册" };
             browser.Get("/CaptchaImage.aspx");
             fields[15] = rightCaptcha ? browser.Captcha : "wrong";
@@ -71,6 +71,14 @@ namespace Enterprise.Tests.Forum
             Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.DuplicateUsername, Register(new ForumBrowser(), "newbie1").Location);
             Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.CompareChkCode, Register(new ForumBrowser(), "newbie2", false).Location);
             Assert.Equal(0, _data.GetUser("newbie2", 0, "", GetUserType.ByUserName).UserID);
+
+            // A name or e-mail taken on the shop site is taken here too, and no forum row is left.
+            Web.JsonApiTests.Member(_site, "shopname1");
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.DuplicateUsername, Register(new ForumBrowser(), "shopname1").Location);
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.DuplicateEmailAddress,
+                Register(new ForumBrowser(), "newbie3", email: "shopname1@example.com").Location);
+            Assert.Equal(0, _data.GetUser("shopname1", 0, "", GetUserType.ByUserName).UserID);
+            Assert.Equal(0, _data.GetUser("newbie3", 0, "", GetUserType.ByUserName).UserID);
         }
 
         [Fact]
@@ -91,7 +99,9 @@ namespace Enterprise.Tests.Forum
         [Fact]
         public void AForgottenPasswordIsResetInBothStoresAndLogsIn()
         {
-            Register(new ForumBrowser(), "forgetter");
+            ForumBrowser member = new ForumBrowser();
+            Register(member, "forgetter");
+            member.Get("/Index.aspx");
             ForumBrowser visitor = new ForumBrowser();
             visitor.Get("/ForgotPassword.aspx");
             string[] names = { visitor.NameOf("_UserName"), visitor.NameOf("_ChkCode"), visitor.NameOf("_Submit") };
@@ -103,7 +113,9 @@ namespace Enterprise.Tests.Forum
 
             string password = Regex.Match(visitor.Last.Body, "的新密码：(\\w+)").Groups[1].Value;
             Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.InvalidCredentials, Login(new ForumBrowser(), "forgetter", "secret").Location);
-            Assert.Equal("/Index.aspx", Login(new ForumBrowser(), "forgetter", password).Location);
+            Assert.Equal("/Index.aspx", Login(visitor, "forgetter", password).Location);
+            // The forum compares the old password of a change with the reset one at once.
+            Assert.Contains("更新成功", ForumUserAreaTests.ChangePassword(visitor, password, "changed").Body);
         }
 
         [Fact]

@@ -13,8 +13,11 @@ namespace Enterprise.Tests.Forum
     {
         private readonly DataProvider _data;
 
+        private readonly SiteFixture _site;
+
         public ForumUserAreaTests(SiteFixture site)
         {
+            _site = site;
             SiteFixture.BeginRequest(null);
             _data = DataProvider.Instance();
         }
@@ -46,26 +49,43 @@ namespace Enterprise.Tests.Forum
             Assert.Equal(302, new ForumBrowser().Get("/User/UserInfo.aspx?UserName=profiler").Status);
         }
 
-        [Fact]
-        public void APasswordChangeNeedsTheOldPassword()
+        /// <summary>Changes the password on User/ChangePassword.aspx, with the captcha the member was shown.</summary>
+        internal static ForumResponse ChangePassword(ForumBrowser member, string password, string newPassword)
         {
-            ForumBrowser member = ForumPostingTests.Member("changer");
             member.Get("/User/ChangePassword.aspx");
             string[] names = { member.NameOf("_Password"), member.NameOf("_NewPassword"), member.NameOf("_CheckCode"), member.NameOf("_Update") };
             member.Get("/CaptchaImage.aspx");
             string captcha = member.Captcha;
-
-            member.PostBack("/User/ChangePassword.aspx", names[0], "wrong", names[1], "newpass", names[2], captcha, names[3], "x");
-            Assert.Contains("密码错误", member.Last.Body);
-
             member.Get("/User/ChangePassword.aspx");
-            member.Get("/CaptchaImage.aspx");
-            captcha = member.Captcha;
-            member.Get("/User/ChangePassword.aspx");
-            member.PostBack("/User/ChangePassword.aspx", names[0], "secret", names[1], "newpass", names[2], captcha, names[3], "x");
-            Assert.Contains("更新成功", member.Last.Body);
+            return member.PostBack("/User/ChangePassword.aspx", names[0], password, names[1], newPassword, names[2], captcha, names[3], "x");
+        }
+
+        [Fact]
+        public void APasswordChangeNeedsTheOldPassword()
+        {
+            ForumBrowser member = ForumPostingTests.Member("changer");
+
+            Assert.Contains("密码错误", ChangePassword(member, "wrong", "newpass").Body);
+
+            Assert.Contains("更新成功", ChangePassword(member, "secret", "newpass").Body);
             Assert.Equal(Formatter.Encrypt("newpass"), _data.GetUser("changer", 0, "", GetUserType.ByUserName).Password);
             Assert.Equal("/Index.aspx", ForumPostingTests.Login(new ForumBrowser(), "changer", "newpass").Location);
+        }
+
+        [Fact]
+        public void AShopUserWhoLogsInHasTheForumsUserAreaAndItsPassword()
+        {
+            SiteAPI.Model.User shopUser = Web.JsonApiTests.Member(_site, "shopmade1");
+            ForumBrowser member = new ForumBrowser();
+
+            Assert.Equal("/Index.aspx", ForumPostingTests.Login(member, "shopmade1", "pw").Location);
+            Assert.Contains("欢迎 shopmade1", member.Get("/Index.aspx").Body);
+            Assert.Equal(200, member.Get("/User/ControlPanel.aspx").Status);
+
+            // A password changed on the shop site is the one the forum's row takes at the next login.
+            Web.Rails.Post("/user/saveinfo.rails", "", shopUser, "Email", shopUser.Email, "OldPwd", "pw", "NewPwd", "pw2");
+            ForumPostingTests.Login(member, "shopmade1", "pw2");
+            Assert.Contains("更新成功", ChangePassword(member, "pw2", "pw3").Body);
         }
 
         [Fact]
