@@ -1,12 +1,13 @@
-// Posts JsonRequest={"method":..,"params":[..]} to a JSON API and shows its answer in #answer.
-function jsonCall(url, method, params) {
+// Posts JsonRequest={"method":..,"params":[..]} to a JSON API and shows its answer in #answer, unless
+// quiet (a list's reload, which would hide the answer of the save before it).
+function jsonCall(url, method, params, quiet) {
   var body = 'JsonRequest=' + encodeURIComponent(JSON.stringify({ method: method, params: params }));
   return fetch(url, { method: 'POST', credentials: 'same-origin', body: body,
                       headers: { 'Content-Type': 'application/x-www-form-urlencoded' } })
     .then(function (r) { return r.json(); })
     .then(function (answer) {
       var shown = document.getElementById('answer');
-      if (shown) shown.textContent = answer.error ? answer.error.message : 'OK';
+      if (shown && !quiet) shown.textContent = answer.error ? answer.error.message : 'OK';
       return answer;
     });
 }

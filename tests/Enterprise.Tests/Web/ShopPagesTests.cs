@@ -73,7 +73,6 @@ namespace Enterprise.Tests.Web
             string page = Rails.Get("/ploy/add.rails", "", user).Body;
             Assert.Contains("/js/site.js", page);
             Assert.Contains("{ UserId: '" + user.UserId + "' }", page);
-            Assert.Contains("/js/site.js", Rails.Get("/bulletin/manage.rails", "", user).Body);
 
             JsonApiTests.Call("/jsonploy/invoke.rails", user, "CreatePloy", new JObject(new JProperty("Title", "Page Ploy")), new JObject(new JProperty("UserId", user.UserId.ToString())));
 
@@ -81,6 +80,20 @@ namespace Enterprise.Tests.Web
             Assert.Equal(user.UserId.ToString(), (string)ploy["CreatorUserId"]);
             UserHistory history = new UserHistory { UserId = user.UserId, InfoUrl = "/Ploy/View/" + ploy["PloyId"] + ".aspx" };
             Assert.Equal(1, (int)_site.Container.Resolve<SqlMapper>().QueryForObject("CountUserHistory", history));
+        }
+
+        [Fact]
+        public void ABulletinThatIsRefusedKeepsItsErrorOnThePage()
+        {
+            User user = JsonApiTests.Member(_site, "bulletiner");
+            string page = Rails.Get("/bulletin/manage.rails", "", user).Body;
+            Assert.Contains("/js/site.js", page);
+
+            JObject refused = JsonApiTests.Call("/jsonbulletin/invoke.rails", user, "CreateBulletin", new JObject(new JProperty("Title", new string('长', 60))),
+                new JObject(new JProperty("UserId", user.UserId.ToString())));
+            Assert.NotNull(refused["error"]);
+            // The list that reloads after the save leaves the save's answer shown.
+            Assert.Contains("'ListBulletin', [], true)", page);
         }
 
         [Fact]
@@ -114,6 +127,9 @@ namespace Enterprise.Tests.Web
             Assert.Contains("'ListShopsByName'", Rails.Get("/res/create/ishas.rails", "shopName=茶", null).Body);
             Assert.Contains("'CreateShop'", Rails.Get("/res/create/generate.rails", "shopName=茶", null).Body);
             Assert.Contains("<script src='/home/logjsdata.rails'>", Rails.Get("/home/iframe.rails", "", null).Body);
+            // The frame writes the log lines as HTML, so what users typed is written as text.
+            _site.Container.Resolve<SiteAPI.Business.LogMananger>().Add(new Log { UserName = "<u>logger</u>", Message = "发表点评：<script>", LogAt = DateTime.Now });
+            Assert.Matches("<p>&lt;u&gt;logger&lt;/u&gt;: [^<]*&lt;script&gt;</p>", Rails.Get("/home/logjsdata.rails", "", null).Body);
         }
     }
 }
