@@ -277,7 +277,7 @@ namespace DorraRo.Controls
             BBSTopic topic = BBSTopics.GetBBSTopic(ID);
             if (topic == null)
                 throw new BoardException(BoardExceptionType.TopicNotFind);
-            // The current topic is shown as plain text with no link; titles are stored encoded.
+            // The current topic is shown as plain text with no link.
             AddByRawURL(Formatter.HtmlDecode(topic.Title), null);
             NowAction = topic.Title;
             BoardID = topic.BoardID;
@@ -676,9 +676,9 @@ namespace DorraRo.Controls
                     text1.Text = "主题:";
                     text2.Text = "<br>作者:";
                     text3.Text = "<br>时间:";
-                    // Titles are stored encoded (Formatter.FormatPost); longer than 15 by
-                    // Formatter.Length they are cut to 15 with Formatter.Left before encoding.
                     string _title = Formatter.HtmlDecode(Board.LastPostTitle);
+                    // Titles longer than 15 by Formatter.Length are cut to 15 with Formatter.Left
+                    // before encoding.
                     if (Formatter.Length(_title) > 15)
                         _title = Formatter.Left(_title, 15);
                     posterLink.Text = HttpUtility.HtmlEncode(_title);

@@ -81,21 +81,22 @@ namespace DorraRo.Controls
 			// The forum's row follows the shared user store: a user of the shop site gets one, as
 			// Register makes it, and the row takes the password that just logged in.
 			User forumUser = Users.GetUser(suser.UserName, false);
+			string password = Formatter.Encrypt(user.Password);
 			if (forumUser.UserID == 0)
 			{
-				user.UserName = suser.UserName;
-				user.Password = Formatter.Encrypt(user.Password);
-				user.Email = Formatter.HtmlEncode(suser.Email);
-				user.Sex = "";
-				user.Sign = "";
-				user.HeadFile = "";
-				user.LoginCount = 1;
-				Users.CreateUser(user, false);
+				forumUser.UserName = suser.UserName;
+				forumUser.Password = password;
+				forumUser.Email = Formatter.HtmlEncode(suser.Email);
+				forumUser.Sex = "";
+				forumUser.Sign = "";
+				forumUser.HeadFile = "";
+				forumUser.LoginCount = 1;
+				Users.CreateUser(forumUser, false);
 				SysConfigs.RemoveCache();
 			}
-			else if (forumUser.Password != Formatter.Encrypt(user.Password))
+			else if (forumUser.Password != password)
 			{
-				forumUser.Password = Formatter.Encrypt(user.Password);
+				forumUser.Password = password;
 				Users.UpdateUser(forumUser);
 				Users.ClearUserCache(forumUser);
 			}
