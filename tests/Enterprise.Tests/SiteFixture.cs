@@ -62,6 +62,18 @@ namespace Enterprise.Tests
             }
         }
 
+        /// <summary>Runs SQL on the shop site's database, as its administrator would by hand.</summary>
+        public static void Execute(string sql)
+        {
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "site.db")))
+            {
+                connection.Open();
+                SqliteCommand command = connection.CreateCommand();
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            }
+        }
+
         /// <summary>Starts a request for the given user (a guest when null), as GlobalApplication does.</summary>
         public static HttpContext BeginRequest(SiteAPI.Model.User user)
         {

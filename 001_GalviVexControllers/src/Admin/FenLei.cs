@@ -65,8 +65,11 @@ namespace GalviVex.Controllers.Admin
                     this._manager.CreateFenLei(fl);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                RenderText("添加分类失败：" + ex.Message);
+                CancelView();
+                return;
             }
             this.RedirectToAction("index");
         }
@@ -80,8 +83,12 @@ namespace GalviVex.Controllers.Admin
                     _manager.UpdateFenLei(fl);
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                RenderText("修改分类失败：" + ex.Message);
+                CancelView();
+                return;
+            }
             RedirectToAction("index");
         }
 
@@ -95,8 +102,12 @@ namespace GalviVex.Controllers.Admin
                     _manager.UpdateZiYuan(zy);
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                RenderText("修改资源失败：" + ex.Message);
+                CancelView();
+                return;
+            }
             RedirectToAction("ZiYuan_List", Request.QueryString);
         }
 
@@ -111,8 +122,11 @@ namespace GalviVex.Controllers.Admin
                     this._manager.DeleteFenLei(fenLei);
                 }
             }
-            catch (Exception)
-            { 
+            catch (Exception ex)
+            {
+                RenderText("删除分类失败：" + ex.Message);
+                CancelView();
+                return;
             }
             RedirectToAction("index");
         }

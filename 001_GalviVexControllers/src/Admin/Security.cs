@@ -29,6 +29,16 @@ namespace GalviVex.Controllers.Admin
                 return;
             }
 
+            IRoleManager rm = SiteAPI.IocContainer.Instance.Resolve<IRoleManager>();
+            SiteAPI.Model.Role admin = rm.GetRoleByRoleName("Admin");
+            // 验证码只用于创建第一个管理员，之后只有管理员才能创建管理员
+            if (rm.CountUsersInRole(admin) > 0 && !rm.IsUserHasRole(SiteAPI.SiteContext.CurrentUser, "Admin"))
+            {
+                RenderText("创建管理员失败：没有权限");
+                CancelView();
+                return;
+            }
+
             IUserManager um = SiteAPI.IocContainer.Instance.Resolve<IUserManager>();
             User usr = new User();
             usr.UserId = Guid.NewGuid();
@@ -38,8 +48,6 @@ namespace GalviVex.Controllers.Admin
             usr.Profile.Password = password;
 
             um.CreateUser(usr, SiteAPI.SiteGlobal.CurrentRegInviteString);
-            IRoleManager rm = SiteAPI.IocContainer.Instance.Resolve<IRoleManager>();
-            SiteAPI.Model.Role admin = rm.GetRoleByRoleName("Admin");
             rm.BindRoleToUser(admin, usr);
             RenderText("创建管理员成功：" + usr.UserName);
             CancelView();

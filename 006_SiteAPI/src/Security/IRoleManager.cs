@@ -27,5 +27,7 @@ namespace SiteAPI.Security
         void RemoveRoleFromUser(Role role, User user);
 
         bool IsUserHasRole(User user, string roleName);
+
+        int CountUsersInRole(Role role);
     }
 }

@@ -178,5 +178,10 @@ namespace SiteAPI.Security
 
 			return false;
 		}
+
+		public virtual int CountUsersInRole(Role role)
+		{
+			return (int)_mapper.QueryForObject("CountUsersInRole", role);
+		}
 	}
 }

@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using GalviVex.Models.Business;
 using GalviVex.Models.Model;
-using Mono.Data.Sqlite;
 using SiteAPI;
 using SiteAPI.Model;
 using Xunit;
@@ -91,13 +89,7 @@ namespace Enterprise.Tests.Shop
         [Fact]
         public void NewsIsReadByColumnAndIdAndTheHotUsersAreAsManyAsAsked()
         {
-            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "site.db")))
-            {
-                connection.Open();
-                SqliteCommand command = connection.CreateCommand();
-                command.CommandText = "INSERT INTO News (NewsTitle, NewsType, NewsContent, NewsCreated) VALUES ('开业', 7, '今天开业', '2026-01-01 10:00:00')";
-                command.ExecuteNonQuery();
-            }
+            SiteFixture.Execute("INSERT INTO News (NewsTitle, NewsType, NewsContent, NewsCreated) VALUES ('开业', 7, '今天开业', '2026-01-01 10:00:00')");
             NewNoteManager news = _site.Container.Resolve<NewNoteManager>();
             NewNote note = (NewNote)Assert.Single(news.SelectNewNote(7));
             Assert.Equal("开业", ((NewNote)Assert.Single(news.SelectNewsId(note.NewsId))).NewsTitle);

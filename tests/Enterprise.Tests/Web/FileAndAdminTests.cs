@@ -72,8 +72,9 @@ namespace Enterprise.Tests.Web
         }
     
         [Fact]
-        public void PostCreateAdminMakesAnAdminOnlyWithTheRightCode()
+        public void PostCreateAdminMakesTheFirstAdminWithTheRightCodeAndTheNextOnlyForAnAdmin()
         {
+            SiteFixture.Execute("DELETE FROM UsersInRoles WHERE RoleId = '6f2bd7a4-5c0e-4d43-9d84-5e1a5a7c0002'");
             Rails.Result refused = Rails.Post("/admin/security/postcreateadmin.rails", "", null, "name", "boss", "mail", "boss@example.com", "password", "pw", "req", "wrong");
             Assert.Equal("创建管理员失败：验证码有误", refused.Body);
 
@@ -81,6 +82,11 @@ namespace Enterprise.Tests.Web
             Assert.Equal("创建管理员成功：boss", created.Body);
             User boss = _site.Container.Resolve<IUserManager>().GetUserByUsername("boss");
             Assert.True(_site.Container.Resolve<IRoleManager>().IsUserHasRole(boss, "Admin"));
+
+            Rails.Result guest = Rails.Post("/admin/security/postcreateadmin.rails", "", null, "name", "boss2", "mail", "boss2@example.com", "password", "pw", "req", "cjgly!!!");
+            Assert.Equal("创建管理员失败：没有权限", guest.Body);
+            Rails.Result byAdmin = Rails.Post("/admin/security/postcreateadmin.rails", "", boss, "name", "boss2", "mail", "boss2@example.com", "password", "pw", "req", "cjgly!!!");
+            Assert.Equal("创建管理员成功：boss2", byAdmin.Body);
         }
     }
 }
