@@ -14,6 +14,11 @@ namespace GalviVex.Models.Business
         public static string Save(HttpPostedFile file, string saveType)
         {
             FileInfo info = new FileInfo(file.FileName);
+            // 只保存商家策略允许的扩展名，站点目录中不留可执行的文件
+            if (!IocContainer.Instance.Resolve<StrategyManager>().GetShopStrategy().IsAllowImageExtension(info.Extension))
+            {
+                throw new SiteException("上传文件类型有误");
+            }
             string savePath = BuildFileName(saveType, info.Extension);
             file.SaveAs(SiteContext.Current.Server.MapPath(savePath));
             return savePath;

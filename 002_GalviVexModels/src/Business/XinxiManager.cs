@@ -70,7 +70,7 @@ namespace GalviVex.Models.Business
             if (!_rmanager.IsUserHasRole(user,"Admin"))
             {
                 ZiYuan z = SelectZiyuanById(zy.ZiYuanId);
-                if (z.CreaterUserId != user.UserId)
+                if (z == null || z.CreaterUserId != user.UserId)
                 {
                     return;
                 }
@@ -84,7 +84,7 @@ namespace GalviVex.Models.Business
             if (!_rmanager.IsUserHasRole(user, "Admin"))
             {
                 ZiYuan z = SelectZiyuanById(zy.ZiYuanId);
-                if (z.CreaterUserId != user.UserId)
+                if (z == null || z.CreaterUserId != user.UserId)
                 {
                     return;
                 }
