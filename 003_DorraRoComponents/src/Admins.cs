@@ -112,9 +112,11 @@ namespace DorraRo.Components
 		/// <param name="action">提交方式</param>
 		public static int CreateUpdateDeleteAdmin(Admin admin, DataAction action)
 		{
-			// Drops the cached list so the next GetAdmins reloads it from the provider.
+			// Drops the cached list once the change is stored, so the next GetAdmins reloads it
+			// from the provider.
+			int result = DataProvider.Instance().CreateUpdateDeleteAdmin(admin, action);
 			RemoveCache();
-			return DataProvider.Instance().CreateUpdateDeleteAdmin(admin, action);
+			return result;
 		}
 
 		/// <summary>

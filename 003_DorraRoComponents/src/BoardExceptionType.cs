@@ -86,12 +86,8 @@ namespace DorraRo.Components
 
 
 
-        /// <summary>
-        /// These names share values with the two entries below, so the values alone cannot tell
-        /// them apart.
-        /// </summary>
-        DeleteLog = 96,
-        AuthTicketNoFound = 97,
+        DeleteLog = 116,
+        AuthTicketNoFound = 117,
 
         EmailTemplateNoFound = 96,
         EmailUnableToSend = 97,

@@ -214,10 +214,8 @@ namespace DorraRo.Components {
                     throw new BoardException(BoardExceptionType.MinMoney);
                 }
             }
-            // The charm limit is compared against the user's Moneys value, the same field the
-            // money check uses.
             if(boardSetting.MinCharm!=0) {
-                if(user.Moneys<boardSetting.MinCharm) {
+                if(user.Charm<boardSetting.MinCharm) {
                     throw new BoardException(BoardExceptionType.MinCharm);
                 }
             }

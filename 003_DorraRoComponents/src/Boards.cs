@@ -18,14 +18,13 @@ namespace DorraRo.Components {
         /// </summary>
         /// <returns></returns>
         public static ArrayList GetBoards() {
-            // Only boards whose ParentID is above zero are kept, so root entries with ParentID 0
-            // are dropped; the result is the set of child boards, not the roots.
+            // Only boards whose ParentID is zero are kept, so the result is the set of roots.
             ArrayList tempList = new ArrayList();
             // Always reads straight from the provider with key 0 and no cache, so every call costs
             // a database round trip.
             Hashtable hashList = GetAllBoards(0,false);
             foreach(Board board in hashList.Values) {
-                if(board.ParentID>0)
+                if(board.ParentID==0)
                     tempList.Add(board);
             }
             // Sort relies on Board implementing IComparable; an empty table gives an empty list.

@@ -35,9 +35,9 @@ namespace DorraRo.Components
                     // that fails to decrypt, falls through to the catch and rebuilds the role.
                     _Ticket = FormsAuthentication.Decrypt(context.Request.Cookies[FormsAuthentication.FormsCookieName + "_RoleCookies"].Value);
 
-                    // A ticket issued for another name is not trusted for this user; the role is
-                    // reloaded and the cookie reissued.
-                    if (_Ticket.Name != bc.Name)
+                    // A ticket issued for another name, or one past its 30 minutes, is not trusted
+                    // for this user; the role is reloaded and the cookie reissued.
+                    if (_Ticket.Name != bc.Name || _Ticket.Expired)
                     {
                         string roleName = GetRole(Users.GetUser().RoleID).RoleName;
                         roles[0] = roleName;
@@ -85,7 +85,7 @@ namespace DorraRo.Components
 
         /// <summary>
         /// Key of the RoleID-keyed Hashtable; GetRoles keeps its list form under the separate key
-        /// "RolesKey".
+        /// "RolesKey", which RemoveCache clears too.
         /// </summary>
         private static string cachekey = "Roles";
         /// <summary>
@@ -107,8 +107,7 @@ namespace DorraRo.Components
         public static ArrayList GetRoles(bool IsCache)
         {
             ArrayList _roleslist = new ArrayList();
-            // This local key shadows the field; RemoveCache clears only the field key, so this
-            // list stays cached up to 6 hours.
+            // This local key shadows the field; RemoveCache clears it with the field key.
             string cachekey = "RolesKey";
             if (IsCache && HttpRuntime.Cache[cachekey] != null) return (ArrayList)HttpRuntime.Cache[cachekey];
             Hashtable _roles = GetAllRoles(IsCache);
@@ -191,6 +190,7 @@ namespace DorraRo.Components
         public static void RemoveCache()
         {
             HttpRuntime.Cache.Remove(cachekey);
+            HttpRuntime.Cache.Remove("RolesKey");
         }
     }
 }

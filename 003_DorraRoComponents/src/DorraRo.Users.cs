@@ -33,7 +33,7 @@ namespace DorraRo.Components
             // Cached only in HttpContext.Items, so the result lives for this request alone.
             User user=null;
             BoardContext bc = BoardContext.Current;
-            string key = "User-" + UserID;
+            string key = "UserID-" + UserID;
             user = bc.Context.Items[key] as User;
 
             if (user != null) return user;
@@ -126,15 +126,15 @@ namespace DorraRo.Components
             cache = System.Web.HttpRuntime.Cache["UserLookupTable"] as Hashtable;
             if (cache == null)
             {
-                cache = new Hashtable();
+                cache = Hashtable.Synchronized(new Hashtable());
                 // The table lives 30 minutes from creation and is rebuilt empty afterwards,
                 // whatever its entries' ages.
                 System.Web.HttpRuntime.Cache.Insert("UserLookupTable", cache, null, DateTime.Now.AddMinutes(30), TimeSpan.Zero);
             }
 
             CachedUser cached;
-            // Name and ID lookups share the "User-" prefix in Context.Items, so a user named like
-            // a numeric ID collides with GetUser(int).
+            // Name lookups use the "User-" prefix in Context.Items and ID lookups "UserID-", so a
+            // user named like a numeric ID does not collide with GetUser(int).
             string key = "User-" + UserName;
 
             user = bc.Context.Items[key] as User;
@@ -145,8 +145,7 @@ namespace DorraRo.Components
                 // E.g. an entry made at 10:00:00 is returned until 10:00:30, then reloaded.
                 if (cached.Created > System.DateTime.Now.AddSeconds(-WaitSeconds))
                     return cached.User;
-                // Writes to the shared Hashtable are not locked, so concurrent requests can
-                // interleave here.
+                // The shared Hashtable is synchronized, so concurrent requests write it in turn.
                 cache[key] = null;
             }
 
@@ -200,9 +199,9 @@ namespace DorraRo.Components
         {
             DataProvider dp = DataProvider.Instance();
             User u;
-            // Banned and locked states come from the cached user, so they can lag up to 30 seconds
-            // behind the database.
-            u = GetUser(user.UserName);
+            // Banned and locked states are read from the database, since an anonymous login
+            // request would get an empty user from the cache.
+            u = GetUser(user.UserName, false);
             if (u.IsBanned) return LoginUserStatus.IsBanned;
             if (u.IsLock) return LoginUserStatus.Locking;
             // Only after those checks are the credentials compared.

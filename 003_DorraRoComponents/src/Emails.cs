@@ -45,7 +45,7 @@ namespace DorraRo.Components
             catch (Exception e)
             {
                 System.Diagnostics.Debug.WriteLine(e.Message + " : " + (e.InnerException != null ? e.InnerException.Message : string.Empty));
-                BoardException ex = new BoardException(BoardExceptionType.AuthTicketNoFound, e.Message);
+                BoardException ex = new BoardException(BoardExceptionType.EmailUnableToSend, e.Message);
                 ex.Log();
                 return false;
             }
@@ -205,7 +205,7 @@ namespace DorraRo.Components
             }
             catch (Exception e)
             {
-                BoardException ex = new BoardException(BoardExceptionType.AuthTicketNoFound, "Error when trying to send GenericEmail", e);
+                BoardException ex = new BoardException(BoardExceptionType.EmailUnableToSend, "Error when trying to send GenericEmail", e);
                 ex.Log();
             }
             return email;
@@ -284,7 +284,7 @@ namespace DorraRo.Components
                 }
                 catch (Exception exception)
                 {
-                    BoardException exception2 = new BoardException(BoardExceptionType.DeleteLog, "No email templates found for language: " + language + exception.Message);
+                    BoardException exception2 = new BoardException(BoardExceptionType.EmailTemplateNoFound, "No email templates found for language: " + language + exception.Message);
                     exception2.Log();
                 }
                 foreach (XmlNode node in document.GetElementsByTagName("email"))

@@ -403,13 +403,13 @@ namespace DorraRo.Components
 			if ( PostType )
 			{
 				regExp.Pattern="\\[DIR=*([0-9]*),*([0-9]*)\\](.[^\\[]*)\\[\\/DIR]";
-				_CodeStr=regExp.Replace(_CodeStr,"<object classid=clsid:166B1BCA-3F9C-11CF-8075-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/director/sw.cab#version=7,0,2,0 width=$1 height=$2><param name=src value=$3><embed src=$3 pluginspage=http://www.macromedia.com/shockwave/download/ width=$1 height=$2></embed></object>");
+				_CodeStr=regExp.Replace(_CodeStr,"<object classid=clsid:166B1BCA-3F9C-11CF-8075-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/director/sw.cab#version=7,0,2,0 width=$1 height=$2><param name=src value=\"$3\"><embed src=\"$3\" pluginspage=http://www.macromedia.com/shockwave/download/ width=$1 height=$2></embed></object>");
 				regExp.Pattern="\\[QT=*([0-9]*),*([0-9]*)\\](.[^\\[]*)\\[\\/QT]";
-				_CodeStr=regExp.Replace(_CodeStr,"<embed src=$3 width=$1 height=$2 autoplay=true loop=false controller=true playeveryframe=false cache=false scale=TOFIT bgcolor=#000000 kioskmode=false targetcache=false pluginspage=http://www.apple.com/quicktime/>");
+				_CodeStr=regExp.Replace(_CodeStr,"<embed src=\"$3\" width=$1 height=$2 autoplay=true loop=false controller=true playeveryframe=false cache=false scale=TOFIT bgcolor=#000000 kioskmode=false targetcache=false pluginspage=http://www.apple.com/quicktime/>");
 				regExp.Pattern="\\[MP=*([0-9]*),*([0-9]*)\\](.[^\\[]*)\\[\\/MP]";
-				_CodeStr=regExp.Replace(_CodeStr,"<object align=middle classid=CLSID:22d6f312-b0f6-11d0-94ab-0080c74c7e95 class=OBJECT id=MediaPlayer width=$1 height=$2 ><param name=ShowStatusBar value=-1><param name=Filename value=$3><embed type=application/x-oleobject codebase=http://activex.microsoft.com/activex/controls/mplayer/en/nsmp2inf.cab#Version=5,1,52,701 flename=mp src=$3  width=$1 height=$2></embed></object>");
+				_CodeStr=regExp.Replace(_CodeStr,"<object align=middle classid=CLSID:22d6f312-b0f6-11d0-94ab-0080c74c7e95 class=OBJECT id=MediaPlayer width=$1 height=$2 ><param name=ShowStatusBar value=-1><param name=Filename value=\"$3\"><embed type=application/x-oleobject codebase=http://activex.microsoft.com/activex/controls/mplayer/en/nsmp2inf.cab#Version=5,1,52,701 flename=mp src=\"$3\"  width=$1 height=$2></embed></object>");
 				regExp.Pattern="\\[RM=*([0-9]*),*([0-9]*)\\](.[^\\[]*)\\[\\/RM]";
-				_CodeStr=regExp.Replace(_CodeStr,"<OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=$1 height=$2><PARAM NAME=SRC VALUE=$3><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=0></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=32 id=video2 width=$1><PARAM NAME=SRC VALUE=$3><PARAM NAME=AUTOSTART VALUE=0><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT>");
+				_CodeStr=regExp.Replace(_CodeStr,"<OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=$1 height=$2><PARAM NAME=SRC VALUE=\"$3\"><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=0></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=32 id=video2 width=$1><PARAM NAME=SRC VALUE=\"$3\"><PARAM NAME=AUTOSTART VALUE=0><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT>");
 				regExp.Pattern="(\\[FLASH\\])(.[^\\[]*)(\\[\\/FLASH\\])";
 				_CodeStr=regExp.Replace(_CodeStr,"<a href=\"$2\" TARGET=_blank><IMG SRC=\""+ Globals.SkinPath + "//Images/AttachmentIcons/swf.png\" border=0 alt=点击开新窗口欣赏该FLASH动画! height=16 width=16>[全屏欣赏]</a><br><OBJECT codeBase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=4,0,2,0 classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 width=500 height=400><PARAM NAME=movie VALUE=\"$2\"><PARAM NAME=quality VALUE=high><embed src=\"$2\" quality=high pluginspage='http://www.macromedia.com/shockwave/download/index.cgi?P1_Prod_Version=ShockwaveFlash' type='application/x-shockwave-flash' width=500 height=400>$2</embed></OBJECT>");
 			}
@@ -435,9 +435,9 @@ namespace DorraRo.Components
 			regExp.Pattern="\\[code\\](.[^\\[]*)\\[\\/code\\]";
 			_CodeStr=regExp.Replace(_CodeStr,"<fieldset><legend>程序代码</legend><table width=100% cellpadding=5 cellspacing=1 border=0><TR><TD BGCOLOR=#FCFCFC STYLE=\"COLOR:#666666\">$1</TD></TR></table></fieldset>");			
 			regExp.Pattern="\\[color=(.[^\\[]*)\\](.[^\\[]*)\\[\\/color\\]";
-			_CodeStr=regExp.Replace(_CodeStr,"<font color=$1>$2</font>");
+			_CodeStr=regExp.Replace(_CodeStr,"<font color=\"$1\">$2</font>");
 			regExp.Pattern="\\[face=(.[^\\[]*)\\](.[^\\[]*)\\[\\/face\\]";
-			_CodeStr=regExp.Replace(_CodeStr,"<font face=$1>$2</font>");
+			_CodeStr=regExp.Replace(_CodeStr,"<font face=\"$1\">$2</font>");
 			regExp.Pattern="\\[(center)\\](.*)\\[\\/center\\]";
 			_CodeStr=regExp.Replace(_CodeStr,"<div align=$1>$2</div>");
 			regExp.Pattern="\\[(left)\\](.*)\\[\\/left\\]";
@@ -460,7 +460,7 @@ namespace DorraRo.Components
 			_CodeStr=regExp.Replace(_CodeStr,"<table width=$1 ><tr><td style=\"filter:glow(color=$2, strength=$3)\">$4</td></tr></table>");
 
 			regExp.Pattern="(\\[em(.[^\\]]*)\\])";
-			_CodeStr=regExp.Replace(_CodeStr," <img src=PostImg/emot/em$2.gif border=0 align=middle> ");
+			_CodeStr=regExp.Replace(_CodeStr," <img src=\"PostImg/emot/em$2.gif\" border=0 align=middle> ");
 			regExp.Pattern="\\[i\\](.[^\\[]*)\\[\\/i\\]";
 			_CodeStr=regExp.Replace(_CodeStr,"<i>$1</i>");
 			regExp.Pattern="\\[u\\](.[^\\[]*)(\\[\\/u\\])";
@@ -470,9 +470,9 @@ namespace DorraRo.Components
 			regExp.Pattern="\\[size=([1-9])\\](.[^\\[]*)\\[\\/size\\]";
 			_CodeStr=regExp.Replace(_CodeStr,"<font size=$1>$2</font>");
 			regExp.Pattern="\\[font=([^\\[]+)\\](.[^\\[]*)\\[\\/font\\]";
-			_CodeStr=regExp.Replace(_CodeStr,"<font size=$1>$2</font>");
+			_CodeStr=regExp.Replace(_CodeStr,"<font size=\"$1\">$2</font>");
 			regExp.Pattern="\\[color=(.[^\\[]*)\\](.[^\\[]*)\\[\\/color\\]";
-			_CodeStr=regExp.Replace(_CodeStr,"<font color=$1>$2</font>");
+			_CodeStr=regExp.Replace(_CodeStr,"<font color=\"$1\">$2</font>");
 			
 			return _CodeStr.Replace("<I></I>","");
 

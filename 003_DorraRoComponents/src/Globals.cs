@@ -128,7 +128,7 @@ namespace DorraRo.Components
 			{
 				string IP;
 				HttpRequest request = DorraRo.Components.BoardContext.Current.Context.Request;
-				if (request.ServerVariables["HTTP_X_FORWARDED_FOR"] != "")
+				if (String.IsNullOrEmpty(request.ServerVariables["HTTP_X_FORWARDED_FOR"]))
 					IP = request.ServerVariables["REMOTE_ADDR"];
 				else
 					IP = request.ServerVariables["HTTP_X_FORWARDED_FOR"];

@@ -12,7 +12,7 @@ namespace DorraRo.Components {
     /// </summary>
     public class Interfaces {
         /// <summary>
-        /// A single base key; GetInterfaces stores under it without the type appended.
+        /// The base key; GetInterfaces stores each type under it with the type appended.
         /// </summary>
         static string cachekey = "Interface_";
         public Interfaces() {
@@ -39,14 +39,12 @@ namespace DorraRo.Components {
             // tempList is never used; the method returns the provider or cache list directly.
             ArrayList tempList = new ArrayList();
             if(IsCache) {
-                // The cache key does not include IT, so once filled, a later call with a different
-                // type gets the list cached for the first type.
-                if(HttpRuntime.Cache[cachekey] == null) {
+                if(HttpRuntime.Cache[cachekey + IT] == null) {
                     // Cached for two hours and dropped by RemoveCache on every create, update or
                     // delete.
-                    HttpRuntime.Cache.Insert(cachekey, DataProvider.Instance().GetInterfaces(IT), null, DateTime.Now.AddHours(2), TimeSpan.Zero);
+                    HttpRuntime.Cache.Insert(cachekey + IT, DataProvider.Instance().GetInterfaces(IT), null, DateTime.Now.AddHours(2), TimeSpan.Zero);
                 }
-                return (ArrayList)HttpRuntime.Cache[cachekey];
+                return (ArrayList)HttpRuntime.Cache[cachekey + IT];
             } else {
                 return DataProvider.Instance().GetInterfaces(IT);
             }
@@ -124,8 +122,7 @@ namespace DorraRo.Components {
 
         #region [注释]删除接口信息的Cache
         public static void RemoveCache() {
-            // These keys add the type name to the base key, but GetInterfaces stores under the
-            // base key alone, so these removals do not match that entry.
+            // These keys add the type name to the base key, as GetInterfaces stores them.
             HttpRuntime.Cache.Remove(cachekey + InterfaceType.All);
             HttpRuntime.Cache.Remove(cachekey + InterfaceType.CreateUser);
             HttpRuntime.Cache.Remove(cachekey + InterfaceType.UpdateInfo);
@@ -166,9 +163,9 @@ namespace DorraRo.Components {
 
             string msg = "";
             // The key comparison ignores case. The else is attached to the key check, so a wrong
-            // key gives "Error Key", while an unknown method name or an empty configured key
-            // returns an empty string.
-            if(Loadinged&&sysConfigKey!="")
+            // key gives "Error Key", while an unknown method name or an empty or missing
+            // configured key returns an empty string.
+            if(Loadinged&&!String.IsNullOrEmpty(sysConfigKey))
                 if(SysKey.ToLower()==sysConfigKey.ToLower())
                     switch(MethodName.ToLower()) {
                         case "registeruser":

@@ -26,6 +26,12 @@ namespace DorraRo.Components
         public static extern void GlobalMemoryStatus(ref MEMORY_INFO meminfo);
 
         /// <summary>
+        /// 用于获取系统启动以来毫秒数的API声明（64位，不会回绕）。
+        /// </summary>
+        [DllImport("kernel32")]
+        public static extern ulong GetTickCount64();
+
+        /// <summary>
         /// 获取有关某些 Microsoft Windows 2000 信息的数据结构
         /// </summary>
         /// 
@@ -33,14 +39,14 @@ namespace DorraRo.Components
         {
             public uint OEMID;          //包含 OEM 定义的处理器体系结构
             public uint PageSize;       //文件转储打印时的页面大小和粒度（以字节为单位）
-            public uint c;              //二进制掩码，该掩码表示一组处理器的处理器
-            public uint d;              //与应用程序可用内存的上部（最大）边界
-            public uint e;              //与应用程序的可用内存中的下部（最小）边界
+            public UIntPtr c;           //二进制掩码，该掩码表示一组处理器的处理器
+            public UIntPtr d;           //与应用程序可用内存的上部（最大）边界
+            public UIntPtr e;           //与应用程序的可用内存中的下部（最小）边界
             public uint Count;          //系统中已配置的处理器数的计数
             public uint Type;           //系统的处理器类型
             public uint h;              //处理器的粒度
-            public uint Level;          //系统级或制造商特有的信息
-            public uint j;              //可由每个计算机制造商或用户用来识别处理器的已配置级别信息
+            public ushort Level;        //系统级或制造商特有的信息
+            public ushort j;            //可由每个计算机制造商或用户用来识别处理器的已配置级别信息
         }
 
         /// <summary>
@@ -50,12 +56,12 @@ namespace DorraRo.Components
         {
             public uint a;                  //该结构的长度，以字节为单位
             public uint OnUse;              //当前正在使用的虚拟内存百分比
-            public uint All;                //机器中的物理内存的总字节数
-            public uint CanUse;             //物理内存中可用的字节数
-            public uint Exchange;           //尚未提交的交换文件的总字节数
-            public uint CanExchange;        //交换文件中可用的字节数
-            public uint Virtual;            //调用进程的用户模式虚拟地址空间中的字节数
-            public uint CanUseVirtual;      //调用进程的用户模式虚拟地址空间中未保留和未提交的字节数
+            public UIntPtr All;             //机器中的物理内存的总字节数
+            public UIntPtr CanUse;          //物理内存中可用的字节数
+            public UIntPtr Exchange;        //尚未提交的交换文件的总字节数
+            public UIntPtr CanExchange;     //交换文件中可用的字节数
+            public UIntPtr Virtual;         //调用进程的用户模式虚拟地址空间中的字节数
+            public UIntPtr CanUseVirtual;   //调用进程的用户模式虚拟地址空间中未保留和未提交的字节数
         }
 
 		/// <summary>
@@ -78,7 +84,7 @@ namespace DorraRo.Components
             IIS=context.Request.ServerVariables["Server_SoftWare"];
             // Milliseconds since boot shown as hours with two decimals, for example 5400000
             // becomes "1.50".
-            TickCount=(System.Environment.TickCount/3600000D).ToString("N2");
+            TickCount=(GetTickCount64()/3600000D).ToString("N2");
             ScriptTimeout=context.Server.ScriptTimeout.ToString();
             PhysicalPath=context.Request.ServerVariables["APPL_PHYSICAL_PATH"];
             TranslatedPath=context.Request.ServerVariables["PATH_TRANSLATED"];
@@ -220,7 +226,8 @@ namespace DorraRo.Components
         {
             //取得本机注册表中存放的IE版本
             Microsoft.Win32.RegistryKey registrykey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Version Vector");
-            // "未知浏览器" is returned when the key exists but holds no "IE" value.
+            // "未知浏览器" is returned when the key is absent or holds no "IE" value.
+            if (registrykey == null) return "未知浏览器";
             return  registrykey.GetValue("IE", "未知浏览器").ToString();
 
         }

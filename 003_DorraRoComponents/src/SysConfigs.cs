@@ -147,7 +147,7 @@ namespace DorraRo.Components
                 if (ips[i].Trim() != "")
                 {
                     string[] tips = ips[i].Split('.');
-                    if (tips.Length != 4) return;
+                    if (tips.Length != 4) continue;
                     ok = true;
 
                     if (rips[0] != tips[0] && tips[0].IndexOf("*") == -1) ok = false;

@@ -109,7 +109,7 @@ namespace DorraRo.Components
             SolidBrush drawBrush = new SolidBrush(Color.FromArgb(Alpha * 255 / 100, FontColor));
 
             // The text is drawn at CuteWidth pixels from the top-left corner in both directions.
-            grPhoto.DrawString(Text, new Font(FontFamily, (float)FontSize), drawBrush, new PointF((float)CuteWidth, (float)CuteWidth), new StringFormat());
+            grPhoto.DrawString(Text, new Font(FontFamily, (float)FontSize, fontStyle), drawBrush, new PointF((float)CuteWidth, (float)CuteWidth), new StringFormat());
             grPhoto.Dispose();
             return bmPhoto;
         }
@@ -140,7 +140,7 @@ namespace DorraRo.Components
             int WeightOn = PosOn;
 
             // The watermark is always placed at CuteWidth from the top-left corner and drawn at
-            // its own full size.
+            // its own full size, with Alpha percent of its opacity.
             yPosOfWm = CuteWidth;
             xPosOfWm = CuteWidth;
 
@@ -151,10 +151,19 @@ namespace DorraRo.Components
             //开启绘图程序，使用上面的Bitmap变量（bmWmPhoto）进行绘图
             Graphics grWmPhoto = Graphics.FromImage(bmWmPhoto);
 
+            // As for text, anything outside 0 to 100 is treated as fully opaque.
+            if (Alpha < 0 || Alpha > 100)
+                Alpha = 100;
+            ColorMatrix colorMatrix = new ColorMatrix();
+            colorMatrix.Matrix33 = Alpha / 100F;
+            ImageAttributes imageAttributes = new ImageAttributes();
+            imageAttributes.SetColorMatrix(colorMatrix);
+
             grWmPhoto.DrawImage(imgWatermark,
                 new Rectangle(xPosOfWm, yPosOfWm, wmWidth, wmHeight),
-                0, 0, wmWidth, wmHeight, GraphicsUnit.Pixel);
+                0, 0, wmWidth, wmHeight, GraphicsUnit.Pixel, imageAttributes);
 
+            imageAttributes.Dispose();
             grWmPhoto.Dispose();
             // The returned bitmap is a copy; the caller owns it and must dispose it, and imgPhoto
             // is left unchanged.

@@ -14,6 +14,9 @@ namespace Enterprise.Tests.Forum
 
         public ForumResponse Last { get; private set; }
 
+        /// <summary>The visitor's address as a proxy in front of the site forwards it; null when it comes directly.</summary>
+        public string ForwardedFor { get; set; }
+
         public string Text { get { return HttpUtility.HtmlDecode(Last.Body); } }
 
         /// <summary>The captcha text of the last captcha image this visitor was shown.</summary>
@@ -106,7 +109,7 @@ namespace Enterprise.Tests.Forum
             {
                 cookies.Append(cookies.Length == 0 ? "" : "; ").Append(cookie.Key).Append('=').Append(cookie.Value);
             }
-            Last = ForumHost.Instance.Process(method, parts[0], parts.Length > 1 ? parts[1] : "", cookies.ToString(), contentType, body);
+            Last = ForumHost.Instance.Process(method, parts[0], parts.Length > 1 ? parts[1] : "", cookies.ToString(), contentType, body, ForwardedFor);
             foreach (KeyValuePair<string, string> cookie in Last.Cookies)
             {
                 _cookies[cookie.Key] = cookie.Value;

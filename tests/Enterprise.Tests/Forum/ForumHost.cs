@@ -54,9 +54,9 @@ namespace Enterprise.Tests.Forum
             return null;
         }
 
-        public ForumResponse Process(string method, string page, string query, string cookies, string contentType, byte[] body)
+        public ForumResponse Process(string method, string page, string query, string cookies, string contentType, byte[] body, string forwardedFor)
         {
-            ForumWorkerRequest request = new ForumWorkerRequest(method, page.TrimStart('/'), query, cookies, contentType, body);
+            ForumWorkerRequest request = new ForumWorkerRequest(method, page.TrimStart('/'), query, cookies, contentType, body, forwardedFor);
             HttpRuntime.ProcessRequest(request);
             request.Done.WaitOne(TimeSpan.FromSeconds(60));
             return request.Response;
@@ -100,11 +100,13 @@ namespace Enterprise.Tests.Forum
             private readonly string _cookies;
             private readonly string _contentType;
             private readonly byte[] _form;
+            private readonly string _forwardedFor;
             private readonly MemoryStream _body = new MemoryStream();
 
-            public ForumWorkerRequest(string method, string page, string query, string cookies, string contentType, byte[] body)
+            public ForumWorkerRequest(string method, string page, string query, string cookies, string contentType, byte[] body, string forwardedFor)
                 : base(page, query, TextWriter.Null)
             {
+                _forwardedFor = forwardedFor;
                 _method = method;
                 _page = page;
                 _cookies = cookies;
@@ -136,6 +138,12 @@ namespace Enterprise.Tests.Forum
                 if (_form != null && index == HeaderContentType) return _contentType;
                 if (_form != null && index == HeaderContentLength) return _form.Length.ToString();
                 return base.GetKnownRequestHeader(index);
+            }
+
+            /// <summary>The header that a proxy in front of the site adds, when the visitor comes through one.</summary>
+            public override string[][] GetUnknownRequestHeaders()
+            {
+                return _forwardedFor == null ? null : new[] { new[] { "X-Forwarded-For", _forwardedFor } };
             }
 
             public override byte[] GetPreloadedEntityBody() { return _form; }

@@ -60,6 +60,43 @@ namespace Enterprise.Tests.Forum
         }
 
         [Fact]
+        public void ABoardsCharmLimitIsCheckedAgainstCharmNotMoney()
+        {
+            ForumBrowser member = ForumPostingTests.Member("charmless");
+            User user = _data.GetUser("charmless", 0, "", GetUserType.ByUserName);
+            user.Moneys = 10;
+            _data.CreateUpdateDeleteUser(user, DataAction.Update, false);
+            int board = ForumPostingTests.NewBoard(_data, "Charming Board");
+            BoardSetting setting = new BoardSetting { BoardID = board, RoleID = Role.RegisterUsers, MinCharm = 5 };
+            _data.CreateUpdateDeleteBoardSetting(setting, DataAction.Create);
+            ForumHost.Instance.ForgetCache();
+
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.MinCharm, member.Get("/BBSList.aspx?BoardID=" + board).Location);
+        }
+
+        [Fact]
+        public void AnAddressOnTheLockListIsRefusedAsTheProxyForwardsIt()
+        {
+            SysConfig config = _data.GetSysConfigData();
+            // A three-part entry before the real one is passed over.
+            config.LockIP = "10.9.8|10.0.0.*";
+            _data.UpdateSysConfig(config, false);
+            ForumHost.Instance.ForgetCache();
+            try
+            {
+                ForumBrowser visitor = new ForumBrowser { ForwardedFor = "10.0.0.7" };
+                Assert.Equal("/StopRun.aspx?MsgID=" + (int)BoardExceptionType.IPLocked, visitor.Get("/Index.aspx").Location);
+                Assert.Equal(200, new ForumBrowser().Get("/Index.aspx").Status);
+            }
+            finally
+            {
+                config.LockIP = "";
+                _data.UpdateSysConfig(config, false);
+                ForumHost.Instance.ForgetCache();
+            }
+        }
+
+        [Fact]
         public void ABoardListsItsTopicsOnPages()
         {
             User user = DataProviderTests.NewUser(_data, "lister");

@@ -49,6 +49,17 @@ namespace Enterprise.Tests.Forum
             return browser;
         }
 
+        /// <summary>A board under the seeded group that every role may use to the full.</summary>
+        public static int NewBoard(DataProvider data, string name)
+        {
+            int board = data.CreateUpdateDeleteBoard(new Board { ParentID = 1, BoardName = name, Introduce = "", BoardImg = "" }, DataAction.Create);
+            foreach (int role in new[] { 1, 2, 3, 4, 5 })
+            {
+                data.CreateUpdateDeleteBoardPermission(new BoardPermission { BoardID = board, RoleID = role, Permissions = 524287 }, DataAction.Create);
+            }
+            return board;
+        }
+
         private static ForumResponse Submit(ForumBrowser browser, string pathAndQuery, string title, string content, params string[] more)
         {
             browser.Get(pathAndQuery);
@@ -199,11 +210,7 @@ namespace Enterprise.Tests.Forum
             Assert.Contains("title=\"锁定\"", moderator.Get("/BBSList.aspx?BoardID=2").Body);
             Assert.Contains("Post.aspx?Action=Poll&amp;BoardID=2", moderator.Last.Body);
 
-            int other = _data.CreateUpdateDeleteBoard(new Board { ParentID = 1, BoardName = "Moved Here", Introduce = "", BoardImg = "" }, DataAction.Create);
-            foreach (int role in new[] { 1, 2, 3, 4, 5 })
-            {
-                _data.CreateUpdateDeleteBoardPermission(new BoardPermission { BoardID = other, RoleID = role, Permissions = 524287 }, DataAction.Create);
-            }
+            int other = NewBoard(_data, "Moved Here");
             moderator.Get("/ManagePost.aspx?ManageType=5&ID=" + topic);
             moderator.PostBack("/ManagePost.aspx?ManageType=5&ID=" + topic, moderator.NameOf("_MoveToBoardID"), other.ToString(),
                 moderator.NameOf("_Content"), "moved", moderator.NameOf("_SubmitButton"), "提交");
@@ -216,11 +223,7 @@ namespace Enterprise.Tests.Forum
             ForumBrowser author = Member("author22");
             ForumBrowser moderator = Member("moderat2");
             // A board of its own, so that no other test's moderators are in the forum's cache, which is read anew.
-            int board = _data.CreateUpdateDeleteBoard(new Board { ParentID = 1, BoardName = "Spam Board", Introduce = "", BoardImg = "" }, DataAction.Create);
-            foreach (int role in new[] { 1, 2, 3, 4, 5 })
-            {
-                _data.CreateUpdateDeleteBoardPermission(new BoardPermission { BoardID = board, RoleID = role, Permissions = 524287 }, DataAction.Create);
-            }
+            int board = NewBoard(_data, "Spam Board");
             _data.AdminManageUser(_data.GetUser("moderat2", 0, "", GetUserType.ByUserName).UserID, 3, 5);
             _data.CreateDeleteModerator(new Moderator { BoardID = board, UserName = "moderat2" }, DataAction.Create);
             ForumHost.Instance.ForgetCache();
