@@ -99,8 +99,8 @@ namespace DorraRo.Components
 		/// <returns>返回论坛列表</returns>
 		private static BBSTopicSet GetBBSTopics(int BoardID, int PageIndex, int PageSize, TopicType ShowType)
 		{
-			// Board 3, page 2, Digest gives "Board_TotalRecords_3__2_Digest".
-			string key = "Board_TotalRecords_" + BoardID.ToString() + "__" + PageIndex.ToString() + "_" + ShowType.ToString();
+			// Board 3, 20 a page, page 2, Digest gives "Board_TotalRecords_3_20_2_Digest".
+			string key = "Board_TotalRecords_" + BoardID.ToString() + "_" + PageSize.ToString() + "_" + PageIndex.ToString() + "_" + ShowType.ToString();
 			BBSTopicSet bbsts = new BBSTopicSet();
 			BoardContext bc = BoardContext.Current;
 			if((bbsts = (bc.Context.Cache[key] as BBSTopicSet)) != null)

@@ -84,16 +84,17 @@ namespace DorraRo.Components {
             // RemoveCache must build the same key.
             string cacheKey = "Board_" + BoardGroupID;
             if(IsCache) {
+                Hashtable boards = (Hashtable)HttpRuntime.Cache[cacheKey];
                 // Check and insert are not atomic, so two requests can both load and insert; the
                 // later insert simply replaces the earlier one.
-                if(HttpRuntime.Cache[cacheKey]==null) {
+                if(boards==null) {
+                    boards = DataProvider.Instance().GetBoards(BoardGroupID);
                     // Absolute expiry of 30 seconds with no sliding window, so edits show up
                     // within about half a minute even without RemoveCache.
-                    HttpRuntime.Cache.Insert(cacheKey, DataProvider.Instance().GetBoards(BoardGroupID),null, DateTime.Now.AddSeconds(30), TimeSpan.Zero);
+                    HttpRuntime.Cache.Insert(cacheKey, boards,null, DateTime.Now.AddSeconds(30), TimeSpan.Zero);
                 }
-                // The cache is read a second time, so if the entry expires or is evicted in
-                // between, this can return null.
-                return (Hashtable)HttpRuntime.Cache[cacheKey];
+                // The table read or loaded here is returned, even if the entry expires meanwhile.
+                return boards;
             } else
                 return DataProvider.Instance().GetBoards(BoardGroupID);
         }

@@ -49,7 +49,7 @@ namespace DorraRo.Components
 			if(ConnectionString == null) ConnectionString = p.Attributes["connectionString"];
 			if(providerTypeName == null)providerTypeName = ((Provider) config.Providers[config.DefaultProvider]).Type;
 			//如果第一次使用该类则加载
-			if(cache["DataProvider"] == null)
+			if(cache["DataProvider" + providerTypeName] == null)
 			{
 				// Type.GetType returns null for a type name it cannot resolve, so GetConstructor
 				// then throws and the failure surfaces through the catch below. The type must have
@@ -59,7 +59,7 @@ namespace DorraRo.Components
 					//反射加载程序集
 					_dataProvider = Type.GetType(providerTypeName);
 					//获取构造函数
-					cache.Insert("DataProvider",_dataProvider.GetConstructor(new Type[] {typeof(string)}));
+					cache.Insert("DataProvider" + providerTypeName,_dataProvider.GetConstructor(new Type[] {typeof(string)}));
 				}
 				catch(Exception ex)
 				{
@@ -71,7 +71,7 @@ namespace DorraRo.Components
 			}
 
 			//通过缓存的构造函数创建DataProvider实例
-			return (DataProvider)((ConstructorInfo)cache["DataProvider"]).Invoke(new object[] {ConnectionString});
+			return (DataProvider)((ConstructorInfo)cache["DataProvider" + providerTypeName]).Invoke(new object[] {ConnectionString});
 		}
 		#endregion
 

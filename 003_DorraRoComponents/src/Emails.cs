@@ -278,9 +278,11 @@ namespace DorraRo.Components
                     string fileName = System.Web.HttpContext.Current.Request.PhysicalApplicationPath + Globals.FilesPath + "/Languages/Emails/Email_" + language + ".xml";
 
                     info = new FileInfo(fileName);
-                    FileStream inStream = info.OpenRead();
-                    document.Load(inStream);
-                    inStream.Close();
+                    // The stream is closed even when the template file does not load.
+                    using (FileStream inStream = info.OpenRead())
+                    {
+                        document.Load(inStream);
+                    }
                 }
                 catch (Exception exception)
                 {

@@ -50,7 +50,7 @@ namespace DorraRo.Components
 				HttpRuntime.Cache.Insert(XmlNodeName,al,menuConfigDependency, DateTime.MaxValue, TimeSpan.Zero);
 				// A fresh array is built from the cached list on each call, so callers can change
 				// it without touching the cache.
-				return (MenuItem[])(((ArrayList)HttpRuntime.Cache[XmlNodeName]).ToArray(typeof(MenuItem)));
+				return (MenuItem[])(al.ToArray(typeof(MenuItem)));
 				#endregion	
 			}
 			else

@@ -56,10 +56,14 @@ namespace DorraRo.Components
         {
             // A missing entry is loaded from the database and kept for 60 seconds with low
             // priority, so the list can lag real activity by up to a minute.
-            if (HttpRuntime.Cache[cachekey] == null)
-                HttpRuntime.Cache.Insert(cachekey, DataProvider.Instance().GetOnlines(), null, DateTime.Now.AddSeconds(60), TimeSpan.Zero, CacheItemPriority.Low, null);
+            Hashtable onlines = (Hashtable)HttpRuntime.Cache[cachekey];
+            if (onlines == null)
+            {
+                onlines = DataProvider.Instance().GetOnlines();
+                HttpRuntime.Cache.Insert(cachekey, onlines, null, DateTime.Now.AddSeconds(60), TimeSpan.Zero, CacheItemPriority.Low, null);
+            }
 
-            return (Hashtable)HttpRuntime.Cache["AllOnline"];
+            return onlines;
         }
 
         /// <summary>

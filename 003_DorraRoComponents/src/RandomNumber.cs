@@ -31,10 +31,15 @@ namespace DorraRo.Components
 				throw new ArgumentOutOfRangeException("max");
 			}
 
-			_Random.GetBytes(bytes);
-			// The sign is flipped after the remainder, so the result is 0 to max - 1. Bytes
-			// reading -7 with max 5 give -2, then 2.
-			int n = BitConverter.ToInt32(bytes, 0) % max;
+			int n;
+			// The shared buffer is filled and read by one thread at a time.
+			lock (bytes)
+			{
+				_Random.GetBytes(bytes);
+				// The sign is flipped after the remainder, so the result is 0 to max - 1. Bytes
+				// reading -7 with max 5 give -2, then 2.
+				n = BitConverter.ToInt32(bytes, 0) % max;
+			}
 			if (n < 0)
 			{
 				n = -n;
