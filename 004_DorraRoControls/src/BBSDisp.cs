@@ -206,8 +206,11 @@ namespace DorraRo.Controls
 				ArrayList postlist=new ArrayList();
 				postlist.Add(BBSArticles.GetBBSArticle(BoardContext.Current.PostID));
 				repeater1.DataSource = postlist;
-				repeater2.DataSource=BBSArticles.GetBBSArticles(BoardContext.Current.ID ,pager.PageIndex,pager.PageSize,out total);
-				repeater2.DataBind();
+				if (repeater2 != null)
+				{
+					repeater2.DataSource=BBSArticles.GetBBSArticles(BoardContext.Current.ID ,pager.PageIndex,pager.PageSize,out total);
+					repeater2.DataBind();
+				}
 			}
 			else
 				repeater1.DataSource=BBSArticles.GetBBSArticles(BoardContext.Current.ID ,pager.PageIndex,pager.PageSize,out total);

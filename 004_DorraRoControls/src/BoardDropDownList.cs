@@ -516,9 +516,9 @@ namespace DorraRo.Controls
         {
             get
             {
-                // Builds month/day/year and parses with the current culture. An impossible date
-                // such as 2/31 also falls back to MinValue.
-                try { return DateTime.Parse(months.SelectedValue + "/" + days.SelectedValue + "/" + years.SelectedValue); }
+                // Builds month/day/year and parses it as such, whatever the server's culture. An
+                // impossible date such as 2/31 also falls back to MinValue.
+                try { return DateTime.Parse(months.SelectedValue + "/" + days.SelectedValue + "/" + years.SelectedValue, System.Globalization.CultureInfo.InvariantCulture); }
                 catch { return DateTime.MinValue; }
             }
             set { selectedDate = value; }

@@ -73,6 +73,8 @@ namespace DorraRo.Controls
                 ShowMsg("验证码错误", "你输入的验证码不证确", false);
                 return;
             }
+            // A captcha counts once, also when it was right.
+            BoardContext.Current.Context.Session.Remove("CaptchaImageText");
 
             string pwd = Users.GetUser().Password;
             string passwrd = Formatter.Encrypt(Password.Text);

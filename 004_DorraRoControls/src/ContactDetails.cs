@@ -59,11 +59,11 @@ namespace DorraRo.Controls
             BLOG = skin.FindControl("BLOG") as System.Web.UI.WebControls.TextBox;
             UpdateButton = skin.FindControl("UpdateButton") as NewButton;
             UpdateButton.Click += new EventHandler(UpdateButton_Click);
-            HomePage.Text = u.HomePage;
-            Email.Text= u.Email;
-            MSN.Text = u.MSN;
-            QQ.Text = u.QQ;
-            BLOG.Text = u.Blog;
+            HomePage.Text = Formatter.HtmlDecode(u.HomePage);
+            Email.Text= Formatter.HtmlDecode(u.Email);
+            MSN.Text = Formatter.HtmlDecode(u.MSN);
+            QQ.Text = Formatter.HtmlDecode(u.QQ);
+            BLOG.Text = Formatter.HtmlDecode(u.Blog);
         }
 
         /// <summary>

@@ -145,10 +145,10 @@ namespace DorraRo.Controls
                 string myPhysicalServerFileName = Globals.Physical + "UserPhoto/";
                 try
                 {
-                    System.Drawing.Image UploadImage = null;
-                    UploadImage = System.Drawing.Image.FromStream(mFile.InputStream);
-                    UploadImage.Save(myPhysicalServerFileName + ImageFileName, ImageType(mFileExtension));
-                    UploadImage.Dispose();
+                    using (System.Drawing.Image UploadImage = System.Drawing.Image.FromStream(mFile.InputStream))
+                    {
+                        UploadImage.Save(myPhysicalServerFileName + ImageFileName, ImageType(mFileExtension));
+                    }
                 }
                 catch
                 {
@@ -262,7 +262,7 @@ namespace DorraRo.Controls
         /// <param name="e">事件参数</param>
         private void UpdateButton_Click(object sender, EventArgs e)
         {
-            string URLPhotoFile = URLPhoto.Text.ToLower();
+            string URLPhotoFile = URLPhoto.Text;
             string MyPhotoFile = "";
             bool Img = false;
             int headheight = 120, headwidth = 120;
@@ -287,7 +287,7 @@ namespace DorraRo.Controls
                 URLPhotoFile = Globals.Path + "/UserPhoto/" + Upfile(PhotoUpload.PostedFile).FileName;
                 Img = true;
             }
-            else if (URLPhotoFile != "http://" && URLPhotoFile.StartsWith("http://"))
+            else if (URLPhotoFile.ToLower() != "http://" && URLPhotoFile.ToLower().StartsWith("http://"))
             {
                 Img = true;
                 MyPhotoFile = URLPhotoFile;

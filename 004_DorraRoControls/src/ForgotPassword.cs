@@ -67,6 +67,8 @@ namespace DorraRo.Controls
 				BoardContext.Current.Context.Session.Remove("CaptchaImageText");
 				throw new BoardException(BoardExceptionType.ErrorInSessionOrCookie);
 			}
+			// A captcha counts once, also when it was right.
+			BoardContext.Current.Context.Session.Remove("CaptchaImageText");
 		
 			User user = Users.GetUserForForgetPassword(this.ShowUserName.Text);
 			if (user.UserID == 0) throw new BoardException(BoardExceptionType.UserNotFound);
@@ -118,6 +120,8 @@ namespace DorraRo.Controls
 				BoardContext.Current.Context.Session.Remove("CaptchaImageText");
 				throw new BoardException(BoardExceptionType.ErrorInSessionOrCookie);
 			}
+			// A captcha counts once, also when it was right.
+			BoardContext.Current.Context.Session.Remove("CaptchaImageText");
 		
 			User user = Users.GetUserForForgetPassword(UserName.Text);
 			if (user.UserID == 0) throw new BoardException(BoardExceptionType.UserNotFound);

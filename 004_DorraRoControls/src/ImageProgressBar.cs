@@ -189,10 +189,12 @@ namespace DorraRo.Controls
 				//画矩形
 				graphics.FillRectangle(b, 0, 0, GrBrushWidth, Height);
 				
-				graphics.DrawString(FirstText, font, new SolidBrush(Color.Black),0, 4);
+				SolidBrush brush = new SolidBrush(Color.Black);
+				graphics.DrawString(FirstText, font, brush,0, 4);
 				// This allows about 6 pixels per counted character plus a 5-pixel margin. For
 				// "50%" at width 400 the text starts at 400-18-5 = 377.
-				graphics.DrawString(LastText, font, new SolidBrush(Color.Black),Width - Length(LastText) * 6 - 5, 4);
+				graphics.DrawString(LastText, font, brush,Width - Length(LastText) * 6 - 5, 4);
+				brush.Dispose();
 				font.Dispose();
 				graphics.Dispose();
 				b.Dispose();

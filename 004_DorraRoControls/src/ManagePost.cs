@@ -77,6 +77,15 @@ namespace DorraRo.Controls
                 {
                     throw new BoardException(BoardExceptionType.NotePermission);
                 }
+                // A post given beside the topic must be on a board of the moderator's too.
+                if (bc.PostID > 0)
+                {
+                    moderator.BoardID = BBSArticles.GetBBSArticle(bc.PostID).BoardID;
+                    if (!DorraRo.Components.Moderators.CheckModerator(moderator))
+                    {
+                        throw new BoardException(BoardExceptionType.NotePermission);
+                    }
+                }
             }
             else
             {
@@ -245,14 +254,13 @@ namespace DorraRo.Controls
                     Charm.SelectedValue = "0";
                     break;
                 case ManagePostType.Delete:
-                    // The Degest* fields are negated from the Delete* amounts, but the dropdowns
-                    // are set from the Delete* values themselves.
+                    // The Delete* amounts are penalties, so the dropdowns take them negated.
                     boardSetting.DegestRemark = -boardSetting.DeleteRemark;
                     boardSetting.DegestMoney = -boardSetting.DeleteMoney;
                     boardSetting.DegestCharm = -boardSetting.DeleteCharm;
-                    Remark.SelectedValue = boardSetting.DeleteRemark.ToString();
-                    Money.SelectedValue = boardSetting.DeleteMoney.ToString();
-                    Charm.SelectedValue = boardSetting.DeleteCharm.ToString();
+                    Remark.SelectedValue = boardSetting.DegestRemark.ToString();
+                    Money.SelectedValue = boardSetting.DegestMoney.ToString();
+                    Charm.SelectedValue = boardSetting.DegestCharm.ToString();
                     break;
                 case ManagePostType.Shield:
                     // The sign flips when the post is not yet shielded, so a first shield

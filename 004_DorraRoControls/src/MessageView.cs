@@ -69,6 +69,9 @@ namespace DorraRo.Controls
                 SkinFilename = skinfilename;
             user = Users.GetUser();
             U = Components.UserMessages.GetUserMessage(BoardContext.Current.ID, user.UserName);
+            // A message that is gone, or not sent to this user, comes back empty.
+            if (U == null || U.ID == 0)
+                throw new BoardException(BoardExceptionType.OperateObjectNotExist);
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace DorraRo.Controls
             Sign = skin.FindControl("Sign") as UBBTextBox;
             Sign.SupportFolder = Globals.Path;
             Sign.Text = Formatter.FormatPostDeCode(u.Sign);
-            ComeFrom.Text = u.ComeFrom;
+            ComeFrom.Text = Formatter.HtmlDecode(u.ComeFrom);
 
             BirthDate = skin.FindControl("BirthDate") as DatePicker;
             BirthDate.SelectedDate = u.BirthDate;

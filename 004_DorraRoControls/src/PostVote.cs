@@ -62,7 +62,7 @@ namespace DorraRo.Controls
 				if(chk.Visible)
 				{
 					if(chk.Checked){
-						bv.ID=System.Convert.ToInt16(tb.Text);
+						bv.ID=System.Convert.ToInt32(tb.Text);
 						BBSVotes.UpdateBBSVote(bv);	
 						bvu.Serail=sn;
 						BBSVoteUsers.CreateBBSVoteUser(bvu);
@@ -71,7 +71,7 @@ namespace DorraRo.Controls
 				else
 				{
 					if(rdo.Checked){
-						bv.ID=System.Convert.ToInt16(tb.Text);
+						bv.ID=System.Convert.ToInt32(tb.Text);
 						BBSVotes.UpdateBBSVote(bv);
 						bvu.Serail=sn;
 						BBSVoteUsers.CreateBBSVoteUser(bvu);
@@ -90,8 +90,12 @@ namespace DorraRo.Controls
 				CheckBox chkBox= e.Item.FindControl("ChkBox") as CheckBox;
 				GroupRadioButton rdo=e.Item.FindControl("RdoBtn") as GroupRadioButton;
 				BBSVote bv= e.Item.DataItem as BBSVote;
-				chkBox.Visible=bv.IsMore;
-				rdo.Visible=!bv.IsMore;
+				// Items rebuilt from view state have no data item; their visibility comes back with it.
+				if (bv != null)
+				{
+					chkBox.Visible=bv.IsMore;
+					rdo.Visible=!bv.IsMore;
+				}
 				rdo.GroupName="VoteOption";
 			}
 		}

@@ -133,6 +133,8 @@ namespace DorraRo.Controls
 				BoardContext.Current.Context.Session.Remove("CaptchaImageText");
 				throw new BoardException(BoardExceptionType.CompareChkCode);
 			}
+			// A captcha counts once, also when it was right.
+			BoardContext.Current.Context.Session.Remove("CaptchaImageText");
 
 			if(Formatter.HasUnRegWords(UserName.Text))
 				throw new BoardException(BoardExceptionType.HasUnRegWords);

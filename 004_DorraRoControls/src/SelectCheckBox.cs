@@ -51,6 +51,7 @@ namespace DorraRo.Controls
 		/// <param name="e"></param>
 		protected override void OnPreRender(System.EventArgs e)
 		{
+			base.OnPreRender(e);
 			if(ChildName != null)
 			{
 				if (!Page.IsClientScriptBlockRegistered(ChildName+ "SelectAllClick"))

@@ -15,7 +15,7 @@ namespace DorraRo.Controls
 		{
 			get
 			{
-				return bool.Parse(base.SelectedValue);
+				return base.SelectedIndex >= 0 && bool.Parse(base.SelectedValue);
 			}
 			set
 			{

@@ -62,10 +62,10 @@ namespace Enterprise.Tests
             }
         }
 
-        /// <summary>Runs SQL on the shop site's database, as its administrator would by hand.</summary>
-        public static void Execute(string sql)
+        /// <summary>Runs SQL on the shop site's database, or the forum's, as its administrator would by hand.</summary>
+        public static void Execute(string sql, string database = "site.db")
         {
-            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "site.db")))
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", database)))
             {
                 connection.Open();
                 SqliteCommand command = connection.CreateCommand();

@@ -159,6 +159,8 @@ namespace Enterprise.Tests.Forum
             int topic = Post(user, "Poll Page", 0, true);
             _data.CreateUpdateDeleteBBSVote(new BBSVote { ParentID = topic, Title = "Tea" }, DataAction.Create);
             _data.CreateUpdateDeleteBBSVote(new BBSVote { ParentID = topic, Title = "Coffee" }, DataAction.Create);
+            // On a board that has run long, the options' ids are past what a short holds.
+            SiteFixture.Execute("UPDATE Lv_BBSVote SET VoteID = VoteID + 40000 WHERE ParentID = " + topic, "forum.db");
             ForumBrowser browser = new ForumBrowser();
             browser.SignIn("pagevoter");
             browser.Get("/BBSDisp.aspx?ID=" + topic);

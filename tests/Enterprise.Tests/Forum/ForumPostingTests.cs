@@ -22,15 +22,19 @@ namespace Enterprise.Tests.Forum
             _data = DataProvider.Instance();
         }
 
-        /// <summary>Fills the register form and posts it with the captcha the visitor was shown (or a wrong one).</summary>
-        private static ForumResponse Register(ForumBrowser browser, string name, bool rightCaptcha = true, string email = null)
+        /// <summary>Fills the register form and posts it with the captcha the visitor is shown, or the one given.</summary>
+        private static ForumResponse Register(ForumBrowser browser, string name, string captcha = null, string email = null)
         {
             browser.Get("/Register.aspx");
             string[] fields = { browser.NameOf("_UserName"), name, browser.NameOf("_Password"), "secret", browser.NameOf("_PasswordChk"), "secret",
                 browser.NameOf("_Question"), "pet", browser.NameOf("_Answer"), "cat", browser.NameOf("_Email"), email ?? name + "@example.com",
                 Regex.Match(browser.Last.Body, "name=\"([^\"]*Sex)\"").Groups[1].Value, "男", browser.NameOf("_ChkCode"), null, browser.NameOf("_Register"), "注册" };
-            browser.Get("/CaptchaImage.aspx");
-            fields[15] = rightCaptcha ? browser.Captcha : "wrong";
+            if (captcha == null)
+            {
+                browser.Get("/CaptchaImage.aspx");
+                captcha = browser.Captcha;
+            }
+            fields[15] = captcha;
             return browser.PostBack("/Register.aspx", fields);
         }
 
@@ -75,13 +79,18 @@ namespace Enterprise.Tests.Forum
         [Fact]
         public void RegisteringChecksTheCaptchaAndRefusesATakenName()
         {
-            ForumResponse registered = Register(new ForumBrowser(), "newbie1");
+            ForumBrowser visitor = new ForumBrowser();
+            visitor.Get("/CaptchaImage.aspx");
+            string captcha = visitor.Captcha;
+            ForumResponse registered = Register(visitor, "newbie1", captcha);
             Assert.Contains("注册成功", registered.Body);
             Assert.Equal("newbie1", _data.GetUser("newbie1", 0, "", GetUserType.ByUserName).UserName);
 
             Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.DuplicateUsername, Register(new ForumBrowser(), "newbie1").Location);
-            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.CompareChkCode, Register(new ForumBrowser(), "newbie2", false).Location);
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.CompareChkCode, Register(new ForumBrowser(), "newbie2", "wrong").Location);
             Assert.Equal(0, _data.GetUser("newbie2", 0, "", GetUserType.ByUserName).UserID);
+            // A captcha counts once, also when it was right.
+            Assert.Equal("/Message.aspx?MsgID=" + (int)BoardExceptionType.CompareChkCode, Register(visitor, "newbie4", captcha).Location);
 
             // A name or e-mail taken on the shop site is taken here too, and no forum row is left.
             Web.JsonApiTests.Member(_site, "shopname1");
@@ -117,8 +126,12 @@ namespace Enterprise.Tests.Forum
             visitor.Get("/ForgotPassword.aspx");
             string[] names = { visitor.NameOf("_UserName"), visitor.NameOf("_ChkCode"), visitor.NameOf("_Submit") };
             visitor.Get("/CaptchaImage.aspx");
-            visitor.PostBack("/ForgotPassword.aspx", names[0], "forgetter", names[1], visitor.Captcha, names[2], "x");
+            string captcha = visitor.Captcha;
+            visitor.PostBack("/ForgotPassword.aspx", names[0], "forgetter", names[1], captcha, names[2], "x");
             names = new[] { visitor.NameOf("_Answer"), visitor.NameOf("_ChkCodeAnswer"), visitor.NameOf("_SubmitAnswer") };
+            // The first step's captcha does not count again for the answer.
+            Assert.Equal("/StopRun.aspx?MsgID=" + (int)BoardExceptionType.ErrorInSessionOrCookie,
+                visitor.PostBack("/ForgotPassword.aspx", names[0], "cat", names[1], captcha, names[2], "x").Location);
             visitor.Get("/CaptchaImage.aspx");
             visitor.PostBack("/ForgotPassword.aspx", names[0], "cat", names[1], visitor.Captcha, names[2], "x");
 
@@ -224,6 +237,8 @@ namespace Enterprise.Tests.Forum
             ForumBrowser moderator = Member("moderat2");
             // A board of its own, so that no other test's moderators are in the forum's cache, which is read anew.
             int board = NewBoard(_data, "Spam Board");
+            // Deleting costs a member's post 5 in money on this board.
+            _data.CreateUpdateDeleteBoardSetting(new BoardSetting { BoardID = board, RoleID = Role.RegisterUsers, DeleteMoney = 5 }, DataAction.Create);
             _data.AdminManageUser(_data.GetUser("moderat2", 0, "", GetUserType.ByUserName).UserID, 3, 5);
             _data.CreateDeleteModerator(new Moderator { BoardID = board, UserName = "moderat2" }, DataAction.Create);
             ForumHost.Instance.ForgetCache();
@@ -232,6 +247,7 @@ namespace Enterprise.Tests.Forum
 
             moderator.Get("/ManagePost.aspx?ManageType=6&ID=" + topic);
             Assert.Contains(">广告</option>", moderator.Last.Body);
+            Assert.Contains("<option selected=\"selected\" value=\"-5\">", moderator.Last.Body);
             moderator.PostBack("/ManagePost.aspx?ManageType=6&ID=" + topic, moderator.NameOf("_OperationReason"), "广告", moderator.NameOf("_UnOperates"), "on", moderator.NameOf("_DelPost"), "on",
                 moderator.NameOf("_UsePrivateMessage"), "on", moderator.NameOf("_MessageContent"), "please stop", moderator.NameOf("_SubmitButton"), "提交");
 

@@ -40,7 +40,10 @@ namespace Enterprise.Tests.Forum
             ForumBrowser member = ForumPostingTests.Member("profiler");
 
             Assert.Contains("修改成功", Save(member, "/User/ContactDetails.aspx", "_UpdateButton", "_QQ", "123456", "_HomePage", "example.org").Body);
-            Save(member, "/User/PersonalDetails.aspx", "_UpdateButton", "_ComeFrom", "Hangzhou");
+            Save(member, "/User/PersonalDetails.aspx", "_UpdateButton", "_ComeFrom", "Hangzhou & West");
+            // The form shows the region as typed, so that saving it again keeps it.
+            member.Get("/User/PersonalDetails.aspx");
+            Assert.Equal("Hangzhou & West", member.ValueOf("_ComeFrom"));
 
             string page = member.Get("/User/UserInfo.aspx?UserName=profiler").Body;
             Assert.Contains("123456", page);
@@ -49,13 +52,16 @@ namespace Enterprise.Tests.Forum
             Assert.Equal(302, new ForumBrowser().Get("/User/UserInfo.aspx?UserName=profiler").Status);
         }
 
-        /// <summary>Changes the password on User/ChangePassword.aspx, with the captcha the member was shown.</summary>
-        internal static ForumResponse ChangePassword(ForumBrowser member, string password, string newPassword)
+        /// <summary>Changes the password on User/ChangePassword.aspx, with the captcha the member is shown, or the one given.</summary>
+        internal static ForumResponse ChangePassword(ForumBrowser member, string password, string newPassword, string captcha = null)
         {
             member.Get("/User/ChangePassword.aspx");
             string[] names = { member.NameOf("_Password"), member.NameOf("_NewPassword"), member.NameOf("_CheckCode"), member.NameOf("_Update") };
-            member.Get("/CaptchaImage.aspx");
-            string captcha = member.Captcha;
+            if (captcha == null)
+            {
+                member.Get("/CaptchaImage.aspx");
+                captcha = member.Captcha;
+            }
             member.Get("/User/ChangePassword.aspx");
             return member.PostBack("/User/ChangePassword.aspx", names[0], password, names[1], newPassword, names[2], captcha, names[3], "x");
         }
@@ -65,7 +71,11 @@ namespace Enterprise.Tests.Forum
         {
             ForumBrowser member = ForumPostingTests.Member("changer");
 
-            Assert.Contains("密码错误", ChangePassword(member, "wrong", "newpass").Body);
+            member.Get("/CaptchaImage.aspx");
+            string captcha = member.Captcha;
+            Assert.Contains("密码错误", ChangePassword(member, "wrong", "newpass", captcha).Body);
+            // A captcha counts once: the form sent again with it is refused before the password is compared.
+            Assert.Contains("验证码错误", ChangePassword(member, "secret", "newpass", captcha).Body);
 
             Assert.Contains("更新成功", ChangePassword(member, "secret", "newpass").Body);
             Assert.Equal(Formatter.Encrypt("newpass"), _data.GetUser("changer", 0, "", GetUserType.ByUserName).Password);
@@ -99,6 +109,11 @@ namespace Enterprise.Tests.Forum
             int id = _data.GetUser("photographer", 0, "", GetUserType.ByUserName).UserID;
             Assert.Contains("/UserPhoto/ID_" + id + ".png", member.Get("/User/EditPhoto.aspx").Body);
             Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UserPhoto", "ID_" + id + ".png")));
+
+            // A picture elsewhere keeps its address as typed.
+            member.PostBackFile("/User/EditPhoto.aspx", member.NameOf("_PhotoUpload"), "", new byte[0], member.NameOf("_URLPhoto"), "http://example.org/Photos/Me.PNG",
+                member.NameOf("_HeadWidth"), "60", member.NameOf("_HeadHeight"), "60", member.NameOf("_Update"), "x");
+            Assert.Equal("http://example.org/Photos/Me.PNG", _data.GetUser("photographer", 0, "", GetUserType.ByUserName).HeadFile);
         }
 
         [Fact]
@@ -153,6 +168,9 @@ namespace Enterprise.Tests.Forum
             Assert.Equal("/User/PrivateMessage.aspx?Box=InBox", receiver.PostBack("/User/MessageView.aspx?ID=" + id, delete + ".x", "1", delete + ".y", "1").Location);
             Assert.DoesNotContain("Greeting-Title", receiver.Get("/User/PrivateMessage.aspx?Box=InBox").Body);
             Assert.Contains("Greeting-Title", receiver.Get("/User/PrivateMessage.aspx?Box=DelBox").Body);
+            // Deleted for good, the message's page sends to the stop page.
+            receiver.PostBack("/User/PrivateMessage.aspx?Box=DelBox", receiver.NameOf("_MsgCheck"), "on", receiver.NameOf("_Deleted"), "x");
+            Assert.Equal("/StopRun.aspx?MsgID=" + (int)BoardExceptionType.OperateObjectNotExist, receiver.Get("/User/MessageView.aspx?ID=" + id).Location);
         }
 
         [Fact]
