@@ -147,9 +147,11 @@ namespace SiteAPI
             // Log as guest
             guest.UserName = "Guest";
             GuestCookie guestCookie = SiteCookieHelper.LoadGuestCookie();
-            if (guestCookie != null)
+            Guid guestId;
+            // A cookie whose id is not a Guid is taken for no cookie.
+            if (guestCookie != null && Guid.TryParse(guestCookie.ID, out guestId))
             {
-                guest.AnonyUserId = new Guid(guestCookie.ID);
+                guest.AnonyUserId = guestId;
             }
             else
             {

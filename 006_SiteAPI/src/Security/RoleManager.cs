@@ -76,6 +76,8 @@ namespace SiteAPI.Security
 			_mapper.Delete("DeleteRole", role);
 
 			SiteCache.Remove(AllRoleKey);
+			// users' cached role lists may hold the deleted role
+			SiteCache.ResetCacheTable(UserRoleTableKey);
 		}
 
 		public virtual IList GetAllRolesOfUser(User user)

@@ -21,7 +21,7 @@ namespace SiteAPI.Security
                 {
 					userArg = GetUserFromArg((User)args[i]);
 
-                    if (userArg.UserId == context.CurrentUser.UserId)
+                    if (userArg != null && userArg.UserId == context.CurrentUser.UserId)
                     {
                         return true;
                     }

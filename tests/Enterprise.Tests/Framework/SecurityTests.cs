@@ -52,7 +52,11 @@ namespace Enterprise.Tests.Framework
             _roles.RemoveRoleFromUser(role, user);
             Assert.False(_roles.IsUserHasRole(user, "Writer"));
 
+            // A role deleted while a user holds it is gone from the user's roles too.
+            _roles.BindRoleToUser(role, user);
+            Assert.True(_roles.IsUserHasRole(user, "Writer"));
             _roles.DeleteRole(role);
+            Assert.False(_roles.IsUserHasRole(user, "Writer"));
             Assert.Null(_roles.GetRoleByRoleName("Writer"));
             Assert.DoesNotContain(role, _roles.GetAllRoles().Cast<object>());
         }
