@@ -32,10 +32,10 @@ namespace DorraRo.DataProviders
 					case 2:
 						if(DelDate==0) {
 							if(NoRead) return OleDbHelper.ExecuteNonQuery(conn,"Delete FROM Lv_UserMessage");
-							else return OleDbHelper.ExecuteNonQuery(conn,"Delete FROM Lv_UserMessage WHERE IsRead=1");
+							else return OleDbHelper.ExecuteNonQuery(conn,"Delete FROM Lv_UserMessage WHERE IsRead<>0");
 						}
 						if(NoRead) return OleDbHelper.ExecuteNonQuery(conn,"Delete FROM Lv_UserMessage WHERE DATEDIFF('d', Sendtime, now()) > {0}",DelDate);
-						else return OleDbHelper.ExecuteNonQuery(conn,"Delete FROM Lv_UserMessage WHERE DATEDIFF('d', Sendtime, now()) > {0} And IsRead=1",DelDate);
+						else return OleDbHelper.ExecuteNonQuery(conn,"Delete FROM Lv_UserMessage WHERE DATEDIFF('d', Sendtime, now()) > {0} And IsRead<>0",DelDate);
 					case 3:
 						if(KeyType==0)
 							return OleDbHelper.ExecuteNonQuery(conn,"Delete from Lv_UserMessage where Title like '%{0}%'",Keyword.Replace("'","''"));

@@ -27,7 +27,7 @@ namespace DorraRo.DataProviders
 			if(BoardID>0) {
 				NodeType=1;
 				object oID=OleDbHelper.ExecuteScalar(myConnection,"SELECT ParentID FROM Lv_Board WHERE BoardID=" + BoardID);
-				if(oID!=System.DBNull.Value) {
+				if(oID!=null && oID!=System.DBNull.Value) {
 					int ParentID=(int)oID;
 					if(ParentID==0)
 						NodeType=2;

@@ -15,7 +15,7 @@ namespace DorraRo.DataProviders
 		public override int DelAllAttachmeht() {
 			using (OleDbConnection myConnection = GetOleDbConnection()) {
 				OleDbCommand myCommand=new OleDbCommand("DELETE FROM Lv_Attachment",myConnection);
-				myCommand.CommandType=CommandType.StoredProcedure;
+				myCommand.CommandType=CommandType.Text;
 				myConnection.Open();
 				int retVal=myCommand.ExecuteNonQuery();
 				myConnection.Close();

@@ -77,6 +77,9 @@ namespace DorraRo.DataProviders
 					Depth=0;
 					RootID = board.BoardID;
 				}
+				else {
+					Depth=1;
+				}
 				OleDbDataReader dr = OleDbHelper.ExecuteReader(conn,"Select ParentID,Child,Depth,Orders from Lv_Board where BoardID=" + board.BoardID);
 				dr.Read();
 				int OldParentID = (int)dr["ParentID"];
@@ -88,7 +91,7 @@ namespace DorraRo.DataProviders
 				strSql="UPDATE Lv_Board SET BoardName=@BoardName,Introduce=@Introduce,BoardImg=@BoardImg,Depth=@Depth,IsTest=@IsTest,IsLock=@IsLock WHERE BoardID=@BoardID";
 				
 				OleDbParameter[] parms = {
-					new OleDbParameter("@BoardName",SqlDbType.VarChar),
+					new OleDbParameter("@BoardName",OleDbType.VarChar),
 					new OleDbParameter("@Introduce",OleDbType.VarChar),
 					new OleDbParameter("@BoardImg",OleDbType.VarChar),
 					new OleDbParameter("@Depth",OleDbType.Integer),
@@ -230,7 +233,8 @@ namespace DorraRo.DataProviders
 			}
 			//生成一个子版块返回集
 			foreach(Board b in Boards.Values) {
-				if(b.ParentID>0){
+				// 父版块已删除的子版块不挂到树上
+				if(b.ParentID>0 && Boards[b.ParentID]!=null){
 					((Board)Boards[b.ParentID]).Boards.Add(b);
 				}
 			}

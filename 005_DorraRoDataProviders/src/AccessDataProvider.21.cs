@@ -48,6 +48,7 @@ namespace DorraRo.DataProviders
 		/// </summary>
 		/// <param name="list">EmailID 列表</param>
 		public override void EmailDelete(ArrayList list) {
+			if(list.Count==0) return;
 			using (OleDbConnection conn = GetOleDbConnection()) {
 				System.Text.StringBuilder cmdText=new System.Text.StringBuilder();
 				cmdText.Append("DELETE From Lv_EmailQueue WHERE (");

@@ -51,8 +51,15 @@ namespace DorraRo.DataProviders
 		public override Hashtable IndexerBBSArticlesGet(string IDS) {
 			using (OleDbConnection conn = GetOleDbConnection()) {
 				Hashtable _ret=new Hashtable();
-				OleDbCommand cmd=new OleDbCommand("Select * From Lv_BBSArticle Where ID in (@IDS)",conn);
-				cmd.Parameters.Add("@IDS",OleDbType.VarChar).Value=IDS;
+				// 每个编号绑定为一个参数
+				string[] ids=IDS.Split(',');
+				string[] names=new string[ids.Length];
+				OleDbCommand cmd=new OleDbCommand("",conn);
+				for(int i=0;i<ids.Length;i++) {
+					names[i]="@ID" + i;
+					cmd.Parameters.Add(names[i],OleDbType.Integer).Value=int.Parse(ids[i]);
+				}
+				cmd.CommandText="Select * From Lv_BBSArticle Where ID in (" + string.Join(",",names) + ")";
 				cmd.CommandType=CommandType.Text;
 				conn.Open();
 				OleDbDataReader dr=cmd.ExecuteReader();

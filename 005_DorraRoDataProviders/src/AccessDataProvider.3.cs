@@ -23,6 +23,8 @@ namespace DorraRo.DataProviders
 				return result;
 			}
 			catch { 
+				// 关闭连接时也关闭它打开的记录集
+				con.Close();
 				return result;
 			}
 

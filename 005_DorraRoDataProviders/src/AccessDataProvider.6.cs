@@ -25,7 +25,7 @@ namespace DorraRo.DataProviders
 					strSql="INSERT INTO Lv_BBSTopic(BoardID,UserID,UserName,Title,PostTime,IsPoll,PostIcon,LastReplyer) VALUES(" + bbsArticle.BoardID + "," + bbsArticle.UserID + ",'" + bbsArticle.UserName.Replace("'","''") + "','" + bbsArticle.Title.Replace("'","''") + "',now()," + bbsArticle.IsPoll.ToString() + ",'" + bbsArticle.PostIcon.Replace("'","''") + "','" + bbsArticle.UserName.Replace("'","''") + "')";
 					OleDbHelper.ExecuteNonQuery(conn,strSql);
 					
-					 ParentID=(int)OleDbHelper.ExecuteScalar(conn,"SELECT Max(ID) From Lv_BBSTopic");
+					 ParentID=(int)OleDbHelper.ExecuteScalar(conn,"SELECT @@IDENTITY");
 
 					strSql="INSERT INTO Lv_BBSArticle(BoardID,ParentID,IsFirstPost,Title,Content,Length,UserID,UserName,PostTime,IP,PostIcon ) VALUES (" + bbsArticle.BoardID + "," + ParentID + "," + bbsArticle.IsFirstPost.ToString() + ",'" + bbsArticle.Title.Replace("'","''")+ "','" + bbsArticle.Content.Replace("'","''") + "'," + bbsArticle.Length + "," + bbsArticle.UserID + ",'" + bbsArticle.UserName.Replace("'","''") + "',now(),'" + bbsArticle.IP.Replace("'","''") + "','" + bbsArticle.PostIcon.Replace("'","''") + "')";
 					OleDbHelper.ExecuteNonQuery(conn,strSql);
@@ -38,7 +38,7 @@ namespace DorraRo.DataProviders
 					strSql="INSERT INTO Lv_BBSArticle(BoardID,ParentID,IsFirstPost,Title,Content,Length,UserID,UserName,PostTime,IP,PostIcon ) VALUES (" + bbsArticle.BoardID + "," + bbsArticle.ParentID + "," + bbsArticle.IsFirstPost.ToString() + ",'" + bbsArticle.Title.Replace("'","''")+ "','" + bbsArticle.Content.Replace("'","''") + "'," + bbsArticle.Length + "," + bbsArticle.UserID + ",'" + bbsArticle.UserName.Replace("'","''") + "',now(),'" + bbsArticle.IP.Replace("'","''") + "','" + bbsArticle.PostIcon.Replace("'","''") + "')";
 					OleDbHelper.ExecuteNonQuery(conn,strSql);
 
-					int ArticleID=(int)OleDbHelper.ExecuteScalar(conn,"SELECT Max(ID) From Lv_BBSArticle");
+					int ArticleID=(int)OleDbHelper.ExecuteScalar(conn,"SELECT @@IDENTITY");
 					OleDbHelper.ExecuteNonQuery(conn,"UPDATE Lv_BBSTopic SET Reply=Reply+1,LastReplyID=" + ArticleID + ",LastReplyer='" + bbsArticle.UserName.Replace("'","''") + "',LastReplyTime=now() WHERE ID=" + bbsArticle.ParentID);
 
 					OleDbHelper.ExecuteNonQuery(conn,"UPDATE Lv_Board SET ReplyCount=ReplyCount+1,LastPostUserID=" + bbsArticle.UserID + ",LastPostUser='" + bbsArticle.UserName.Replace("'","''") + "',LastPostTitle='" + bbsArticle.Title.Replace("'","''") + "',LastPostTime=now(),LastPostID=" + ParentID + " WHERE BoardID=" + bbsArticle.BoardID );

@@ -47,7 +47,9 @@ namespace DorraRo.DataProviders
 			ArrayList _bbsVote =new ArrayList();
 			OleDbConnection myConnection = GetOleDbConnection();
 			object Sum =OleDbHelper.ExecuteScalar(myConnection,"Select Sum(Num) From Lv_BBSVote Where ParentID=" + ParentID);
-			CountNum = int.Parse(Sum.ToString());
+			// 没有投票项时合计为空
+			if(Sum!=null && Sum!=System.DBNull.Value)
+				CountNum = int.Parse(Sum.ToString());
 			OleDbDataReader dr = OleDbHelper.ExecuteReader(myConnection,"Select * From Lv_BBSVote Where ParentID=" + ParentID);
 			while (dr.Read()) {
 				BBSVote bbsVote =PopulateBBSVoteAccessIDataReader(dr);

@@ -203,7 +203,8 @@ namespace DorraRo.DataProviders {
 			user.MessageCount=(int)a.GetValue(20,i);
 			user.LastLoginTime=(DateTime)a.GetValue(21,i);
 			user.LoginCount=(int)a.GetValue(22,i);
-			user.LastLoginIP=(string)a.GetValue(24,i);
+			if(a.GetValue(24,i)!=System.DBNull.Value)
+				user.LastLoginIP=(string)a.GetValue(24,i);
 			user.DeserializeExtendedAttributes((byte[])a.GetValue(23, i));
 			return user;
 		}

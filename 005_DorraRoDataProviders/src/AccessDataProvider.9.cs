@@ -20,7 +20,7 @@ namespace DorraRo.DataProviders
 				case DataAction.Create :
 					string strSql="INSERT INTO Lv_Roles(RoleName,Description,OnlineImg)VALUES('" + role.RoleName.Replace("'","''") + "','" + role.Description.Replace("'","''") + "','" + role.OnlineImg.Replace("'","''") + "')";
 					OleDbHelper.ExecuteNonQuery(conn,strSql);
-					Num=(int)OleDbHelper.ExecuteScalar( conn,"SELECT Max(RoleID) From Lv_Roles");
+					Num=(int)OleDbHelper.ExecuteScalar( conn,"SELECT @@IDENTITY");
 					break;
 				case DataAction.Update :
 					OleDbHelper.ExecuteNonQuery(conn,string.Format("UPDATE Lv_Roles SET RoleName='{0}', Description='{1}', OnlineImg='{2}' WHERE RoleID={3}",

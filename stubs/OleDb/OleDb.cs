@@ -2,8 +2,8 @@
 // System.Data.OleDb only throws). It is compiled into DorraRo.DataProviders, where its types win over
 // Mono's. The Data Source of the Jet connection string is opened as a SQLite file (a relative path is
 // taken from the application's folder), and the Access SQL runs there: TOP n becomes LIMIT n, #date#
-// literals become dates, @names are bound by position as Jet binds them, and now(), DateDiff, IIf,
-// IsNull and Left are SQLite functions. A saved action query (CommandType.StoredProcedure) runs as an
+// literals become dates, @names are bound by position as Jet binds them, @@IDENTITY is the connection's
+// last_insert_rowid(), and now(), DateDiff, IIf, IsNull and Left are SQLite functions. A saved action query (CommandType.StoredProcedure) runs as an
 // insert of its parameters, in order, into the view of its name. Results come back as Jet gives them:
 // whole numbers as Int32, dates as DateTime.
 using System.Collections;
@@ -265,6 +265,11 @@ namespace System.Data.OleDb
                     int end = sql.IndexOf('#', i + 1);
                     result.Append('\'').Append(DateTime.Parse(sql.Substring(i + 1, end - i - 1)).ToString(DateFormat, CultureInfo.InvariantCulture)).Append('\'');
                     i = end;
+                }
+                else if (string.Compare(sql, i, "@@IDENTITY", 0, 10, StringComparison.OrdinalIgnoreCase) == 0)
+                {
+                    result.Append("last_insert_rowid()");
+                    i += 9;
                 }
                 else if (c == '@' && i + 1 < sql.Length && (char.IsLetter(sql[i + 1]) || sql[i + 1] == '_'))
                 {

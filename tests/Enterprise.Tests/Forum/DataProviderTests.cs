@@ -61,6 +61,10 @@ namespace Enterprise.Tests.Forum
             User unlocked = _data.GetUser("forumuser", 0, "", GetUserType.ByUserName);
             Assert.False(unlocked.IsLock);
             Assert.False(unlocked.IsBanned);
+
+            // Users who never logged in have no address; a later page of the list reads them too.
+            int total;
+            Assert.Single(_data.GetUsers("", 2, 1, out total).Cast<object>());
         }
 
         [Fact]
@@ -89,6 +93,8 @@ namespace Enterprise.Tests.Forum
             Assert.Equal("Re: Second again", last.Title);
             Assert.Equal("poster", last.User.UserName);
 
+            Assert.Equal(2, _data.IndexerBBSArticlesGet(replies.Cast<BBSArticle>().First().ID + "," + last.ID).Count);
+
             last.Content = "edited";
             _data.CreateUpdateBBSArticle(last, DataAction.Update);
             Assert.Equal("edited", _data.GetBBSArticle(last.ID).Content);
@@ -99,9 +105,11 @@ namespace Enterprise.Tests.Forum
         {
             User user = NewUser(_data, "voter");
             int topic = Post(user, "Poll", 0);
+            int count;
+            Assert.Empty(_data.GetBBSVotes(topic, out count));
+            Assert.Equal(0, count);
             _data.CreateUpdateDeleteBBSVote(new BBSVote { ParentID = topic, Title = "Yes" }, DataAction.Create);
             _data.CreateUpdateDeleteBBSVote(new BBSVote { ParentID = topic, Title = "No" }, DataAction.Create);
-            int count;
             BBSVote yes = _data.GetBBSVotes(topic, out count).Cast<BBSVote>().Single(v => v.Title == "Yes");
 
             BBSVoteUser voter = new BBSVoteUser { ParentID = topic, Serail = yes.ID, UserName = "voter" };
@@ -112,6 +120,27 @@ namespace Enterprise.Tests.Forum
             Assert.True(_data.CheckVoted(voter));
             Assert.Equal(1, _data.GetBBSVotes(topic, out count).Cast<BBSVote>().Single(v => v.Title == "Yes").Num);
             Assert.Equal(1, count);
+        }
+
+        [Fact]
+        public void TheBoardListStillReadsWhenAGroupIsDeletedBeforeItsBoards()
+        {
+            int group = _data.CreateUpdateDeleteBoard(new Board { ParentID = 0, BoardName = "Old Group", Introduce = "", BoardImg = "" }, DataAction.Create);
+            int child = _data.CreateUpdateDeleteBoard(new Board { ParentID = group, BoardName = "Left Behind", Introduce = "", BoardImg = "" }, DataAction.Create);
+            _data.CreateUpdateDeleteBoard(new Board { BoardID = group }, DataAction.Delete);
+
+            Assert.True(_data.GetBoards(0).ContainsKey(child));
+        }
+
+        [Fact]
+        public void AllAttachmentRecordsAreCleared()
+        {
+            User user = NewUser(_data, "attacher");
+            _data.CreateUpdateDeleteAttachment(new Attachment { FileName = "a.txt", FileType = "txt", FileSize = 1, UserName = "attacher", UserID = user.UserID }, DataAction.Create);
+
+            _data.DelAllAttachmeht();
+            int total;
+            Assert.Empty(_data.GetAttachments(0, 1, 10, out total, GetAttachmentAction.All));
         }
 
         [Fact]
