@@ -52,8 +52,8 @@ namespace DorraRo.Controls
 
         /// <summary>
         /// Rights are checked here, before any skin loads. Administrators and super moderators
-        /// pass; a moderator passes only for the board that holds topic bc.ID; anyone else gets
-        /// NoPermission.
+        /// pass; a moderator passes only for the board that holds topic bc.ID, and that holds post
+        /// bc.PostID when one is given; anyone else gets NoPermission.
         /// </summary>
         public ManagePost()
         {
