@@ -16,9 +16,9 @@ namespace GalviVex.Controllers
     {
         private XinxiManager _manager = null;
         #region Constructor
-        public HomeController(XinxiManager mananger)
+        public HomeController(XinxiManager manager)
         {
-            _manager = mananger;
+            _manager = manager;
         }
 
         #endregion Constructor

@@ -16,9 +16,9 @@ namespace GalviVex.Controllers.Admin
         private XinxiManager _manager = null;
         
         #region 构造函数信息
-        public FenLei(XinxiManager mananger)
+        public FenLei(XinxiManager manager)
         {
-            _manager = mananger;
+            _manager = manager;
         }
         #endregion 构造函数信息
         #region 资源管理

@@ -12,10 +12,10 @@ namespace GalviVex.Controllers.Admin
     [Layout("AdminContent"),Helper(typeof(SiteFormatHelper),"FHelper")]
     public class Shop:Controller
     {
-        private IShopManager _mananger;
+        private IShopManager _manager;
         public Shop(IShopManager manager)
         {
-            _mananger = manager;
+            _manager = manager;
         }
 
         public void Index()
@@ -30,7 +30,7 @@ namespace GalviVex.Controllers.Admin
 
         public void ListVerify()
         {
-            this.PropertyBag["list"] = _mananger.ListVerifyShops();
+            this.PropertyBag["list"] = _manager.ListVerifyShops();
         }
 
         public void ViewVerify()
