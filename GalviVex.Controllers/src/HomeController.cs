@@ -28,7 +28,7 @@ namespace GalviVex.Controllers
             this.PropertyBag["Appraises"] = shopManager.ListLastAppraise(8);
             this.PropertyBag["ShopNewAd"] = shopManager.ListShopNewAdd(8);
             NewNoteManager newManager = IocContainer.Instance.Resolve<NewNoteManager>();
-            this.PropertyBag["HotUserList"] = newManager.SelectUserId(6);     
+            this.PropertyBag["HotUserList"] = newManager.SelectLastActivityUsers(6);     
             FenLei fenLei = new FenLei();
 
             fenLei.FenLeiId = 1;

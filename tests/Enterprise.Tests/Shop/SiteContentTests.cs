@@ -96,7 +96,7 @@ namespace Enterprise.Tests.Shop
 
             Framework.UserTests.Register(_site.Container.Resolve<SiteAPI.Security.IUserManager>(), "hot1", "pw");
             Framework.UserTests.Register(_site.Container.Resolve<SiteAPI.Security.IUserManager>(), "hot2", "pw");
-            Assert.Single(news.SelectUserId(1));
+            Assert.Single(news.SelectLastActivityUsers(1));
         }
     }
 }

@@ -12,26 +12,26 @@ namespace GalviVex.Models.Model
     /// </remarks>
 	public class BoundsQuery:IJsonEntity
 	{
-        private int _mixX;
+        private int _minX;
         /// <summary>
         /// 左下角X坐标，默认为0
         /// </summary>
         public int MinX
         {
-            get { return _mixX; }
+            get { return _minX; }
             set
             {
-                _mixX = value;
+                _minX = value;
             }
         }
-        private int _mixY;
+        private int _minY;
          /// <summary>
         /// 左下角Y坐标，默认为0
         /// </summary>
         public int MinY
         {
-            get { return _mixY; }
-            set { _mixY = value; }
+            get { return _minY; }
+            set { _minY = value; }
         }
 
         private int _maxX;

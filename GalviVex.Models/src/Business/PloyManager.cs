@@ -12,11 +12,11 @@ namespace GalviVex.Models.Business
     public class PloyManager : IPloyManager
     {
         private SqlMapper _mapper;
-        private IUserHistoryManager _hloger;
-        public PloyManager(SqlMapper mapper,IUserHistoryManager hloger)
+        private IUserHistoryManager _historyManager;
+        public PloyManager(SqlMapper mapper,IUserHistoryManager historyManager)
         {
             this._mapper = mapper;
-            this._hloger = hloger;
+            this._historyManager = historyManager;
         }
 
         public void CreatePloy(Ploy ploy, User user)

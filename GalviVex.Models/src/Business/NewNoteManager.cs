@@ -19,7 +19,7 @@ namespace GalviVex.Models.Business
         {
             return _mapper.QueryForList("GetNewsById", NewsId);
         }
-        public IList SelectUserId(int top)
+        public IList SelectLastActivityUsers(int top)
         {
             return _mapper.QueryForList("GetLastActivity6Users", top);
         }

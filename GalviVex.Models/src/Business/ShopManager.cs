@@ -29,14 +29,14 @@ namespace GalviVex.Models.Business
 
         private SqlMapper _mapper;
         private StrategyManager _strategyManager;
-        private LogMananger _loger;
+        private LogMananger _logger;
 
 
-        public ShopManager(SqlMapper mapper,StrategyManager manager,LogMananger loger)
+        public ShopManager(SqlMapper mapper,StrategyManager manager,LogMananger logger)
         {
             this._mapper = mapper;
             this._strategyManager = manager;
-            this._loger = loger;
+            this._logger = logger;
         }
         #endregion
 
@@ -99,7 +99,7 @@ namespace GalviVex.Models.Business
             log.Message = string.Format("创建了商家【{0}】",shop.ShopName);
             log.UserId = user.UserId;
             log.UserName = user.UserName;
-            _loger.Add(log);
+            _logger.Add(log);
             return shop;
         }
 
@@ -382,7 +382,7 @@ namespace GalviVex.Models.Business
             log.UserName = user.UserName;
             log.UserId = user.UserId;
             log.Message = "发表点评： " + appraise.Content.Substring(0, Math.Min(8,appraise.Content.Length));
-            _loger.Add(log);
+            _logger.Add(log);
         }
 
         public IList ListAppraiseOfShop(Shop shop)

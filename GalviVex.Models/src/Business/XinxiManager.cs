@@ -14,12 +14,12 @@ namespace GalviVex.Models.Business
     public class XinxiManager
     {
         private SqlMapper _mapper;
-        private IRoleManager _rmanager;
+        private IRoleManager _roleManager;
 
-        public XinxiManager(SqlMapper mapper, IRoleManager rmanager)
+        public XinxiManager(SqlMapper mapper, IRoleManager roleManager)
         {
             this._mapper = mapper;
-            this._rmanager = rmanager;
+            this._roleManager = roleManager;
         }
 
         #region 行规，信息 的增，删，查，改
@@ -67,7 +67,7 @@ namespace GalviVex.Models.Business
         public void UpdateZiYuan(ZiYuan zy)
         {
             User user = SiteContext.CurrentUser;
-            if (!_rmanager.IsUserHasRole(user,"Admin"))
+            if (!_roleManager.IsUserHasRole(user, Role.AdminName))
             {
                 ZiYuan z = SelectZiyuanById(zy.ZiYuanId);
                 if (z == null || z.CreaterUserId != user.UserId)
@@ -81,7 +81,7 @@ namespace GalviVex.Models.Business
         public void DeleteZiYuan(ZiYuan zy)
         {
             User user = SiteContext.CurrentUser;
-            if (!_rmanager.IsUserHasRole(user, "Admin"))
+            if (!_roleManager.IsUserHasRole(user, Role.AdminName))
             {
                 ZiYuan z = SelectZiyuanById(zy.ZiYuanId);
                 if (z == null || z.CreaterUserId != user.UserId)
