@@ -33,7 +33,7 @@ namespace DorraRo.Controls
 			}
 		
 			//IP过滤
-			DorraRo.Components.SysConfigs.ChecKIPLock();
+			DorraRo.Components.SysConfigs.CheckIPLock();
 		
 			DorraRo.Components.SysConfigs.CheckOpenTime();
 			

@@ -12,7 +12,7 @@ namespace DorraRo.DataProviders
 		/// 清空所有记录
 		/// </summary>
 		/// <returns></returns>
-		public override int DelAllAttachmeht() {
+		public override int DeleteAllAttachment() {
 			using (OleDbConnection myConnection = GetOleDbConnection()) {
 				OleDbCommand myCommand=new OleDbCommand("DELETE FROM Lv_Attachment",myConnection);
 				myCommand.CommandType=CommandType.Text;

@@ -138,7 +138,7 @@ namespace Enterprise.Tests.Forum
             User user = NewUser(_data, "attacher");
             _data.CreateUpdateDeleteAttachment(new Attachment { FileName = "a.txt", FileType = "txt", FileSize = 1, UserName = "attacher", UserID = user.UserID }, DataAction.Create);
 
-            _data.DelAllAttachmeht();
+            _data.DeleteAllAttachment();
             int total;
             Assert.Empty(_data.GetAttachments(0, 1, 10, out total, GetAttachmentAction.All));
         }

@@ -106,7 +106,7 @@ namespace DorraRo.Components
         ReadOnlyForTime = 101,
 
         /// <summary>
-        /// Thrown by ChecKIPLock when the client address matches a blocked pattern.
+        /// Thrown by CheckIPLock when the client address matches a blocked pattern.
         /// </summary>
         IPLocked = 102,
 

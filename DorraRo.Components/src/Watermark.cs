@@ -17,21 +17,21 @@ namespace DorraRo.Components
         /// <summary>
         /// 根据参数组合字体样式
         /// </summary>
-        /// <param name="Blod">从WebForm传入参数来定义加粗斜体等样式</param>
+        /// <param name="Bold">从WebForm传入参数来定义加粗斜体等样式</param>
         /// <param name="Italic">参见“加粗”</param>
         /// <param name="Strikeout">参见“加粗”</param>
         /// <param name="Underline">参见“加粗”</param>
         /// <returns></returns>
-        public FontStyle Style(bool Blod, bool Italic, bool Strikeout, bool Underline)
+        public FontStyle Style(bool Bold, bool Italic, bool Strikeout, bool Underline)
         {
             // The default FontStyle is Regular, which is returned when no flag is set.
             FontStyle fontStyle = new FontStyle();
-            if (!Blod && !Italic && !Strikeout && !Underline)
+            if (!Bold && !Italic && !Strikeout && !Underline)
                 return fontStyle;
 
             // Bold is assigned, not OR-ed, because it is the first flag; the others combine with
             // it, for example Bold and Underline give Bold|Underline.
-            if (Blod)
+            if (Bold)
                 fontStyle = FontStyle.Bold;
             if (Italic)
                 fontStyle |= FontStyle.Italic;

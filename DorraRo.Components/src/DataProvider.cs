@@ -582,7 +582,7 @@ namespace DorraRo.Components
         /// <summary>
         /// 删除所有附件
         /// </summary>
-        public abstract int DelAllAttachmeht();
+        public abstract int DeleteAllAttachment();
         
         /// <summary>
         /// 取得附件

@@ -57,15 +57,15 @@ namespace DorraRo.Components
             {
                 return;
             }
-            int num2 = 0;
+            int sentCount = 0;
             short smtpServerConnectionLimit = BoardConfiguration.GetConfig().SmtpServerConnectionLimit;
             foreach (EmailTemplate email in emails)
             {
                 SendEmail(email);
-                if ((smtpServerConnectionLimit != -1) && (++num2 >= smtpServerConnectionLimit))
+                if ((smtpServerConnectionLimit != -1) && (++sentCount >= smtpServerConnectionLimit))
                 {
                     Thread.Sleep(new TimeSpan(0, 0, 0, 15, 0));
-                    num2 = 0;
+                    sentCount = 0;
                 }
             }
         }
@@ -77,20 +77,20 @@ namespace DorraRo.Components
             {
                 return;
             }
-            short config = BoardConfiguration.GetConfig().SmtpServerConnectionLimit;
+            short smtpServerConnectionLimit = BoardConfiguration.GetConfig().SmtpServerConnectionLimit;
             ArrayList list = new ArrayList();
             ArrayList sentList = new ArrayList();
-            int num2 = 0;
+            int sentCount = 0;
             foreach (EmailTemplate template in list)
             {
                 if (SendEmail(template))
                 {
                     sentList.Add(template.EmailID);
                 }
-                if ((config != -1) && (++num2 >= config))
+                if ((smtpServerConnectionLimit != -1) && (++sentCount >= smtpServerConnectionLimit))
                 {
                     Thread.Sleep(new TimeSpan(0, 0, 0, 15, 0));
-                    num2 = 0;
+                    sentCount = 0;
                 }
             }
         }
@@ -100,16 +100,16 @@ namespace DorraRo.Components
             StringBuilder builder = new StringBuilder();
             if (collection is Hashtable)
             {
-                foreach (object obj2 in ((Hashtable)collection).Keys)
+                foreach (object key in ((Hashtable)collection).Keys)
                 {
-                    builder.Append(obj2.ToString() + delimiter);
+                    builder.Append(key.ToString() + delimiter);
                 }
             }
             if (collection is ArrayList)
             {
-                foreach (object obj3 in (ArrayList)collection)
+                foreach (object item in (ArrayList)collection)
                 {
-                    builder.Append(obj3.ToString() + delimiter);
+                    builder.Append(item.ToString() + delimiter);
                 }
             }
             if (collection is string[])
@@ -305,7 +305,7 @@ namespace DorraRo.Components
             return null;
         }
 
-        private static void EnqueuEmail(MailMessage email)
+        private static void EnqueueEmail(MailMessage email)
         {
             if (email.To.Trim().Length > 0)
             {

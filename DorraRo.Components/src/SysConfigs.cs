@@ -127,7 +127,7 @@ namespace DorraRo.Components
         /// Blocks requests from IPv4 addresses matching any '|'-separated pattern in LockIP; a part
         /// containing '*' matches any value.
         /// </summary>
-        public static void ChecKIPLock()
+        public static void CheckIPLock()
         {
             string url = HttpContext.Current.Request.RawUrl.ToLower();
             if (url.EndsWith("login.aspx") || url.EndsWith("logout.aspx")) return;

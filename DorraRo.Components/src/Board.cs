@@ -246,17 +246,14 @@ namespace DorraRo.Components
 			get{ return this._LastPostUserID;}
 		}
 
-		/// <summary>
-		/// Stored in a field named islick, which backs IsLock.
-		/// </summary>
-		private bool islick;
+		private bool islock;
 		/// <summary>
 		/// 是否锁定
 		/// </summary>
 		public bool IsLock
 		{
-			set{ this.islick = value;}
-			get{ return this.islick;}
+			set{ this.islock = value;}
+			get{ return this.islock;}
 		}
 
 		private bool isTest;

@@ -102,7 +102,7 @@ namespace DorraRo.Components
         /// </summary>
         /// <param name="SendType">0 删除垃圾箱 1删除收信箱</param>
         /// <returns></returns>
-        public static int AdminDeluserMessage(string UserName, int SendType)
+        public static int AdminDelUserMessage(string UserName, int SendType)
         {
             // The last argument picks the delete mode: 1 by user and box, 2 by age and read state,
             // 3 by keyword; unused arguments are passed as 0, false or "".
@@ -114,7 +114,7 @@ namespace DorraRo.Components
         /// <param name="DelDate">1 1天前 2 1周前 3 1月前 4 三月前 5 半年前 6 一年前</param>
         /// <param name="NoRead">是否已读 true 已阅读</param>
         /// <returns></returns>
-        public static int AdminDeluserMessage(int DelDate, bool NoRead)
+        public static int AdminDelUserMessage(int DelDate, bool NoRead)
         {
             // DelDate is a code 1-6 for the age cutoff described above, not a day count.
             return AdminDelUserMessage("", 0, DelDate, NoRead, 0, "", 2);
@@ -125,7 +125,7 @@ namespace DorraRo.Components
         /// <param name="KeyType">关键字类型，例如发信人，关键字</param>
         /// <param name="Keyword">关键字："为空时则清空消息"</param>
         /// <returns></returns>
-        public static int AdminDeluserMessage(int KeyType, string Keyword)
+        public static int AdminDelUserMessage(int KeyType, string Keyword)
         {
             // An empty keyword clears messages, per the parameter note above.
             return AdminDelUserMessage("", 0, 0, false, KeyType, Keyword, 3);

@@ -90,7 +90,7 @@ namespace DorraRo.Components
 		public static int DeleteAllAttachment()
 		{
 			// Passes the provider's return value through unchanged.
-			return DataProvider.Instance().DelAllAttachmeht();
+			return DataProvider.Instance().DeleteAllAttachment();
 		}
 
 		/// <summary>
