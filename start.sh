@@ -17,7 +17,7 @@ fi
 
 dotnet build Enterprise.sln -c Release
 mkdir -p web/bin
-for project in GalviVex.Controllers 004_DorraRoControls 005_DorraRoDataProviders; do
+for project in GalviVex.Controllers DorraRo.Controls 005_DorraRoDataProviders; do
   cp "$project"/bin/Release/net48/*.dll web/bin/
 done
 

@@ -12,7 +12,7 @@ namespace DorraRo.Controls
 	
 		protected UBBTextBox Content;
 		protected NewButton PostButton;	
-		protected PostIconRadioButtonList PICR ;
+		protected PostIconRadioButtonList PostIconList ;
 		
 		private string skinfilename="Utility/QuickReply.ascx";
 		
@@ -27,8 +27,8 @@ namespace DorraRo.Controls
 			PostButton.Click += new System.EventHandler(this.PostButton_Click);
 			this.Content=skin.FindControl("Content") as UBBTextBox;
 			this.Content.SupportFolder=DorraRo.Components.Globals.Path;//支持文件夹
-			PICR =skin.FindControl("PICR") as PostIconRadioButtonList;
-			PICR.SelectedValue = "0";
+			PostIconList =skin.FindControl("PICR") as PostIconRadioButtonList;
+			PostIconList.SelectedValue = "0";
 		}
 		
 		private bool IsNullEmpty( string text)//字符串为空
@@ -63,7 +63,7 @@ namespace DorraRo.Controls
 			hud.ParentID=BoardContext.Current.ID; 
 			hud.IsFirstPost=false;
 			hud.IsPoll=false;
-			hud.PostIcon =PICR.SelectedValue;
+			hud.PostIcon =PostIconList.SelectedValue;
 			hud.Title="Re:" + T.Title ;			
 			hud.Content=Formatter.FormatPost(this.Content.Text);
 			hud.UserName=Users.GetUser().UserName;

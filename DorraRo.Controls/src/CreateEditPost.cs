@@ -25,7 +25,7 @@ namespace DorraRo.Controls
 		protected UBBTextBox Content;
 		protected CheckBox More;
 		protected NewButton PostButton;
-		protected PostIconRadioButtonList  PICR;
+		protected PostIconRadioButtonList  PostIconList;
 		protected BreadCrumb Nav;
 		protected Label ActionTitle;
 		protected Label GoToURL;
@@ -88,8 +88,8 @@ namespace DorraRo.Controls
 			this.PostButton.Click += new EventHandler(this.PostButton_Click);
 			
 			this.More = skin.FindControl("More") as CheckBox;
-			this.PICR = skin.FindControl("PICR") as PostIconRadioButtonList;
-			this.PICR.SelectedValue="0";
+			this.PostIconList = skin.FindControl("PICR") as PostIconRadioButtonList;
+			this.PostIconList.SelectedValue="0";
 			
 			this.Nav.PageName = ResourceManager.GetString("NewTopic");
 			this.ActionTitle.Text = ResourceManager.GetString("NewTopic");
@@ -213,7 +213,7 @@ namespace DorraRo.Controls
 					throw new BoardException(BoardExceptionType.ErrorInToken);
 			}
 			
-			bbsArticle.PostIcon = this.PICR.SelectedValue;
+			bbsArticle.PostIcon = this.PostIconList.SelectedValue;
 			bbsArticle.Title = Formatter.FormatPost(Title);
 			bbsArticle.Content = Formatter.FormatPost(Content);
 			bbsArticle.UserName = Users.GetUser().UserName;

@@ -14,7 +14,7 @@ namespace DorraRo.Controls
 		protected System.Web.UI.WebControls.Repeater GlobalTopicList;
 		protected System.Web.UI.WebControls.Repeater TopicList;
 		protected Pager pager;
-		protected CurrentPage CurrenPage;
+		protected CurrentPage CurrentPage;
 		
 		private string skinfilename="BBSList.ascx";
 		public BBSList()
@@ -25,7 +25,7 @@ namespace DorraRo.Controls
 		protected override void InitializeSkin(Control skin)
 		{
 			pager=(Pager) skin.FindControl("Pager1");
-			CurrenPage=(CurrentPage) skin.FindControl("Currentpage");
+			CurrentPage=(CurrentPage) skin.FindControl("Currentpage");
 			pager.PageSize=20;
 			GlobalTopicList=(System.Web.UI.WebControls.Repeater) skin.FindControl("GlobalTopicList");
 			TopicList=(System.Web.UI.WebControls.Repeater) skin.FindControl("TopicList");
@@ -56,9 +56,9 @@ namespace DorraRo.Controls
 			TopicList.DataSource=bs.BBSTopics ;
 			TopicList.DataBind();
 			pager.TotalRecords=bs.TotalRecords;
-			CurrenPage.TotalRecords = pager.TotalRecords;
-			CurrenPage.PageIndex = pager.PageIndex;
-			CurrenPage.TotalPages = pager.CalculateTotalPages();
+			CurrentPage.TotalRecords = pager.TotalRecords;
+			CurrentPage.PageIndex = pager.PageIndex;
+			CurrentPage.TotalPages = pager.CalculateTotalPages();
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace DorraRo.Controls
 	{
 		protected Repeater WhosOnlineList;
 		protected Pager pager;
-		protected CurrentPage CurrenPage;
+		protected CurrentPage CurrentPage;
 
 		private string skinfilename="WhosOnline.ascx";
 
@@ -28,7 +28,7 @@ namespace DorraRo.Controls
 		{
 			this.WhosOnlineList = icontainer.FindControl("WhosOnlineList") as Repeater;
 			pager = (Pager)icontainer.FindControl("Pager1");
-			CurrenPage = (CurrentPage)icontainer.FindControl("Currentpage") ;
+			CurrentPage = (CurrentPage)icontainer.FindControl("Currentpage") ;
             pager.PageSize = 20;
 			pager.IndexChanged += new EventHandler(pager_IndexChanged);
 			// The list is bound during skin setup, so it shows on first load without a search
@@ -53,9 +53,9 @@ namespace DorraRo.Controls
             this.WhosOnlineList.DataBind();
 
 			pager.TotalRecords=totalrec;
-			this.CurrenPage.TotalRecords= pager.TotalRecords;
-			this.CurrenPage.PageIndex=pager.PageIndex;
-			this.CurrenPage.TotalPages=pager.CalculateTotalPages();
+			this.CurrentPage.TotalRecords= pager.TotalRecords;
+			this.CurrentPage.PageIndex=pager.PageIndex;
+			this.CurrentPage.TotalPages=pager.CalculateTotalPages();
 		}
 	}
 }

@@ -42,13 +42,13 @@ namespace DorraRo.Controls
         private string UserName;
         private string Topic;
         private bool IsDigest = false;
-        private bool dig;
+        private bool isDigest;
         private bool IsTop = false;
         private bool IsLocked = false;
         private bool IsShield = false;
         private int BoardID;
         private BoardSetting boardSetting;
-        private User U;
+        private User author;
 
         /// <summary>
         /// Rights are checked here, before any skin loads. Administrators and super moderators
@@ -154,17 +154,17 @@ namespace DorraRo.Controls
                 ba = BBSArticles.GetBBSArticle(bc.PostID);
                 ShieldTopic.SelectedValue = ba.IsShield.ToString();
                 DigestTopic.SelectedValue = ba.IsDigest.ToString();
-                dig = ba.IsDigest;
+                isDigest = ba.IsDigest;
                 IsShield = ba.IsShield;
                 IsDigest = ba.IsDigest;
                 UserName = ba.UserName;
                 BoardID = ba.BoardID;
             }
 
-            // U is the author whose points will be changed; with neither bc.ID nor bc.PostID set,
+            // author is the one whose points will be changed; with neither bc.ID nor bc.PostID set,
             // UserName stays null here.
-            U = Users.GetUser(UserName, false);
-            boardSetting = BoardSettings.GetBoardSetting(BoardID, U.RoleID);
+            author = Users.GetUser(UserName, false);
+            boardSetting = BoardSettings.GetBoardSetting(BoardID, author.RoleID);
             // With no per-board, per-role setting, all digest amounts default to 0 so the
             // dropdowns still get a valid value.
             if (boardSetting == null)
@@ -445,11 +445,11 @@ namespace DorraRo.Controls
                         M.MakeFlags = Convert.ToBoolean(DigestTopic.SelectedValue);
                         // The author's digest count changes only when the state really flips, so
                         // resubmitting the same choice does not count twice.
-                        if (dig != M.MakeFlags)
+                        if (isDigest != M.MakeFlags)
                             if (M.MakeFlags)
-                                U.DigestNum = U.DigestNum + 1;
+                                author.DigestNum = author.DigestNum + 1;
                             else
-                                U.DigestNum = U.DigestNum - 1;
+                                author.DigestNum = author.DigestNum - 1;
 
                         if (M.MakeFlags)
                             T = ResourceManager.GetString("ManagePost_DigestTopic");
@@ -484,22 +484,22 @@ namespace DorraRo.Controls
                 // leaves the points unchanged; the author is read again after it, so the counters
                 // that the action changed (a delete) are kept.
                 DorraRo.Components.ManagePosts.Update(M);
-                U = Users.GetUser(U.UserName, false);
+                author = Users.GetUser(author.UserName, false);
 
                 string OP = ResourceManager.GetString("ManagePost_User_NoOperates");
                 // Points are applied only when the moderator has not ticked the "no change" box;
                 // the chosen values are added as-is and may be negative.
                 if (!UnOperates.Checked)
                 {
-                    U.Charm = U.Charm + Convert.ToInt32(Charm.SelectedValue);
-                    U.Moneys = U.Moneys + Convert.ToInt32(Money.SelectedValue);
-                    U.Remark = U.Remark + Convert.ToInt32(Remark.SelectedValue);
+                    author.Charm = author.Charm + Convert.ToInt32(Charm.SelectedValue);
+                    author.Moneys = author.Moneys + Convert.ToInt32(Money.SelectedValue);
+                    author.Remark = author.Remark + Convert.ToInt32(Remark.SelectedValue);
                     OP = ResourceManager.GetString("ManagePost_User_MakeOperates");
                     OP = string.Format(OP, Money.SelectedValue ,Charm.SelectedValue, Remark.SelectedValue);
                 }
 
-                Users.UpdateUser(U);
-                Users.ClearUserCache(U);
+                Users.UpdateUser(author);
+                Users.ClearUserCache(author);
                 ShowMessage.Title = "你进行的操作是:" + T;
                 String M3 = ResourceManager.GetString("ManagePost_ResultMessage");
                 string RT = "";
@@ -522,7 +522,7 @@ namespace DorraRo.Controls
                     string M4 = M2;
                     if (!Formatter.IsEmpty(MessageContent.Text))
                         M4 = M4 + string.Format(ResourceManager.GetString("ManagePost_PostMesageContent"), MessageContent.Text);
-                    SendMessage(U.UserName, M1, M4);
+                    SendMessage(author.UserName, M1, M4);
                 }
                 // The board's parent category cache and the site config cache are cleared so lists
                 // that show pin, digest or counts update.
@@ -530,7 +530,7 @@ namespace DorraRo.Controls
                 DorraRo.Components.Boards.RemoveCache(CategoryID);
                 SysConfigs.RemoveCache();
                 // The log records the board and the author's name, not the moderator's.
-                DorraRo.Components.Logs.SaveLog(BoardID, U.UserName, M2);
+                DorraRo.Components.Logs.SaveLog(BoardID, author.UserName, M2);
                 M3 = string.Format(M3, T, Topic, RT, OP, BoardID, bc.ID, Globals.Path);
                 ShowMessage.Message = M3;
                 ShowMessage.Visible = true;
@@ -554,9 +554,9 @@ namespace DorraRo.Controls
             m.MessageSize = Content.Length;
 
             DorraRo.Components.UserMessages.CreateUserMessage(m);
-            User U = new User();
-            U.UserName = SendToUser;
-            Users.ClearUserCache(U);
+            User author = new User();
+            author.UserName = SendToUser;
+            Users.ClearUserCache(author);
         }
     }
 }

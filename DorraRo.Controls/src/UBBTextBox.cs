@@ -41,7 +41,7 @@ namespace DorraRo.Controls
         {
             get
             {
-                object s = (object)ViewState["Text"];
+                object s = ViewState["Text"];
                 // A missing entry reads as an empty string, never null, so callers such as
                 // LoadPostData can call Equals on the result without a null check.
                 return ((s == null) ? "" : (string)s);

@@ -17,7 +17,7 @@ namespace DorraRo.Controls
 		protected Repeater repeater1;
 		protected Repeater repeater2;		
 		protected Pager pager;
-		protected CurrentPage CurrenPage;
+		protected CurrentPage CurrentPage;
 		protected UBBTextBox Content ;
 		protected PostVote PostVote1;
 		protected System.Web.UI.WebControls.Literal Topic ;
@@ -58,7 +58,7 @@ namespace DorraRo.Controls
 				SaveFavBtn.Click += new EventHandler(SaveFavBtn_Click);
 			}
 			pager=(Pager) skin.FindControl("Pager1");
-			CurrenPage=(CurrentPage) skin.FindControl("Currentpage");
+			CurrentPage=(CurrentPage) skin.FindControl("Currentpage");
 			pager.PageSize=10;
 
 			Topic=(Literal) skin.FindControl("Topic");
@@ -110,12 +110,12 @@ namespace DorraRo.Controls
 			}
 		}
 
-		private int l=1;
+		private int floor=1;
 		private void repeater1_ItemCreated(object sender, RepeaterItemEventArgs e)  { 
 			if (e.Item.ItemType == ListItemType.Item  || e.Item.ItemType == ListItemType.AlternatingItem)
 			{
 				Literal Layer=(Literal) e.Item.FindControl("Layer");
-				Layer.Text = GetLayer(l++);
+				Layer.Text = GetLayer(floor++);
 				DivLayerMenu DLMenu=(DivLayerMenu) e.Item.FindControl("DLMenu");
 				Literal Content=(Literal) e.Item.FindControl("Content");
 				DorraRo.Components.MenuItem[] mis=MenuProvider.XmlConfig("ManagePost");
@@ -186,7 +186,7 @@ namespace DorraRo.Controls
 		{
 			//检查是否有被查看权限
 			int total=0;
-			l=1;
+			floor=1;
 			BBSTopic topicinfo=BBSTopics.GetBBSTopic(BoardContext.Current.ID,true);
 			BoardPermissions.AccessCheck(Permission.Read,topicinfo.BoardID);
 			BoardSettings.AccessCheck(topicinfo.BoardID);
@@ -217,9 +217,9 @@ namespace DorraRo.Controls
 			repeater1.DataBind();
 			pager.TotalRecords=total;
 			
-			CurrenPage.TotalRecords = pager.TotalRecords;
-			CurrenPage.PageIndex = pager.PageIndex;
-			CurrenPage.TotalPages = pager.CalculateTotalPages();
+			CurrentPage.TotalRecords = pager.TotalRecords;
+			CurrentPage.PageIndex = pager.PageIndex;
+			CurrentPage.TotalPages = pager.CalculateTotalPages();
 		}
 
 		public string GetLayer(int i)

@@ -667,32 +667,32 @@ namespace DorraRo.Controls
                 // shown.
                 if (Board.LastPostID != 0 && Board.LastPostUser != "")
                 {
-                    HyperLink topicLink = new HyperLink();
                     HyperLink posterLink = new HyperLink();
-                    Label text1 = new Label();
-                    Label text2 = new Label();
-                    Label text3 = new Label();
+                    HyperLink topicLink = new HyperLink();
+                    Label topicCaption = new Label();
+                    Label authorCaption = new Label();
+                    Label timeCaption = new Label();
                     Label time = new Label();
-                    text1.Text = "主题:";
-                    text2.Text = "<br>作者:";
-                    text3.Text = "<br>时间:";
+                    topicCaption.Text = "主题:";
+                    authorCaption.Text = "<br>作者:";
+                    timeCaption.Text = "<br>时间:";
                     string _title = Formatter.HtmlDecode(Board.LastPostTitle);
                     // Titles longer than 15 by Formatter.Length are cut to 15 with Formatter.Left
                     // before encoding.
                     if (Formatter.Length(_title) > 15)
                         _title = Formatter.Left(_title, 15);
-                    posterLink.Text = HttpUtility.HtmlEncode(_title);
-                    posterLink.NavigateUrl = Globals.Path + "/BBSDisp_" + Board.LastPostID + ".aspx";
-                    posterLink.CssClass = CssClass;
-                    topicLink.Text = HttpUtility.HtmlEncode(Board.LastPostUser);
+                    topicLink.Text = HttpUtility.HtmlEncode(_title);
+                    topicLink.NavigateUrl = Globals.Path + "/BBSDisp_" + Board.LastPostID + ".aspx";
                     topicLink.CssClass = CssClass;
-                    topicLink.NavigateUrl = Globals.Path + "/User/UserInfo.aspx?UserName=" + Board.LastPostUser;
+                    posterLink.Text = HttpUtility.HtmlEncode(Board.LastPostUser);
+                    posterLink.CssClass = CssClass;
+                    posterLink.NavigateUrl = Globals.Path + "/User/UserInfo.aspx?UserName=" + Board.LastPostUser;
                     time.Text = Board.LastPostTime.ToShortDateString();
-                    text1.RenderControl(writer);
-                    posterLink.RenderControl(writer);
-                    text2.RenderControl(writer);
+                    topicCaption.RenderControl(writer);
                     topicLink.RenderControl(writer);
-                    text3.RenderControl(writer);
+                    authorCaption.RenderControl(writer);
+                    posterLink.RenderControl(writer);
+                    timeCaption.RenderControl(writer);
                     time.RenderControl(writer);
                 }
                 else

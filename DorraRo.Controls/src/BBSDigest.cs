@@ -13,7 +13,7 @@ namespace DorraRo.Controls
 		// 模板控件
 		protected System.Web.UI.WebControls.Repeater DigestList;
 		protected Pager pager;
-		protected CurrentPage CurrenPage;
+		protected CurrentPage CurrentPage;
 		
 		private string skinfilename="BBSDigest.ascx";
 		public BBSDigest()
@@ -24,7 +24,7 @@ namespace DorraRo.Controls
 		protected override void InitializeSkin(Control skin)
 		{
 			pager=(Pager) skin.FindControl("Pager1");
-			CurrenPage=(CurrentPage) skin.FindControl("Currentpage");
+			CurrentPage=(CurrentPage) skin.FindControl("Currentpage");
 			pager.PageSize=20;
 			DigestList=(System.Web.UI.WebControls.Repeater) skin.FindControl("DigestList");
 			pager.IndexChanged+=new EventHandler(pager_IndexChanged);
@@ -47,9 +47,9 @@ namespace DorraRo.Controls
 			DigestList.DataSource=bs.BBSTopics ;
 			DigestList.DataBind();
 			pager.TotalRecords=bs.TotalRecords;
-			CurrenPage.TotalRecords = pager.TotalRecords;
-			CurrenPage.PageIndex = pager.PageIndex;
-			CurrenPage.TotalPages = pager.CalculateTotalPages();
+			CurrentPage.TotalRecords = pager.TotalRecords;
+			CurrentPage.PageIndex = pager.PageIndex;
+			CurrentPage.TotalPages = pager.CalculateTotalPages();
 		}
 	}
 }

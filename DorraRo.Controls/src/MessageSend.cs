@@ -85,15 +85,15 @@ namespace DorraRo.Controls
             if (SendTo.Text == "")
                 return;
             string[] Users = SendTo.Text.Split(',');
-            int t = 0;
+            int recipientCount = 0;
             foreach (string s in Users)
             {
-                if (t > 6)
+                if (recipientCount > 6)
                     break;
                 if (s.Replace(" ", "") != "" && Components.Users.GetUser(s, false).UserID>0 
                     && Components.UserMessages.GetUserMessagesCount(s) < 51)
                     SendMessage(s);
-                t++;
+                recipientCount++;
             }
             HttpContext.Current.Response.Redirect(Globals.Path + "/User/PrivateMessage.aspx?Send=1");
         }

@@ -77,13 +77,13 @@ namespace DorraRo.Controls
 				char[] times = SysConfigs.SysConfigData().Times.ToCharArray() ;
 				// One entry is made per character of Times: '0' means open and anything else
 				// closed. A new <li> starts every 6 hours.
-				for (int t =0 ;int.Parse(t.ToString()) < times.Length ;t++)
+				for (int hour =0 ;hour < times.Length ;hour++)
 				{
-					if( t % 6 ==0) DoTime += "<li>" ;
+					if( hour % 6 ==0) DoTime += "<li>" ;
 					// Single-digit hours get a leading zero, so 7 shows as "07".
-					if(t<10)  DoTime +="0" ;
-					DoTime += t.ToString()+"点：";
-					if(times[t] == '0')
+					if(hour<10)  DoTime +="0" ;
+					DoTime += hour.ToString()+"点：";
+					if(times[hour] == '0')
 						DoTime +="开放&nbsp;&nbsp;" ;
 					else
 						DoTime +="<font color=#FF0000>关闭</font>&nbsp;&nbsp;" ;

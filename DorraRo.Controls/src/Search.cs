@@ -14,10 +14,10 @@ namespace DorraRo.Controls
 		protected SearchTypeRedioButtonList SearchTP; 
 		protected TextBox Keyword;
 		protected NewButton SearchBtn;
-		protected BoardDropDownList BDD;
+		protected BoardDropDownList BoardList;
 		protected Repeater SearchResultList;
 		protected Pager pager;
-		protected CurrentPage CurrenPage;
+		protected CurrentPage CurrentPage;
 		protected Panel SearchModel;
 		protected Panel ShowResult;
 		protected Literal FindCount;
@@ -37,7 +37,7 @@ namespace DorraRo.Controls
 		protected override void InitializeSkin(Control icontainer)
 		{
 			pager = (Pager)icontainer.FindControl("Pager");
-			CurrenPage = (CurrentPage)icontainer.FindControl("Currentpage") ;
+			CurrentPage = (CurrentPage)icontainer.FindControl("Currentpage") ;
 			// Results are paged 10 per page.
 			pager.PageSize = 10;
 			pager.IndexChanged += new EventHandler(pager_IndexChanged);
@@ -49,7 +49,7 @@ namespace DorraRo.Controls
 			this.Keyword = icontainer.FindControl("Keyword") as TextBox;
 			this.SearchBtn = icontainer.FindControl("SearchBtn") as NewButton;
 			this.SearchBtn.Click += new EventHandler(SearchBtn_Click) ;
-			this.BDD = icontainer.FindControl("BDD") as BoardDropDownList;
+			this.BoardList = icontainer.FindControl("BDD") as BoardDropDownList;
             this.SearchResultList = icontainer.FindControl("SearchResultList") as Repeater;
 			this.SearchResultList.ItemCreated += new RepeaterItemEventHandler(SearchResultList_ItemCreated);
 			this.SearchModel = icontainer.FindControl("SearchModel") as Panel;
@@ -67,7 +67,7 @@ namespace DorraRo.Controls
 			this.ShowResult.Visible=true;
 			
 			this.ViewState["Keyword"] = Keyword.Text ;
-			this.ViewState["BDD"] = this.BDD.SelectedValue ;
+			this.ViewState["BDD"] = this.BoardList.SelectedValue ;
 			this.ViewState["SearchTP"] = this.SearchTP.SelectedValue ;
 			this.DataBind() ;
 		}
@@ -118,9 +118,9 @@ namespace DorraRo.Controls
 			// TotalRecords is set after the bind, and the page count is derived from it. For
 			// example, 35 hits at 10 per page give 4 pages.
 			pager.TotalRecords =totalrec ;
-			this.CurrenPage.TotalRecords= pager.TotalRecords;
-			this.CurrenPage.PageIndex=pager.PageIndex;
-			this.CurrenPage.TotalPages=pager.CalculateTotalPages();
+			this.CurrentPage.TotalRecords= pager.TotalRecords;
+			this.CurrentPage.PageIndex=pager.PageIndex;
+			this.CurrentPage.TotalPages=pager.CalculateTotalPages();
 		}
 
 		private void SearchResultList_ItemCreated(object sender,RepeaterItemEventArgs e)

@@ -57,7 +57,7 @@ namespace DorraRo.Controls
         #endregion
 
         private User user;
-        private UserMessage U;
+        private UserMessage message;
         private string skinfilename = "User/MessageView.ascx";
 
         /// <summary>
@@ -68,9 +68,9 @@ namespace DorraRo.Controls
             if (SkinFilename == null)
                 SkinFilename = skinfilename;
             user = Users.GetUser();
-            U = Components.UserMessages.GetUserMessage(BoardContext.Current.ID, user.UserName);
+            message = Components.UserMessages.GetUserMessage(BoardContext.Current.ID, user.UserName);
             // A message that is gone, or not sent to this user, comes back empty.
-            if (U == null || U.ID == 0)
+            if (message == null || message.ID == 0)
                 throw new BoardException(BoardExceptionType.OperateObjectNotExist);
         }
 
@@ -100,13 +100,13 @@ namespace DorraRo.Controls
             DelMsg.Attributes.Add("onclick", "return(confirm(if_DeletePost));");
             DelMsg.Click += new ImageClickEventHandler(DelMsg_Click);
 
-            MsgID.Text = U.ID.ToString();
-            SendFrom.Text = U.SendFrom;
-            SendTime.Text = U.SendTime.ToString();
-            Title.Text = U.Title;
-            Content.Text = Formatter.SignUBB(U.Content);
-            UserRole.Text = DorraRo.Components.Roles.GetRole(U.User.RoleID).RoleName;
-            UserRankIcon.User = U.User;
+            MsgID.Text = message.ID.ToString();
+            SendFrom.Text = message.SendFrom;
+            SendTime.Text = message.SendTime.ToString();
+            Title.Text = message.Title;
+            Content.Text = Formatter.SignUBB(message.Content);
+            UserRole.Text = DorraRo.Components.Roles.GetRole(message.User.RoleID).RoleName;
+            UserRankIcon.User = message.User;
             Users.ClearUserCache(user);
 
         }
@@ -119,7 +119,7 @@ namespace DorraRo.Controls
         private void AddReply_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
             string URL = Globals.Path + "/User/MessageSend.aspx?UserName={0}";
-            BoardContext.Current.Context.Response.Redirect(string.Format(URL, U.SendFrom));
+            BoardContext.Current.Context.Response.Redirect(string.Format(URL, message.SendFrom));
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace DorraRo.Controls
         private void Quote_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
             string URL = Globals.Path + "/User/MessageSend.aspx?UserName={0}&ID={1}";
-            BoardContext.Current.Context.Response.Redirect(string.Format(URL, U.SendFrom, BoardContext.Current.ID));
+            BoardContext.Current.Context.Response.Redirect(string.Format(URL, message.SendFrom, BoardContext.Current.ID));
         }
 
         /// <summary>
@@ -140,12 +140,12 @@ namespace DorraRo.Controls
         /// <param name="e">事件参数</param>
         private void DelMsg_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
-            if (U.IsDeleted)
-                Components.UserMessages.DeleteUserMessage(U);
+            if (message.IsDeleted)
+                Components.UserMessages.DeleteUserMessage(message);
             else
             {
-                U.IsDeleted = true;
-                Components.UserMessages.UpdateUserMessage(U);
+                message.IsDeleted = true;
+                Components.UserMessages.UpdateUserMessage(message);
             }
             Users.ClearUserCache(user);
             BoardContext.Current.Context.Response.Redirect(Globals.Path + "/User/PrivateMessage.aspx?Box=InBox");

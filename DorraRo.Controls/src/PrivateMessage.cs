@@ -11,7 +11,7 @@ namespace DorraRo.Controls
 	{
 		protected Prompts ShowMessage ;
 		protected Pager  pager ;
-		protected CurrentPage CurrenPage;
+		protected CurrentPage CurrentPage;
 		protected System.Web.UI.WebControls.Repeater MessageList ;
 
 		private bool  IsDeleted ;
@@ -54,7 +54,7 @@ namespace DorraRo.Controls
 			pager = (Pager)skin.FindControl("Pager");
 			pager.PageSize=10 ;
 
-			CurrenPage = (CurrentPage)skin.FindControl("Currentpage") ;
+			CurrentPage = (CurrentPage)skin.FindControl("Currentpage") ;
 			ShowMessage=skin.FindControl("ShowMessage") as Prompts;
 
 			pager.IndexChanged += new EventHandler(this.pager_IndexChanged);
@@ -175,9 +175,9 @@ namespace DorraRo.Controls
 			MessageList.DataSource=al;
 			MessageList.DataBind() ;
 			pager.TotalRecords=TotalRecords;
-			CurrenPage.TotalRecords=pager.TotalRecords;
-			CurrenPage.PageIndex=pager.PageIndex;
-			CurrenPage.TotalPages=pager.CalculateTotalPages();
+			CurrentPage.TotalRecords=pager.TotalRecords;
+			CurrentPage.PageIndex=pager.PageIndex;
+			CurrentPage.TotalPages=pager.CalculateTotalPages();
 		}
 	}
 }

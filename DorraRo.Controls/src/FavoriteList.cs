@@ -28,7 +28,7 @@ namespace DorraRo.Controls
         /// <summary>
         /// 当前控件
         /// </summary>
-        protected CurrentPage CurrenPage;
+        protected CurrentPage CurrentPage;
         /// <summary>
         /// 删除按钮
         /// </summary>
@@ -64,7 +64,7 @@ namespace DorraRo.Controls
             FavoritesList = skin.FindControl("FavoritesList") as System.Web.UI.WebControls.Repeater;
             pager = (Pager)skin.FindControl("Pager");
             pager.PageSize = 10;
-            CurrenPage = (CurrentPage)skin.FindControl("Currentpage");
+            CurrentPage = (CurrentPage)skin.FindControl("Currentpage");
             pager.IndexChanged += new EventHandler(pager_IndexChanged);
             DataBind();
             return;
@@ -136,9 +136,9 @@ namespace DorraRo.Controls
             FavoritesList.DataSource = Favorites.GetFavorites(Users.GetUser().UserName, pager.PageIndex, pager.PageSize, out TotalRecords);
             FavoritesList.DataBind();
             pager.TotalRecords = TotalRecords;
-            CurrenPage.TotalRecords = pager.TotalRecords;
-            CurrenPage.PageIndex = pager.PageIndex;
-            CurrenPage.TotalPages = pager.CalculateTotalPages();
+            CurrentPage.TotalRecords = pager.TotalRecords;
+            CurrentPage.PageIndex = pager.PageIndex;
+            CurrentPage.TotalPages = pager.CalculateTotalPages();
         }
     }
 }

@@ -11,14 +11,14 @@ namespace DorraRo.Controls
 	{		
 		protected Repeater ShowVote;
 		protected NewButton VoteButton;
-		private  BBSTopic T;
+		private  BBSTopic topic;
 		private string skinfilename="Utility/PostVote.ascx";
 		public  int CountNum=1;
         
 
 		public PostVote()
 		{
-            T=BBSTopics.GetBBSTopic(BoardContext.Current.ID);
+            topic=BBSTopics.GetBBSTopic(BoardContext.Current.ID);
 			if(SkinFilename==null) SkinFilename=skinfilename;			
 		}
 	
@@ -32,7 +32,7 @@ namespace DorraRo.Controls
 			BBSVoteUser bvu =new BBSVoteUser();
 			bvu.UserName=Users.GetUser().UserName;
 			bvu.ParentID=BoardContext.Current.ID;
-			if(!BoardPermissions.ReturnCheckForUser(Permission.View,T.BoardID) || BBSVoteUsers.CheckVoted(bvu)){
+			if(!BoardPermissions.ReturnCheckForUser(Permission.View,topic.BoardID) || BBSVoteUsers.CheckVoted(bvu)){
 				VoteButton.Attributes.Add("disabled","false");
 			}
 			DataBind();
@@ -43,7 +43,7 @@ namespace DorraRo.Controls
 		{
 			BBSVote bv =new BBSVote();
 			//权限检查 投票暂定为查看权限
-            BoardPermissions.AccessCheck(Permission.View, T.BoardID);
+            BoardPermissions.AccessCheck(Permission.View, topic.BoardID);
             //检查当前用户是否投票过
 			
 			BBSVoteUser bvu =new BBSVoteUser();

@@ -11,7 +11,7 @@ namespace DorraRo.Controls
 		protected NewButton SearchBtn;
 		protected Pager pager ;
 		protected TextBox UserName;
-		protected CurrentPage CurrenPage;
+		protected CurrentPage CurrentPage;
 		private string skinfilename="User/UserList.ascx";
 		
 		public UserList()
@@ -25,7 +25,7 @@ namespace DorraRo.Controls
 			SearchBtn=skin.FindControl("SearchBtn") as NewButton;
 			SearchBtn.Click += new System.EventHandler(this.SearchBtn_Click);
 			pager = (Pager)skin.FindControl("Pager1");	
-			CurrenPage = (CurrentPage)skin.FindControl("Currentpage") ;
+			CurrentPage = (CurrentPage)skin.FindControl("Currentpage") ;
 			pager.PageSize=20 ;	
 			RepUserList=(Repeater)skin.FindControl("RepUserList");
 			pager.IndexChanged += new EventHandler(this.pager_IndexChanged);					
@@ -52,9 +52,9 @@ namespace DorraRo.Controls
 			RepUserList.DataSource=Users.GetUsers( keyword,pager.PageIndex,pager.PageSize, out TotalRecords );
 			RepUserList.DataBind() ;
 			pager.TotalRecords=TotalRecords;		
-			CurrenPage.TotalRecords=pager.TotalRecords;
-			CurrenPage.PageIndex=pager.PageIndex;
-			CurrenPage.TotalPages=pager.CalculateTotalPages();
+			CurrentPage.TotalRecords=pager.TotalRecords;
+			CurrentPage.PageIndex=pager.PageIndex;
+			CurrentPage.TotalPages=pager.CalculateTotalPages();
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace DorraRo.Controls
         /// <summary>
         /// 存储分页的信息的接口，如页数
         /// </summary>
-        protected CurrentPage CurrenPage;
+        protected CurrentPage CurrentPage;
         #endregion
 
         private string skinfilename = "User/MyFiles.ascx";
@@ -49,7 +49,7 @@ namespace DorraRo.Controls
             FileList = skin.FindControl("FileList") as System.Web.UI.WebControls.Repeater;
             pager = (Pager)skin.FindControl("Pager");
             pager.PageSize = 10;
-            CurrenPage = (CurrentPage)skin.FindControl("Currentpage");
+            CurrentPage = (CurrentPage)skin.FindControl("Currentpage");
             pager.IndexChanged += new EventHandler(pager_IndexChanged);
             DataBind();
         }
@@ -71,9 +71,9 @@ namespace DorraRo.Controls
             FileList.DataSource = Components.Attachments.GetAttachmentsForUser(Users.GetUser().UserID, pager.PageIndex, pager.PageSize, out TotalRecords);
             FileList.DataBind();
             pager.TotalRecords = TotalRecords;
-            CurrenPage.TotalRecords = pager.TotalRecords;
-            CurrenPage.PageIndex = pager.PageIndex;
-            CurrenPage.TotalPages = pager.CalculateTotalPages();
+            CurrentPage.TotalRecords = pager.TotalRecords;
+            CurrentPage.PageIndex = pager.PageIndex;
+            CurrentPage.TotalPages = pager.CalculateTotalPages();
         }
 	}
 }
