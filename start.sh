@@ -17,7 +17,7 @@ fi
 
 dotnet build Enterprise.sln -c Release
 mkdir -p web/bin
-for project in GalviVex.Controllers DorraRo.Controls 005_DorraRoDataProviders; do
+for project in GalviVex.Controllers DorraRo.Controls DorraRo.DataProviders; do
   cp "$project"/bin/Release/net48/*.dll web/bin/
 done
 

@@ -27,10 +27,10 @@ namespace DorraRo.DataProviders
 					OleDbHelper.ExecuteNonQuery(conn,"UPDATE Lv_SysConfig SET UserCount=UserCount-1");
 					break;
 				case 3 ://删除发表的帖子和文章
-					int i=OleDbHelper.ExecuteNonQuery(conn,"DELETE From Lv_BBSTopic Where UserID=" + UserID);
-					int j=OleDbHelper.ExecuteNonQuery(conn,"DELETE FROM Lv_BBSArticle Where UserID=" + UserID);
+					int deletedTopics=OleDbHelper.ExecuteNonQuery(conn,"DELETE From Lv_BBSTopic Where UserID=" + UserID);
+					int deletedArticles=OleDbHelper.ExecuteNonQuery(conn,"DELETE FROM Lv_BBSArticle Where UserID=" + UserID);
 					if(UserID!=1)
-						OleDbHelper.ExecuteNonQuery(conn,"Update Lv_UserData Set TopicNum=TopicNum-" + i + ",PostNum=PostNum-" + j + ",DeleteNum=DeleteNum+" + j + " Where UserID=" + UserID);
+						OleDbHelper.ExecuteNonQuery(conn,"Update Lv_UserData Set TopicNum=TopicNum-" + deletedTopics + ",PostNum=PostNum-" + deletedArticles + ",DeleteNum=DeleteNum+" + deletedArticles + " Where UserID=" + UserID);
 					break;
 				case 4 ://解锁
 					OleDbHelper.ExecuteNonQuery(conn,"Update Lv_UserData Set UserStatus=0 Where UserID=" + UserID);
