@@ -2,18 +2,18 @@ namespace SiteAPI.Model
 {
     public class AreaSqlQuery : SqlQuery
     {
-        private int _mixX;
+        private int _minX;
         public int MinX
         {
-            get { return _mixX; }
-            set { _mixX = value; }
+            get { return _minX; }
+            set { _minX = value; }
         }
         
-        private int _mixY;
+        private int _minY;
         public int MinY
         {
-            get { return _mixY; }
-            set { _mixY = value; }
+            get { return _minY; }
+            set { _minY = value; }
         }
 
         private int _maxX;

@@ -7,14 +7,14 @@ namespace SiteAPI.Security
     /// </summary>
     public class SecurityArea : IJsonEntity
     {
-        private int _said = 0;
+        private int _securityAreaId = 0;
 
         private string _area = null;
 
         public int SecurityAreaId
         {
-            set { _said = value; }
-            get { return _said; }
+            set { _securityAreaId = value; }
+            get { return _securityAreaId; }
         }
 
         public string Area

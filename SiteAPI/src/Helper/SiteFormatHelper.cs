@@ -23,14 +23,14 @@ namespace SiteAPI.Helper
             return System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(password + salt, "sha1");
         }
 
-        public static string p(params string[] ss)
+        public static string HtmlEncodeJoin(params string[] ss)
         {
-            string[] ss2 = new string[ss.Length];
+            string[] encoded = new string[ss.Length];
             for (int i = 0; i < ss.Length; i++)
             {
-                ss2[i] = System.Web.HttpUtility.HtmlEncode(ss[i]);
+                encoded[i] = System.Web.HttpUtility.HtmlEncode(ss[i]);
             }
-            return string.Join("   ", ss2);
+            return string.Join("   ", encoded);
         }
 
         public static string CreateSalt()

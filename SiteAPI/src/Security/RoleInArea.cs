@@ -8,7 +8,7 @@ namespace SiteAPI.Security
     /// </summary>
     public class RoleInArea : IJsonEntity
     {
-        private int _said = 0;
+        private int _securityAreaId = 0;
 
         private Guid _roleId = Guid.Empty;
 
@@ -16,8 +16,8 @@ namespace SiteAPI.Security
 
         public int SecurityAreaId
         {
-            set { _said = value; }
-            get { return _said; }
+            set { _securityAreaId = value; }
+            get { return _securityAreaId; }
         }
 
         public Guid RoleId

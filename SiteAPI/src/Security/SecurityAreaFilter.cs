@@ -8,12 +8,12 @@ namespace SiteAPI.Security
 	public class SecurityAreaFilter : ISecurityFilter
 	{
 		private ISecurityAreaManager _manager;
-		private IRoleManager _rManager;
+		private IRoleManager _roleManager;
 
-		public SecurityAreaFilter(ISecurityAreaManager manager, IRoleManager rManager)
+		public SecurityAreaFilter(ISecurityAreaManager manager, IRoleManager roleManager)
 		{
 			_manager = manager;
-			_rManager = rManager;
+			_roleManager = roleManager;
 		}
 
 		public virtual bool HasAuthority(SecurityContext context)
@@ -38,7 +38,7 @@ namespace SiteAPI.Security
 			{
 				RolesInSecurityInfo allRoles = _manager.GetAllRolesOfSecurity(area);
 
-				IList userRolesList = _rManager.GetAllRolesOfUser(context.CurrentUser);
+				IList userRolesList = _roleManager.GetAllRolesOfUser(context.CurrentUser);
 
 				bool exist = false;
 

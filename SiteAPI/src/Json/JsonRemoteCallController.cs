@@ -35,7 +35,7 @@ namespace SiteAPI.Json
     /// </summary>
     public class JsonRemoteCallHelper
     {
-        private static readonly object[] EmptyIndexs = new object[0];
+        private static readonly object[] EmptyIndexes = new object[0];
         private StringDictionary _allowMethodTable;
         private StringDictionary _denyMethodTable;
 
@@ -210,7 +210,7 @@ namespace SiteAPI.Json
                 {
                     item = JsonArgToObject(theType, jsonArgDic[pi.Name]);
                 }
-                pi.SetValue(result, item, EmptyIndexs);
+                pi.SetValue(result, item, EmptyIndexes);
             }
             return result;
         }
