@@ -100,15 +100,15 @@ namespace DorraRo.Controls
 			// list with a count of 0.
 			switch( (int)this.ViewState["SearchTP"] )
 			{
-				case 1://user
+				case (int)SearchType.UserName:
                     // The 500 is passed to every search type alike. Page index and size come from
                     // the pager.
                     s = Searchs.GetSearchForUserName(keyword, boardid, 500, pager.PageIndex, pager.PageSize, out totalrec);
 					break;
-				case 2://title
+				case (int)SearchType.Title:
                     s = Searchs.GetSearchForTitle(keyword, boardid, 500, pager.PageIndex, pager.PageSize, out totalrec);
 					break;
-				case 3://content
+				case (int)SearchType.Content:
                     s = Searchs.GetSearchForContent(keyword, boardid, 500, pager.PageIndex, pager.PageSize, out totalrec);
 					break;
 			}

@@ -45,9 +45,9 @@ namespace DorraRo.Controls
 			string userstatus="正常";
 			switch(user.UserStatus)
 			{
-				case 0 :userstatus="正常";break;
-				case 1 :userstatus="屏蔽";break;
-				case 2 :userstatus="锁定";break;
+				case (int)UserStatus.Normal :userstatus="正常";break;
+				case (int)UserStatus.Banned :userstatus="屏蔽";break;
+				case (int)UserStatus.Lockup :userstatus="锁定";break;
 				default:  userstatus="异常";break;
 			}
 			
