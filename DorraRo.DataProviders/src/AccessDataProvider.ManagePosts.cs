@@ -13,11 +13,10 @@ namespace DorraRo.DataProviders
 		/// <param name="managepost"></param>
 		public override void ManagePostUpdate(ManagePostModel managepost) {
 			OleDbConnection myConnection = GetOleDbConnection();
-			int ManageTypeNum =(int)managepost.ManageType;
 			int IsTop = 0,BoardID2=0;
 		
-			switch (ManageTypeNum) {
-				case 1://置顶
+			switch (managepost.ManageType) {
+				case ManagePostType.Top://置顶
 					if(managepost.TopDate>DateTime.Parse("2000-1-1")) {
 						IsTop=1;
 						if(managepost.MakeFlags) IsTop=2;
@@ -26,24 +25,24 @@ namespace DorraRo.DataProviders
 					else
 						OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_BBSTopic SET IsTop=0,TopDate=PostTime WHERE ID=" + managepost.ID);
 					break;
-				case 2://屏蔽帖子内容
+				case ManagePostType.Shield://屏蔽帖子内容
 					OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_BBSArticle SET IsShield=" + managepost.MakeFlags.ToString() + " WHERE ID=" + managepost.PostID);
 					break;
-				case 3://锁定
+				case ManagePostType.Lock://锁定
 					OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_BBSTopic SET IsLocked=" + managepost.MakeFlags.ToString() + " WHERE ID=" + managepost.ID);
 					break;
-				case 4://设置精华
+				case ManagePostType.Digest://设置精华
 					OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_BBSArticle SET IsDigest=" + managepost.MakeFlags.ToString() + " WHERE ID=" + managepost.PostID);
 					OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_BBSTopic SET IsDigest=" + managepost.MakeFlags.ToString() + " WHERE ID=" + managepost.ID);
 					break;
-				case 5://移动帖子
+				case ManagePostType.Move://移动帖子
 					BoardID2 = (int)OleDbHelper.ExecuteScalar(myConnection,"Select BoardID From Lv_BBSTopic WHERE ID=" + managepost.ID);
 					OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_BBSTopic SET BoardID=" + managepost.BoardID + " WHERE ID=" + managepost.ID);
 					int ParentIDY=OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_BBSArticle SET BoardID=" + managepost.BoardID +" WHERE ParentID=" + managepost.ID);
 					OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_Board SET TopicCount=TopicCount-1,ReplyCount=ReplyCount-" + ParentIDY + " WHERE BoardID=" + BoardID2);
 					OleDbHelper.ExecuteNonQuery(myConnection,"UPDATE Lv_Board SET TopicCount=TopicCount+1,ReplyCount=ReplyCount+" + ParentIDY + " WHERE BoardID=" + managepost.BoardID);
 					break;
-				case 6://删除帖子
+				case ManagePostType.Delete://删除帖子
 					OleDbHelper.ExecuteNonQuery(myConnection,"DELETE FROM Lv_BBSTopic WHERE ID=" + managepost.ID);
 					int AC = 0;
 					if(managepost.MakeFlags) {
