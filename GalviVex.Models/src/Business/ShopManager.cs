@@ -72,8 +72,7 @@ namespace GalviVex.Models.Business
         /// <returns></returns>
         public ShopAppraise GetShopAppraiseGradeById(Guid id)
         {
-            ShopAppraise appraise = _mapper.QueryForObject("GetShopAppraiseGradeById", id) as ShopAppraise;
-            return appraise;
+            return _mapper.QueryForObject("GetShopAppraiseGradeById", id) as ShopAppraise;
         }
         #endregion
 
