@@ -54,12 +54,10 @@ namespace DorraRo.Components
         {
             // Expects "#RRGGBB": the first character is skipped and exactly six hex digits follow.
             // Shorter input throws. For example "#FF8000" gives 255, 128, 0.
-            string s16 = StringColor;
-            int r16 = Convert.ToInt16("0x" + s16.Substring(1, 2), 16);
-            int g16 = Convert.ToInt16("0x" + s16.Substring(3, 2), 16);
-            int b16 = Convert.ToInt16("0x" + s16.Substring(5, 2), 16);
-            Color color = Color.FromArgb(r16, g16, b16);
-            return color;
+            int red = Convert.ToInt16("0x" + StringColor.Substring(1, 2), 16);
+            int green = Convert.ToInt16("0x" + StringColor.Substring(3, 2), 16);
+            int blue = Convert.ToInt16("0x" + StringColor.Substring(5, 2), 16);
+            return Color.FromArgb(red, green, blue);
         }
         #endregion
 
