@@ -15,8 +15,7 @@ namespace SiteAPI
         {
             get
             {
-                string themeName = "default";
-                return themeName;
+                return "default";
             }
         }
         public static string CurrentSiteRoot

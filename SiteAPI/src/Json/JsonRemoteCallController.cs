@@ -94,8 +94,7 @@ namespace SiteAPI.Json
             _managerType = manager.GetType();
             _remoteMethod = _managerType.GetMethod(methodName, JsonRemoteCallKey.DefaultMethodBindFlag);
             object[] pmsArray = JsonArgsToParams(_remoteMethod.GetParameters(), args);
-            object result = _remoteMethod.Invoke(manager, pmsArray);
-            return result;
+            return _remoteMethod.Invoke(manager, pmsArray);
         }
 
         public object[] JsonArgsToParams(ParameterInfo[] pms, object[] jsonArgs)
@@ -118,8 +117,7 @@ namespace SiteAPI.Json
                 }
                 if (!System.Text.RegularExpressions.Regex.IsMatch(jsonArg.ToString(), @"\D", System.Text.RegularExpressions.RegexOptions.Compiled))  //當傳入的參數為Int32的型式
                 {
-                    object newObj = Convert.ChangeType(jsonArg, Enum.GetUnderlyingType(objType));
-                    return newObj;
+                    return Convert.ChangeType(jsonArg, Enum.GetUnderlyingType(objType));
                 }
                 else //當傳入的參數為ToString的型式
                 {
@@ -244,8 +242,7 @@ namespace SiteAPI.Json
                 return null;
             }
 
-            System.Collections.ArrayList result = new System.Collections.ArrayList(itemResult);
-            return result;
+            return new System.Collections.ArrayList(itemResult);
         }
         #endregion
 
