@@ -704,9 +704,9 @@ namespace DorraRo.Controls
             }
             else
             {
-                Label tin = new Label();
-                tin.Text = "<br>&nbsp;认证论坛，认证用户进入浏览<br>";
-                tin.RenderControl(writer);
+                Label attestationNotice = new Label();
+                attestationNotice.Text = "<br>&nbsp;认证论坛，认证用户进入浏览<br>";
+                attestationNotice.RenderControl(writer);
             }
         }
         public Board Board

@@ -308,8 +308,8 @@ namespace DorraRo.Controls
 			UploadID = InsertUploadID.Text;
 			if (BoardContext.Current.Context.Session[UploadID] != null)
 			{
-				ArrayList arratList = (ArrayList)BoardContext.Current.Context.Session[UploadID];
-				foreach (Attachment att in arratList)
+				ArrayList uploads = (ArrayList)BoardContext.Current.Context.Session[UploadID];
+				foreach (Attachment att in uploads)
 				{
 					att.TopicID = TopicID;
 					Attachments.UpdateAttachment(att);

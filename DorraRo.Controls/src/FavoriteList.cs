@@ -87,9 +87,9 @@ namespace DorraRo.Controls
                     int favID = Convert.ToInt32(txt.Text);
                     if (!ownIDs.Contains(favID))
                         continue;
-                    Favorite F = new Favorite();
-                    F.ID = favID;
-                    DorraRo.Components.Favorites.DeleteFavorite(F);
+                    Favorite favorite = new Favorite();
+                    favorite.ID = favID;
+                    DorraRo.Components.Favorites.DeleteFavorite(favorite);
                 }
             }
             CheckAll.Checked = false;

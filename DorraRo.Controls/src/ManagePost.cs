@@ -354,7 +354,7 @@ namespace DorraRo.Controls
         /// not day counts: 30 from Jan 31 gives Feb 28 or 29. Choice 0 stores 2000-1-1, which is
         /// read as "not pinned".
         /// </summary>
-        private void SetTopDate(ManagePostModel M)
+        private void SetTopDate(ManagePostModel model)
         {
             if (pinnedPost != null && Convert.ToInt32(pinnedPost.SelectedValue) > 0)
             {
@@ -362,38 +362,38 @@ namespace DorraRo.Controls
                 switch (d)
                 {
                     case 1:
-                        M.TopDate = DateTime.Now.AddDays(1.0d);
+                        model.TopDate = DateTime.Now.AddDays(1.0d);
                         break;
                     case 3:
-                        M.TopDate = DateTime.Now.AddDays(3.0d);
+                        model.TopDate = DateTime.Now.AddDays(3.0d);
                         break;
                     case 7:
-                        M.TopDate = DateTime.Now.AddDays(7.0d);
+                        model.TopDate = DateTime.Now.AddDays(7.0d);
                         break;
                     case 14:
-                        M.TopDate = DateTime.Now.AddDays(14.0d);
+                        model.TopDate = DateTime.Now.AddDays(14.0d);
                         break;
                     case 30:
-                        M.TopDate = DateTime.Now.AddMonths(1);
+                        model.TopDate = DateTime.Now.AddMonths(1);
                         break;
                     case 90:
-                        M.TopDate = DateTime.Now.AddMonths(3);
+                        model.TopDate = DateTime.Now.AddMonths(3);
                         break;
                     case 180:
-                        M.TopDate = DateTime.Now.AddMonths(6);
+                        model.TopDate = DateTime.Now.AddMonths(6);
                         break;
                     case 360:
-                        M.TopDate = DateTime.Now.AddYears(1);
+                        model.TopDate = DateTime.Now.AddYears(1);
                         break;
                     // 999 is not among the dropdown items, so this branch runs only if a posted
                     // value outside the list gets through.
                     case 999:
-                        M.TopDate = DateTime.Now.AddYears(25);
+                        model.TopDate = DateTime.Now.AddYears(25);
                         break;
                 }
             }
             else
-                M.TopDate = Convert.ToDateTime("2000-1-1");
+                model.TopDate = Convert.ToDateTime("2000-1-1");
         }
 
         private void SubmitButton_Click(object sender, EventArgs e)
@@ -409,13 +409,13 @@ namespace DorraRo.Controls
             }
             else
             {
-                ManagePostModel M = new ManagePostModel();
-                string T = "";
+                ManagePostModel model = new ManagePostModel();
+                string actionTitle = "";
                 switch (ManageType)
                 {
                     case ManagePostType.Top:
-                        T = ResourceManager.GetString("ManagePost_TopMsg");
-                        SetTopDate(M);
+                        actionTitle = ResourceManager.GetString("ManagePost_TopMsg");
+                        SetTopDate(model);
 
                         // Drops the board's cached pin list so a new pin state shows at once.
                         string Key = "Top" + BoardID.ToString();
@@ -428,65 +428,65 @@ namespace DorraRo.Controls
                             // stop the action when it is denied.
                             BoardPermissions.AccessCheck(Permission.GlobalsTop, bt.BoardID);
                         }
-                        M.MakeFlags = GlobalsTop.Checked;
-                        if (M.MakeFlags) T = ResourceManager.GetString("ManagePost_GlobalTop");
+                        model.MakeFlags = GlobalsTop.Checked;
+                        if (model.MakeFlags) actionTitle = ResourceManager.GetString("ManagePost_GlobalTop");
                         // A date before 2000-1-2 means the not-pinned sentinel from SetTopDate, so
                         // the message reports unpinning even when global was ticked.
-                        if (M.TopDate < Convert.ToDateTime("2000-1-2")) T = ResourceManager.GetString("ManagePost_NotTop");
+                        if (model.TopDate < Convert.ToDateTime("2000-1-2")) actionTitle = ResourceManager.GetString("ManagePost_NotTop");
                         break;
                     case ManagePostType.Shield:
-                        M.MakeFlags = Convert.ToBoolean(ShieldTopic.SelectedValue);
-                        if (M.MakeFlags)
-                            T = ResourceManager.GetString("ManagePost_ShieldOnePost");
+                        model.MakeFlags = Convert.ToBoolean(ShieldTopic.SelectedValue);
+                        if (model.MakeFlags)
+                            actionTitle = ResourceManager.GetString("ManagePost_ShieldOnePost");
                         else
-                            T = ResourceManager.GetString("ManagePost_UnShieldOnePost");
+                            actionTitle = ResourceManager.GetString("ManagePost_UnShieldOnePost");
                         break;
                     case ManagePostType.Digest:
-                        M.MakeFlags = Convert.ToBoolean(DigestTopic.SelectedValue);
+                        model.MakeFlags = Convert.ToBoolean(DigestTopic.SelectedValue);
                         // The author's digest count changes only when the state really flips, so
                         // resubmitting the same choice does not count twice.
-                        if (isDigest != M.MakeFlags)
-                            if (M.MakeFlags)
+                        if (isDigest != model.MakeFlags)
+                            if (model.MakeFlags)
                                 author.DigestNum = author.DigestNum + 1;
                             else
                                 author.DigestNum = author.DigestNum - 1;
 
-                        if (M.MakeFlags)
-                            T = ResourceManager.GetString("ManagePost_DigestTopic");
+                        if (model.MakeFlags)
+                            actionTitle = ResourceManager.GetString("ManagePost_DigestTopic");
                         else
-                            T = ResourceManager.GetString("ManagePost_UnDigestTopic");
+                            actionTitle = ResourceManager.GetString("ManagePost_UnDigestTopic");
                         break;
                     case ManagePostType.Move:
-                        M.BoardID = Convert.ToInt32(MoveToBoardID.SelectedValue);
-                        T = ResourceManager.GetString("ManagePost_MoveTopics");
+                        model.BoardID = Convert.ToInt32(MoveToBoardID.SelectedValue);
+                        actionTitle = ResourceManager.GetString("ManagePost_MoveTopics");
                         break;
                     case ManagePostType.Lock:
-                        M.MakeFlags = Convert.ToBoolean(LockTopic.SelectedValue);
-                        if (M.MakeFlags)
-                            T = ResourceManager.GetString("ManagePost_LockTopic");
+                        model.MakeFlags = Convert.ToBoolean(LockTopic.SelectedValue);
+                        if (model.MakeFlags)
+                            actionTitle = ResourceManager.GetString("ManagePost_LockTopic");
                         else
-                            T = ResourceManager.GetString("ManagePost_UnLockTopic");
+                            actionTitle = ResourceManager.GetString("ManagePost_UnLockTopic");
                         break;
                     case ManagePostType.Delete:
                         // For a delete, the title and board are read before the update removes the
                         // topic.
                         Topic = BBSTopics.GetBBSTopic(bc.ID).Title;
-                        M.MakeFlags = DelPost.Checked;
-                        M.BoardID = BBSTopics.GetBBSTopic(bc.ID).BoardID;
-                        T = ResourceManager.GetString("ManagePost_DeleteTopicMsg");
+                        model.MakeFlags = DelPost.Checked;
+                        model.BoardID = BBSTopics.GetBBSTopic(bc.ID).BoardID;
+                        actionTitle = ResourceManager.GetString("ManagePost_DeleteTopicMsg");
                         break;
                 }
                 
-                M.ID = bc.ID;
-                M.PostID = bc.PostID;
-                M.ManageType = ManageType;
+                model.ID = bc.ID;
+                model.PostID = bc.PostID;
+                model.ManageType = ManageType;
                 // The action is saved before the author's points, so a failure in the action
                 // leaves the points unchanged; the author is read again after it, so the counters
                 // that the action changed (a delete) are kept.
-                DorraRo.Components.ManagePosts.Update(M);
+                DorraRo.Components.ManagePosts.Update(model);
                 author = Users.GetUser(author.UserName, false);
 
-                string OP = ResourceManager.GetString("ManagePost_User_NoOperates");
+                string pointsText = ResourceManager.GetString("ManagePost_User_NoOperates");
                 // Points are applied only when the moderator has not ticked the "no change" box;
                 // the chosen values are added as-is and may be negative.
                 if (!UnOperates.Checked)
@@ -494,35 +494,35 @@ namespace DorraRo.Controls
                     author.Charm = author.Charm + Convert.ToInt32(Charm.SelectedValue);
                     author.Moneys = author.Moneys + Convert.ToInt32(Money.SelectedValue);
                     author.Remark = author.Remark + Convert.ToInt32(Remark.SelectedValue);
-                    OP = ResourceManager.GetString("ManagePost_User_MakeOperates");
-                    OP = string.Format(OP, Money.SelectedValue ,Charm.SelectedValue, Remark.SelectedValue);
+                    pointsText = ResourceManager.GetString("ManagePost_User_MakeOperates");
+                    pointsText = string.Format(pointsText, Money.SelectedValue ,Charm.SelectedValue, Remark.SelectedValue);
                 }
 
                 Users.UpdateUser(author);
                 Users.ClearUserCache(author);
-                ShowMessage.Title = "你进行的操作是:" + T;
-                String M3 = ResourceManager.GetString("ManagePost_ResultMessage");
-                string RT = "";
+                ShowMessage.Title = "你进行的操作是:" + actionTitle;
+                String resultMessage = ResourceManager.GetString("ManagePost_ResultMessage");
+                string reason = "";
                 // The preset reason and free text are joined with "--" only when both are present;
                 // otherwise whichever one is given is used.
                 if (Content.Text != "" && OperationReason.SelectedValue != "")
-                    RT = RT + OperationReason.SelectedValue + "--" + Content.Text;
+                    reason = reason + OperationReason.SelectedValue + "--" + Content.Text;
                 else
-                    RT = RT + OperationReason.SelectedValue + Content.Text;
+                    reason = reason + OperationReason.SelectedValue + Content.Text;
 
-                string M2 = ResourceManager.GetString("ManagePost_Log");
+                string logText = ResourceManager.GetString("ManagePost_Log");
 
-                // The same text M2 is used for the log entry and as the start of the private
+                // The same text logText is used for the log entry and as the start of the private
                 // message.
-                M2 = string.Format(M2, T, Topic, RT, OP);
+                logText = string.Format(logText, actionTitle, Topic, reason, pointsText);
 
                 if (UsePrivateMessage.Checked)
                 {
-                    string M1 = ResourceManager.GetString("ManagePost_PostMesageTitle");
-                    string M4 = M2;
+                    string messageTitle = ResourceManager.GetString("ManagePost_PostMesageTitle");
+                    string messageText = logText;
                     if (!Formatter.IsEmpty(MessageContent.Text))
-                        M4 = M4 + string.Format(ResourceManager.GetString("ManagePost_PostMesageContent"), MessageContent.Text);
-                    SendMessage(author.UserName, M1, M4);
+                        messageText = messageText + string.Format(ResourceManager.GetString("ManagePost_PostMesageContent"), MessageContent.Text);
+                    SendMessage(author.UserName, messageTitle, messageText);
                 }
                 // The board's parent category cache and the site config cache are cleared so lists
                 // that show pin, digest or counts update.
@@ -530,9 +530,9 @@ namespace DorraRo.Controls
                 DorraRo.Components.Boards.RemoveCache(CategoryID);
                 SysConfigs.RemoveCache();
                 // The log records the board and the author's name, not the moderator's.
-                DorraRo.Components.Logs.SaveLog(BoardID, author.UserName, M2);
-                M3 = string.Format(M3, T, Topic, RT, OP, BoardID, bc.ID, Globals.Path);
-                ShowMessage.Message = M3;
+                DorraRo.Components.Logs.SaveLog(BoardID, author.UserName, logText);
+                resultMessage = string.Format(resultMessage, actionTitle, Topic, reason, pointsText, BoardID, bc.ID, Globals.Path);
+                ShowMessage.Message = resultMessage;
                 ShowMessage.Visible = true;
                 ManageView.Visible = false;
             }

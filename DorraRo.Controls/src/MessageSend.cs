@@ -56,14 +56,14 @@ namespace DorraRo.Controls
             this.Content.SupportFolder = Globals.Path;
             Title = skin.FindControl("Title") as System.Web.UI.WebControls.TextBox;
 
-            UserMessage M = new UserMessage();
+            UserMessage original = new UserMessage();
             if (ID != 0)
             {
-                M = Components.UserMessages.GetUserMessage(BoardContext.Current.ID, Users.GetUser().UserName);
-                if (M != null)
+                original = Components.UserMessages.GetUserMessage(BoardContext.Current.ID, Users.GetUser().UserName);
+                if (original != null)
                 {
-                    Title.Text = "Re:" + Formatter.FormatPostDeCode(M.Title);
-                    this.Content.Text = Formatter.FormatPostDeCode(M.Content);
+                    Title.Text = "Re:" + Formatter.FormatPostDeCode(original.Title);
+                    this.Content.Text = Formatter.FormatPostDeCode(original.Content);
                 }
             }
 

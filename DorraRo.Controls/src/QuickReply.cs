@@ -38,13 +38,13 @@ namespace DorraRo.Controls
 		
 		private void PostButton_Click(object sender, EventArgs e)
 		{
-			BBSTopic T=BBSTopics.GetBBSTopic(BoardContext.Current.ID) ;
-			BoardPermissions.AccessCheck(Permission.Post,T.BoardID);
+			BBSTopic topic=BBSTopics.GetBBSTopic(BoardContext.Current.ID) ;
+			BoardPermissions.AccessCheck(Permission.Post,topic.BoardID);
 			            
-            Board board = DorraRo.Components.Boards.GetBoard(T.BoardID);
+            Board board = DorraRo.Components.Boards.GetBoard(topic.BoardID);
 			if(board.IsLock)
 			{
-				if(!(Users.GetUser().IsAdministrator || Users.GetUser().IsSuperModerator ||(Users.GetUser().IsModerator && Moderators.CheckModerator(T.BoardID, Users.GetUser().UserName))))
+				if(!(Users.GetUser().IsAdministrator || Users.GetUser().IsSuperModerator ||(Users.GetUser().IsModerator && Moderators.CheckModerator(topic.BoardID, Users.GetUser().UserName))))
 				throw	new	BoardException(BoardExceptionType.IsLockBoard);		
 			}else
 			{
@@ -55,25 +55,25 @@ namespace DorraRo.Controls
 				throw	new	BoardException(BoardExceptionType.EmptyContent);	
 			
 			//支持主题锁定用户不受限制
-			if( T.UserName==Users.GetUser().UserName)
-				BoardPermissions.AccessCheck(Permission.ReplySelf,T.BoardID);
+			if( topic.UserName==Users.GetUser().UserName)
+				BoardPermissions.AccessCheck(Permission.ReplySelf,topic.BoardID);
 										
-			BBSArticle hud=new BBSArticle();
-			hud.BoardID=T.BoardID ;			
-			hud.ParentID=BoardContext.Current.ID; 
-			hud.IsFirstPost=false;
-			hud.IsPoll=false;
-			hud.PostIcon =PostIconList.SelectedValue;
-			hud.Title="Re:" + T.Title ;			
-			hud.Content=Formatter.FormatPost(this.Content.Text);
-			hud.UserName=Users.GetUser().UserName;
-			hud.UserID=Users.GetUser().UserID ;
-			hud.Length=this.Content.Text.Length;
-			hud.IP=DorraRo.Components.Globals.IPAddress;
-			int topicid=BBSArticles.CreateBBSArticle(hud) ;
+			BBSArticle reply=new BBSArticle();
+			reply.BoardID=topic.BoardID ;			
+			reply.ParentID=BoardContext.Current.ID; 
+			reply.IsFirstPost=false;
+			reply.IsPoll=false;
+			reply.PostIcon =PostIconList.SelectedValue;
+			reply.Title="Re:" + topic.Title ;			
+			reply.Content=Formatter.FormatPost(this.Content.Text);
+			reply.UserName=Users.GetUser().UserName;
+			reply.UserID=Users.GetUser().UserID ;
+			reply.Length=this.Content.Text.Length;
+			reply.IP=DorraRo.Components.Globals.IPAddress;
+			int topicid=BBSArticles.CreateBBSArticle(reply) ;
 
 		    User u=Users.GetUser();
-			BoardSetting bs = BoardSettings.GetBoardSetting( hud.BoardID, u.RoleID );
+			BoardSetting bs = BoardSettings.GetBoardSetting( reply.BoardID, u.RoleID );
 			if(bs==null){
 				bs = new BoardSetting();
 				bs.TopicCharm = 0;
@@ -90,7 +90,7 @@ namespace DorraRo.Controls
 			u.PostNum+=1;
 			Users.UpdateUser(u);			
 			Users.ClearUserCache(u);
-            Boards.RemoveCache(Boards.GetBoard(T.BoardID).ParentID);
+            Boards.RemoveCache(Boards.GetBoard(topic.BoardID).ParentID);
             SysConfigs.RemoveCache();
             BoardContext.Current.Context.Response.Redirect("BBSDisp.aspx?ID=" + topicid.ToString()); 
 		}

@@ -236,13 +236,13 @@ namespace DorraRo.Controls
 				// SetAuthCookie is followed by a cookie with the same name carrying a 30-minute,
 				// non-persistent ticket that holds the role name.
 				FormsAuthentication.SetAuthCookie(user.UserName, pp);
-				FormsAuthenticationTicket fat = new FormsAuthenticationTicket(1,
+				FormsAuthenticationTicket ticket = new FormsAuthenticationTicket(1,
 					user.UserName,
 					DateTime.Now,
 					DateTime.Now.AddMinutes(30),
 					false,rolename);
 
-				string encryptedTicket = FormsAuthentication.Encrypt(fat);
+				string encryptedTicket = FormsAuthentication.Encrypt(ticket);
 				HttpCookie userCookie = new HttpCookie(FormsAuthentication.FormsCookieName,encryptedTicket);
 				BoardContext bc=BoardContext.Current;
 				bc.Context.Response.Cookies.Add(userCookie);
