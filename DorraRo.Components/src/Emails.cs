@@ -286,8 +286,8 @@ namespace DorraRo.Components
                 }
                 catch (Exception exception)
                 {
-                    BoardException exception2 = new BoardException(BoardExceptionType.EmailTemplateNoFound, "No email templates found for language: " + language + exception.Message);
-                    exception2.Log();
+                    BoardException boardException = new BoardException(BoardExceptionType.EmailTemplateNoFound, "No email templates found for language: " + language + exception.Message);
+                    boardException.Log();
                 }
                 foreach (XmlNode node in document.GetElementsByTagName("email"))
                 {
