@@ -19,21 +19,21 @@ namespace DorraRo.DataProviders
 				OleDbDataReader dr=OleDbHelper.ExecuteReader(conn,"SELECT * FROM Lv_Favorites WHERE TopicID=" + favorite.TopicID + " AND UserName='" + (favorite.UserName ?? "").Replace("'","''") + "'");
 				if (!dr.HasRows) {
 					dr.Close();
-					OleDbDataReader _drF =OleDbHelper.ExecuteReader(conn,"SELECT Title,UserName,PostTime FROM Lv_BBSTopic WHERE ID=" + favorite.TopicID);
-					if(_drF.HasRows) {
-						_drF.Read();
-						DateTime TopicPT =(DateTime)_drF["PostTime"];
-						string TopicT =(string)_drF["Title"];
-						string TopicUN = (string)_drF["UserName"];
-						_drF.Close();
+					OleDbDataReader topicReader =OleDbHelper.ExecuteReader(conn,"SELECT Title,UserName,PostTime FROM Lv_BBSTopic WHERE ID=" + favorite.TopicID);
+					if(topicReader.HasRows) {
+						topicReader.Read();
+						DateTime topicPostTime =(DateTime)topicReader["PostTime"];
+						string topicTitle =(string)topicReader["Title"];
+						string topicUserName = (string)topicReader["UserName"];
+						topicReader.Close();
 						OleDbHelper.ExecuteNonQuery(conn,string.Format("INSERT INTO Lv_Favorites(UserName, Title, TopicID, PostTime, PostUserName) VALUES ('{0}', '{1}', {2}, #{3}#,  '{4}')",
 													favorite.UserName.Replace("'","''"),
-													TopicT.Replace("'","''"),
+													topicTitle.Replace("'","''"),
 													favorite.TopicID,
-													TopicPT,
-													TopicUN.Replace("'","''")));
+													topicPostTime,
+													topicUserName.Replace("'","''")));
 					}
-					if(!_drF.IsClosed) _drF.Close();
+					if(!topicReader.IsClosed) topicReader.Close();
 				}
 				if(!dr.IsClosed) dr.Close();
 			}
@@ -73,9 +73,9 @@ namespace DorraRo.DataProviders
 				if (oRows!=System.DBNull.Value) {
 					Array Arr = (Array)oRows;
 					for (int i=0;i<=Arr.GetUpperBound(1);i++) {
-						Favorite _a=new Favorite();
-						_a=PopulateFavoriteArray(Arr,i);
-						_favorite.Add(_a);
+						Favorite favorite=new Favorite();
+						favorite=PopulateFavoriteArray(Arr,i);
+						_favorite.Add(favorite);
 					}
 				}
 			}

@@ -73,8 +73,8 @@ namespace DorraRo.DataProviders
 				if (oRows!=System.DBNull.Value) {
 					Array Arr = (Array)oRows;
 					for (int i=0;i<=Arr.GetUpperBound(1);i++) {
-						Log _l=PopulateLogArray(Arr,i);
-						_log.Add(_l);
+						Log log=PopulateLogArray(Arr,i);
+						_log.Add(log);
 					}
 				}
 			}
@@ -82,8 +82,8 @@ namespace DorraRo.DataProviders
 				
 				OleDbDataReader reader=OleDbHelper.ExecuteReader(conn,"Select Top " + PageSize + " * From Lv_Log" + strWher + " Order By ID DESC");
 				while(reader.Read()) {
-					Log l=PopulateLogFromIDataReader(reader);
-					_log.Add(l);
+					Log log=PopulateLogFromIDataReader(reader);
+					_log.Add(log);
 				}
 			}
 			if(conn.State == ConnectionState.Open) conn.Close();

@@ -128,9 +128,9 @@ namespace DorraRo.DataProviders
 				if (oRows!=System.DBNull.Value) {
 					Array Arr = (Array)oRows;
 					for (int i=0;i<=Arr.GetUpperBound(1);i++) {
-						UserMessage _a=new UserMessage();
-						_a=PopulateUserMessageArray(Arr,i);
-						_userMessage.Add(_a);
+						UserMessage _userMess=new UserMessage();
+						_userMess=PopulateUserMessageArray(Arr,i);
+						_userMessage.Add(_userMess);
 					}
 				}
 			}
