@@ -522,23 +522,21 @@ namespace DorraRo.Components {
         static void PostData(string PosString, string PostUrl) {
             // The request body is encoded as GB2312, while the response is read with the system
             // default encoding.
-            System.Text.Encoding Encoding = System.Text.Encoding.GetEncoding("GB2312");
-            //请求路径   
-            string url = PostUrl;
+            System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("GB2312");
             //编码请求数据   
 
-            byte[] byteRequest = Encoding.GetBytes(PosString);
-            HttpWebRequest hp = (HttpWebRequest)WebRequest.Create(url);
-            hp.Method = "POST";
-            hp.ContentType = "text/xml";
-            Stream sw = hp.GetRequestStream();
-            sw.Write(byteRequest, 0, byteRequest.Length);
-            sw.Close();
-            HttpWebResponse re = (HttpWebResponse)hp.GetResponse();
-            StreamReader sr = new StreamReader(re.GetResponseStream(), System.Text.Encoding.Default);
+            byte[] byteRequest = encoding.GetBytes(PosString);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(PostUrl);
+            request.Method = "POST";
+            request.ContentType = "text/xml";
+            Stream requestStream = request.GetRequestStream();
+            requestStream.Write(byteRequest, 0, byteRequest.Length);
+            requestStream.Close();
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+            StreamReader sr = new StreamReader(response.GetResponseStream(), System.Text.Encoding.Default);
             string str = sr.ReadToEnd();
             sr.Close();
-            re.Close();
+            response.Close();
 
         }
 

@@ -22,13 +22,13 @@ namespace DorraRo.Components
         public static void GetData(HttpRequest Request)
         {
             //流传输提取XML数据
-            Stream StreamSplit = Request.InputStream;
+            Stream inputStream = Request.InputStream;
             XmlDocument xmlDoc = new System.Xml.XmlDocument();
             // With a null resolver, external DTDs and entities referenced by the posted XML are
             // not fetched while loading.
             xmlDoc.XmlResolver = null;
             // This throws XmlException on a malformed or empty body.
-            xmlDoc.Load(StreamSplit);
+            xmlDoc.Load(inputStream);
         }
 
 
@@ -43,28 +43,26 @@ namespace DorraRo.Components
             // The request body is encoded as GB2312, so the receiver must decode it with that same
             // charset.
             Encoding encoding = Encoding.GetEncoding("GB2312");
-            string PostStr = PosString;
-            string Url = PostUrl;
-            byte[] byte1;
-            byte1 = encoding.GetBytes(PostStr);//解码发送参数
-            HttpWebRequest myReq = (HttpWebRequest)WebRequest.Create(Url); 
+            byte[] requestBytes;
+            requestBytes = encoding.GetBytes(PosString);//解码发送参数
+            HttpWebRequest myReq = (HttpWebRequest)WebRequest.Create(PostUrl); 
             //创建Http请求 
             myReq.Method = "POST";//设置Post方式
             myReq.ContentType = "text/xml";//设置参数格式
             // The body must be fully written and the stream closed before GetResponse sends the
             // request.
             Stream outStream = myReq.GetRequestStream();
-            outStream.Write(byte1, 0, byte1.Length);
+            outStream.Write(requestBytes, 0, requestBytes.Length);
             outStream.Close();
             HttpWebResponse myRsp = (HttpWebResponse)myReq.GetResponse();//点击提交
             Stream inStream = myRsp.GetResponseStream();//获取页面返回数据
 
             // The response is decoded with the machine's default ANSI code page, not the charset
             // that was used for the request.
-            StreamReader NewInStream = new StreamReader(inStream, Encoding.Default);
+            StreamReader reader = new StreamReader(inStream, Encoding.Default);
             //设置页面内容数据流编码
-            string retString = NewInStream.ReadToEnd();
-            NewInStream.Close();
+            string retString = reader.ReadToEnd();
+            reader.Close();
             myRsp.Close();            
 
         }
