@@ -38,16 +38,16 @@ namespace DorraRo.Components
 			// The cache holds the provider's constructor, not an instance, so every call builds a
 			// new DataProvider bound to the chosen connection string.
 			Cache cache = HttpRuntime.Cache;
-			Type _dataProvider = null; 
+			Type providerType = null; 
 		
 			// The default provider entry is looked up on every call, even when both arguments are
 			// given, so a configuration with no matching default entry fails here first.
 			BoardConfiguration config = BoardConfiguration.GetConfig();
-			Provider p = (Provider) config.Providers[config.DefaultProvider];
+			Provider provider = (Provider) config.Providers[config.DefaultProvider];
 			// A null argument means "use the configured value"; an empty string is passed on
 			// unchanged.
-			if(ConnectionString == null) ConnectionString = p.Attributes["connectionString"];
-			if(providerTypeName == null)providerTypeName = ((Provider) config.Providers[config.DefaultProvider]).Type;
+			if(ConnectionString == null) ConnectionString = provider.Attributes["connectionString"];
+			if(providerTypeName == null)providerTypeName = provider.Type;
 			//如果第一次使用该类则加载
 			if(cache["DataProvider" + providerTypeName] == null)
 			{
@@ -57,9 +57,9 @@ namespace DorraRo.Components
 				try
 				{
 					//反射加载程序集
-					_dataProvider = Type.GetType(providerTypeName);
+					providerType = Type.GetType(providerTypeName);
 					//获取构造函数
-					cache.Insert("DataProvider" + providerTypeName,_dataProvider.GetConstructor(new Type[] {typeof(string)}));
+					cache.Insert("DataProvider" + providerTypeName,providerType.GetConstructor(new Type[] {typeof(string)}));
 				}
 				catch(Exception ex)
 				{
