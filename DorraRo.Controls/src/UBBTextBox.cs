@@ -425,7 +425,7 @@ namespace DorraRo.Controls
         }
 
         //--生成工具条上用来拖动的分隔线
-        private string GetGrapImg()
+        private string GetGrabImg()
         {
             StringBuilder sb = new StringBuilder();
             // A fixed 6 by 20 grip image is followed by a non-breaking space that keeps it apart
@@ -966,7 +966,7 @@ function if_wOpen(Url, Width, Height, Scroll, ToolBar, Location, Status, MenuBar
             // the page.
             sb.Append("<div id=\"" + this.ID + "_toolbar\" style=\"PADDING-RIGHT: 5px; PADDING-LEFT: 5px; FONT-SIZE: 8pt; BACKGROUND-IMAGE: none; PADDING-BOTTOM: 5px; WIDTH: 98%; PADDING-TOP: 5px; FONT-FAMILY: Verdana, Arial, Tahoma; BACKGROUND-COLOR: #f6f6f6\">");
 
-            sb.Append(this.GetGrapImg());
+            sb.Append(this.GetGrabImg());
             sb.Append(this.GetButton(ButtonEnum.Left));
             sb.Append(this.GetButton(ButtonEnum.Center));
             sb.Append(this.GetButton(ButtonEnum.Right));
@@ -991,7 +991,7 @@ function if_wOpen(Url, Width, Height, Scroll, ToolBar, Location, Status, MenuBar
             // line break, and the dropdown lists follow on that row.
             sb.Append(this.GetToolSepImg());
 
-            sb.Append(this.GetGrapImg());
+            sb.Append(this.GetGrabImg());
             // The order here is the order shown on screen. Each list gets an id of the form
             // ID_size, ID_font or ID_color.
             sb.Append(this.GetDroupDownList(DroupDownListEnum.FontSize));
@@ -1017,7 +1017,7 @@ function if_wOpen(Url, Width, Height, Scroll, ToolBar, Location, Status, MenuBar
             sb.Append("<table cellspacing=\"0\" cellpadding=\"0\" width=\"100%\"><tr><td valign=\"top\" width=\"100%\">");
 
             // 写TEXTAREA
-            sb.Append(this.WriteTexarea());
+            sb.Append(this.WriteTextarea());
 
             sb.Append("</td></tr></table>");
 
@@ -1025,7 +1025,7 @@ function if_wOpen(Url, Width, Height, Scroll, ToolBar, Location, Status, MenuBar
             return sb.ToString();
         }
 
-        private string WriteTexarea()
+        private string WriteTextarea()
         {
             // 创建一个 StringBuilder ，保存最后生成的文本
             StringBuilder sb = new StringBuilder();
