@@ -42,7 +42,7 @@ namespace DorraRo.Controls
         private string UserName;
         private string Topic;
         private bool IsDigest = false;
-        private bool isDigest;
+        private bool postIsDigest;
         private bool IsTop = false;
         private bool IsLocked = false;
         private bool IsShield = false;
@@ -154,7 +154,7 @@ namespace DorraRo.Controls
                 ba = BBSArticles.GetBBSArticle(bc.PostID);
                 ShieldTopic.SelectedValue = ba.IsShield.ToString();
                 DigestTopic.SelectedValue = ba.IsDigest.ToString();
-                isDigest = ba.IsDigest;
+                postIsDigest = ba.IsDigest;
                 IsShield = ba.IsShield;
                 IsDigest = ba.IsDigest;
                 UserName = ba.UserName;
@@ -445,7 +445,7 @@ namespace DorraRo.Controls
                         model.MakeFlags = Convert.ToBoolean(DigestTopic.SelectedValue);
                         // The author's digest count changes only when the state really flips, so
                         // resubmitting the same choice does not count twice.
-                        if (isDigest != model.MakeFlags)
+                        if (postIsDigest != model.MakeFlags)
                             if (model.MakeFlags)
                                 author.DigestNum = author.DigestNum + 1;
                             else
@@ -554,9 +554,9 @@ namespace DorraRo.Controls
             m.MessageSize = Content.Length;
 
             DorraRo.Components.UserMessages.CreateUserMessage(m);
-            User author = new User();
-            author.UserName = SendToUser;
-            Users.ClearUserCache(author);
+            User recipient = new User();
+            recipient.UserName = SendToUser;
+            Users.ClearUserCache(recipient);
         }
     }
 }
